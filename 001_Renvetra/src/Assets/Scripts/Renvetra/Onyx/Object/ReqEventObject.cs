@@ -1,0 +1,15 @@
+using System;
+
+namespace Assets.Scripts.Renvetra.Onyx.Object
+{
+	[Serializable]
+	public class ReqEventObject
+	{
+		public string		EventId;
+		public int EventCount;
+
+		public ReqEventObject()
+		{
+		}
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using Renvetra.Localize;
+using UnityEngine.UI;
+
+public class ErrorViewer : MonoBehaviour
+{
+    public const string LOCAL_ERROR_NO_INTERNET = "LB_NO_INTERNET";
+    public const string LOCAL_ERROR_AUTH = "LB_ERROR_AUTH";
+
+    public LocalizeLabel ErrorText;
+    public Text ErrorCodeText;
+
+    public void SetError(int type)
+    {
+        // -1 means no internet. Every other code is shown as an authentication error, and the raw
+        // code is displayed as well.
+        if (type == -1)
+            ErrorText.SetKey(LOCAL_ERROR_NO_INTERNET);
+        else
+            ErrorText.SetKey(LOCAL_ERROR_AUTH);
+
+        ErrorCodeText.text = type + "";
+    }
+
+    public void Retry()
+    {
+        EventBattleController.Instance.CheckAuthentication();
+    }
+}
