@@ -27,6 +27,9 @@ namespace Renvetra.Onyx.Unity.Utils {
         public string AchievementSubmitProgress = "/v1/api/achievement/SubmitProgress";
         public string AchievementGetAchievement = "/v1/api/achievement/GetAchievement";
 
+        public string QuestGetNewQuest = "/v1/api/quest/GetNewQuest";
+        public string QuestSendEvent = "/v1/api/quest/SendEvent";
+
         public string VoucherClaim = "/v1/api/voucher/Claim";
         public string VoucherGetVoucherClaimedHistory = "/v1/api/voucher/GetVoucherClaimHistory";
 

@@ -1,0 +1,25 @@
+// The request files import both UnityEngine and the SDK's utils, so their JsonUtility.Decode calls
+// resolve to a class in their own namespace.
+namespace Renvetra.Onyx.Central.Core.Requests.Central.Achievement
+{
+    internal static class JsonUtility
+    {
+        public static T Decode<T>(string json) where T : class { return Renvetra.Onyx.Core.Utils.JsonUtility.Decode<T>(json); }
+    }
+}
+
+namespace Renvetra.Onyx.Central.Core.Requests.Central.Login
+{
+    internal static class JsonUtility
+    {
+        public static T Decode<T>(string json) where T : class { return Renvetra.Onyx.Core.Utils.JsonUtility.Decode<T>(json); }
+    }
+}
+
+namespace Renvetra.Onyx.Central.Core.Requests.Central.Market
+{
+    internal static class JsonUtility
+    {
+        public static T Decode<T>(string json) where T : class { return Renvetra.Onyx.Core.Utils.JsonUtility.Decode<T>(json); }
+    }
+}

@@ -1,0 +1,18 @@
+namespace Renvetra.Onyx.Central.Core.Requests.Central.Login
+{
+    using Renvetra.Onyx.Login.Core.Messages;
+    using Renvetra.Onyx.Login.Core.Responses;
+    using Renvetra.Onyx.Unity.Utils;
+
+    public class LoginRequest : OnyxRequest<ServerResponseLoginMessage>
+    {
+        public void SendRequest(long gameId, string email, string password)
+        {
+            LoginMessage req = new LoginMessage();
+            req.GameId = gameId;
+            req.Email = email;
+            req.Password = password;
+            Send(ServerApiUrl.Instance.ServerUrl + ServerApiUrl.Instance.LoginLogin, req);
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace Renvetra.Onyx.Unity {
+    public class MarketManager {
+    }
+}

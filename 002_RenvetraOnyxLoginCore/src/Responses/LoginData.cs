@@ -1,0 +1,15 @@
+namespace Renvetra.Onyx.Login.Core.Responses {
+    using System;
+
+    /// <summary>
+    /// One user's login record, as the central core's LoginData.
+    /// </summary>
+    public class LoginData {
+        public long UserId { get; set; }
+        public String Email { get; set; }
+        public String Password { get; set; }
+        public String SessionId { get; set; }
+        public DateTime ExpiredDt { get; set; }
+        public String GoogleId { get; set; }
+    }
+}
