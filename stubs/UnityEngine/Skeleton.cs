@@ -100,6 +100,7 @@ namespace UnityEngine
         public static void Save() { }
     }
 
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     public sealed class SpriteRenderer : Component { public Color color { get; set; } }
     public sealed class CanvasGroup : Behaviour { public float alpha { get; set; } }
 }
