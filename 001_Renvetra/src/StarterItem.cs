@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using LocalizeKey;
 
 public class StarterItem : MonoBehaviour
 {
