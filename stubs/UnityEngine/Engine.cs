@@ -2,7 +2,8 @@
 //
 // Engine is a stand-in-only API (Unity has no such class); the host and the tests drive the simulated loop with it:
 //   Engine.FrameTime                  seconds of game time per frame (default 1/30)
-//   Engine.Step()                     one frame: Start, Update, Invoke, coroutines, end of frame, Destroy, scene load
+//   Engine.Step()                     one frame: WWW requests in flight complete, Start, Update, Invoke, coroutines,
+//                                     end of frame, Destroy, scene load
 //   Engine.Run(seconds)               frames until the unscaled clock advanced that much
 //   Engine.RunUntil(cond, maxSeconds) frames until cond() holds; false if maxSeconds passed first
 //   Engine.Reset()                    destroys every object (DontDestroyOnLoad ones too), clears coroutines, invokes,
@@ -51,6 +52,7 @@ namespace UnityEngine
                 s_DeltaTime = FrameTime * s_TimeScale;
                 s_UnscaledTime += s_UnscaledDeltaTime;
                 s_Time += s_DeltaTime;
+                CompleteRequests();
                 Input.BeginFrame();
 
                 foreach (Component c in s_Updatable.ToArray())
@@ -63,7 +65,6 @@ namespace UnityEngine
                     if (c.m_Started && c.m_EnabledCalled && !c.m_Destroyed) Call(c, MessagesOf(c.GetType()).Update);
 
                 RunInvokes();
-                WaitForRequests();
                 ResumeCoroutines(false);
                 ResumeCoroutines(true);
                 Input.EndFrame();
@@ -295,6 +296,13 @@ namespace UnityEngine
             }
         }
 
+        // Lists of engine objects are searched by reference: Unity's Equals makes all destroyed objects equal.
+        internal static void RemoveRef<T>(List<T> list, T item) where T : class
+        {
+            int i = list.FindIndex(x => ReferenceEquals(x, item));
+            if (i >= 0) list.RemoveAt(i);
+        }
+
         internal static IEnumerable<Object> FindActive(Type type)
         {
             foreach (GameObject go in s_Live.ToArray())
@@ -321,14 +329,16 @@ namespace UnityEngine
             s_Destroys.Add(new KeyValuePair<Object, double>(obj, s_Time + t));
         }
 
-        static void RunDestroys()
+        internal static void RunDestroys()
         {
-            foreach (KeyValuePair<Object, double> d in s_Destroys.ToArray())
-                if (s_Time + 1e-6 >= d.Value)
-                {
-                    s_Destroys.Remove(d);
-                    DestroyNow(d.Key);
-                }
+            List<Object> due = new List<Object>();
+            s_Destroys.RemoveAll(d =>
+            {
+                if (s_Time + 1e-6 < d.Value) return false;
+                due.Add(d.Key);
+                return true;
+            });
+            foreach (Object o in due) DestroyNow(o);
         }
 
         internal static void DestroyNow(Object obj)
@@ -340,7 +350,7 @@ namespace UnityEngine
                 if (go.m_Live) Deactivate(go);
                 SendOnDestroy(go);
                 Transform parent = go.transform.m_Parent;
-                if (!ReferenceEquals(parent, null)) parent.m_Children.Remove(go.transform);
+                if (!ReferenceEquals(parent, null)) RemoveRef(parent.m_Children, go.transform);
                 MarkDestroyed(go);
                 return;
             }
@@ -359,7 +369,7 @@ namespace UnityEngine
                     Call(c, m.OnDisable);
                 }
                 if (c.m_Awoken) Call(c, m.OnDestroy);
-                c.m_GameObject.m_Components.Remove(c);
+                RemoveRef(c.m_GameObject.m_Components, c);
                 Forget(c);
                 return;
             }
@@ -378,13 +388,13 @@ namespace UnityEngine
             foreach (Component c in go.m_Components.ToArray()) Forget(c);
             foreach (Transform t in go.transform.m_Children.ToArray()) MarkDestroyed(t.gameObject);
             go.m_Destroyed = true;
-            s_Live.Remove(go);
+            RemoveRef(s_Live, go);
         }
 
         static void Forget(Component c)
         {
             c.m_Destroyed = true;
-            s_Updatable.Remove(c);
+            RemoveRef(s_Updatable, c);
             MonoBehaviour mb = c as MonoBehaviour;
             if (ReferenceEquals(mb, null)) return;
             StopCoroutines(mb, x => true);
@@ -541,16 +551,16 @@ namespace UnityEngine
             s_InEndOfFrame = false;
         }
 
-        // A request finishes within the frame it is waited on, so a run does not depend on network timing.
-        static void WaitForRequests()
+        // Requests started before this frame complete now, so a run does not depend on network timing.
+        static void CompleteRequests()
         {
             DateTime deadline = DateTime.UtcNow.AddSeconds(30);
             foreach (WWW w in s_Requests.ToArray())
             {
                 TimeSpan left = deadline - DateTime.UtcNow;
-                w.Wait(left > TimeSpan.Zero ? left : TimeSpan.Zero);
-                s_Requests.Remove(w);
+                w.Complete(left > TimeSpan.Zero ? left : TimeSpan.Zero);
             }
+            s_Requests.Clear();
         }
 
         // ---- Invoke ----

@@ -69,12 +69,9 @@ namespace UnityEngine
                 Debug.LogError("Cannot add component of type " + componentType.Name + " to " + name + ".");
                 return null;
             }
-            if (!Serialization.s_Cloning)
-            {
-                foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                    foreach (Type r in new[] { req.m_Type0, req.m_Type1 })
-                        if (r != null && GetComponent(r) == null) AddComponent(r);
-            }
+            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (Type r in new[] { req.m_Type0, req.m_Type1 })
+                    if (r != null && GetComponent(r) == null) AddComponent(r);
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             m_Components.Add(c);

@@ -116,15 +116,17 @@ namespace UnityEngine.SceneManagement
             }
             foreach (GameObject go in roots) Engine.Awaken(go);
             if (operation != null) operation.m_Done = true;
-            if (sceneLoaded == null) return;
-            try
-            {
-                sceneLoaded(new Scene(scene), LoadSceneMode.Single);
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-            }
+            if (sceneLoaded != null)
+                try
+                {
+                    sceneLoaded(new Scene(scene), LoadSceneMode.Single);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            // What Awake destroyed (a duplicate singleton, say) is gone before the next frame's Start.
+            Engine.RunDestroys();
         }
 
         internal static void ResetScenes()

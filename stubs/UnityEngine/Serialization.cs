@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     internal static class Serialization
     {
-        internal static bool s_Cloning;
         const int MaxDepth = 10;
         static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
 
@@ -92,8 +91,6 @@ namespace UnityEngine
 
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             List<Component> sources = new List<Component>();
-            bool wasCloning = s_Cloning;
-            s_Cloning = true;
             Engine.s_Deserializing++;
             GameObject clone;
             try
@@ -124,7 +121,6 @@ namespace UnityEngine
             }
             finally
             {
-                s_Cloning = wasCloning;
                 Engine.s_Deserializing--;
             }
             Engine.Awaken(clone);
@@ -292,7 +288,7 @@ namespace UnityEngine
             if (go.m_Live && !owner.m_Live)
             {
                 go.m_Live = false;
-                Engine.s_Live.Remove(go);
+                Engine.RemoveRef(Engine.s_Live, go);
             }
             go.transform.SetParent(owner.transform, false);
             w.Created.Add(go);

@@ -62,7 +62,7 @@ namespace UnityEngine
             if (!ReferenceEquals(m_Parent, null))
             {
                 gameObject.m_Scene = root.gameObject.m_Scene;
-                m_Parent.m_Children.Remove(this);
+                Engine.RemoveRef(m_Parent.m_Children, this);
             }
             m_Parent = parent;
             if (!ReferenceEquals(parent, null)) parent.m_Children.Add(this);
@@ -113,7 +113,7 @@ namespace UnityEngine
                 m_GameObject = m_GameObject, m_Parent = m_Parent, m_Children = m_Children,
                 m_LocalPosition = m_LocalPosition, m_LocalRotation = m_LocalRotation, m_LocalScale = m_LocalScale
             };
-            if (!ReferenceEquals(m_Parent, null)) m_Parent.m_Children[m_Parent.m_Children.IndexOf(this)] = rt;
+            if (!ReferenceEquals(m_Parent, null)) m_Parent.m_Children[m_Parent.m_Children.FindIndex(x => ReferenceEquals(x, this))] = rt;
             foreach (Transform c in m_Children) c.m_Parent = rt;
             m_GameObject.m_Components[0] = rt;
             m_Destroyed = true;

@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.WWW and WWWForm: real HTTP on a background thread; Engine.Step waits for requests in flight, so each one completes within a frame.
+// Stand-in for Unity's UnityEngine.WWW and WWWForm: real HTTP on a background thread. Engine.Step waits (up to 30 s) at the start of
+// the next frame for the requests in flight and marks them done then, so a request always completes in the frame after it starts.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,8 +12,9 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly string m_Url;
-        readonly ManualResetEvent m_Finished = new ManualResetEvent(false);
-        volatile bool m_Done;
+        readonly ManualResetEvent m_Signal = new ManualResetEvent(false);
+        readonly object m_Lock = new object();
+        bool m_Finished, m_Done;
         byte[] m_Bytes = new byte[0];
         string m_Error;
 
@@ -39,10 +41,21 @@ namespace UnityEngine
 
         public void Dispose() { }
 
-        internal void Wait(TimeSpan timeout) { m_Finished.WaitOne(timeout); }
+        internal void Complete(TimeSpan timeout)
+        {
+            m_Signal.WaitOne(timeout);
+            lock (m_Lock)
+            {
+                if (!m_Finished) m_Error = "Request timeout";
+                m_Finished = true;
+            }
+            m_Done = true;
+        }
 
         void Send(byte[] postData, Dictionary<string, string> headers)
         {
+            byte[] bytes = new byte[0];
+            string error = null;
             try
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(m_Url);
@@ -59,24 +72,30 @@ namespace UnityEngine
                     request.ContentLength = postData.Length;
                     using (Stream s = request.GetRequestStream()) s.Write(postData, 0, postData.Length);
                 }
-                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse()) m_Bytes = ReadAll(response);
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse()) bytes = ReadAll(response);
             }
             catch (WebException e)
             {
                 HttpWebResponse response = e.Response as HttpWebResponse;
                 if (response != null)
                 {
-                    m_Error = (int)response.StatusCode + " " + response.StatusDescription;
-                    using (response) m_Bytes = ReadAll(response);
+                    error = (int)response.StatusCode + " " + response.StatusDescription;
+                    using (response) bytes = ReadAll(response);
                 }
-                else m_Error = e.Message;
+                else error = e.Message;
             }
             catch (Exception e)
             {
-                m_Error = e.Message;
+                error = e.Message;
             }
-            m_Done = true;
-            m_Finished.Set();
+            lock (m_Lock)
+            {
+                if (m_Finished) return;
+                m_Bytes = bytes;
+                m_Error = error;
+                m_Finished = true;
+            }
+            m_Signal.Set();
         }
 
         static byte[] ReadAll(HttpWebResponse response)
