@@ -42,9 +42,3 @@ namespace UnityEngine.Audio
 {
     public class AudioMixer : Object { }
 }
-
-namespace UnityEngine.Purchasing
-{
-    // The game only imports this namespace (the store lives behind the game's own MyIAP).
-    internal static class NamespacePlaceholder { }
-}

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Debug, Application, SystemInfo, Screen, Input (a simulated state the host sets per frame) and the inspector attributes.
+// Stand-in for Unity's Debug, Application, SystemInfo, Screen, Input (a simulated state the host sets per frame), the inspector attributes
+// and the namespace UnityEngine.Purchasing, which the game only imports.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -168,4 +169,10 @@ namespace UnityEngine
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
         public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
+}
+
+namespace UnityEngine.Purchasing
+{
+    // The game only imports this namespace (the store lives behind the game's own MyIAP).
+    internal static class NamespacePlaceholder { }
 }
