@@ -119,7 +119,7 @@ public class Kitchen
 				return false;
 			}
 		}
-		PlayerData playerData = PlayerDataController.Instance;
+		PlayerDataController playerData = PlayerDataController.Instance;
 		Recipe recipe = GameDataInitiator.Instance.RecipesList.GetRecipe(recipeId);
 		// Checks every ingredient before removing any, so a failed check never leaves the
 		// inventory partly consumed.
@@ -214,7 +214,7 @@ public class Kitchen
 				return false;
 			}
 		}
-		PlayerData playerData = PlayerDataController.Instance;
+		PlayerDataController playerData = PlayerDataController.Instance;
 		Recipe recipe = GameDataInitiator.Instance.RecipesList.GetRecipe(recipeId);
 		for(int i=0;i<recipe.IngredientIds.Length;i++) {
 			int qty = playerData.Inventory.GetIngredientQty(recipe.IngredientIds[i]);
