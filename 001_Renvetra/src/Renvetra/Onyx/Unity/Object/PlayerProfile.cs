@@ -99,7 +99,7 @@ namespace Renvetra.Onyx.Unity.Object
 
 		public override string ToString()
 		{
-			return string.Format ("Player Profile: {0}", JsonUtility.ToJson (this));
+			return string.Format ("Player Profile: {0}", UnityEngine.JsonUtility.ToJson (this));
 		}
 	}
 }

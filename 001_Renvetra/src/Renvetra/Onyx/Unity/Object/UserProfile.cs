@@ -128,7 +128,7 @@ namespace Renvetra.Onyx.Unity.Object
 
 		public override string ToString()
 		{
-			return string.Format ("User Profile: {0}", JsonUtility.ToJson (this));
+			return string.Format ("User Profile: {0}", UnityEngine.JsonUtility.ToJson (this));
 		}
 	}
 }
