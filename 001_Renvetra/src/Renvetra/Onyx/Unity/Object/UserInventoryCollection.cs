@@ -53,8 +53,8 @@ namespace Renvetra.Onyx.Unity.Object
 
 			OnyxManager onyx = OnyxManager.Instance;
 			// Throws if GameId or UserId is not numeric, before anything is sent.
-			request.SendRequest(Int64.Parse(onyx.GameId), Int64.Parse(onyx.User.Profile.UserId), Config.SecretKey, 
-			                    onyx.SessionId, onyx._tokenStr);
+			request.SendRequest(Int64.Parse(onyx.GameId), Int64.Parse(onyx.User.Profile.UserId), onyx.SessionId, 
+			                    onyx._tokenStr, Config.SecretKey);
 		}
 	}
 

@@ -1,5 +1,6 @@
 // The request files import both UnityEngine and the SDK's utils, so their JsonUtility.Decode calls
-// resolve to a class in their own namespace.
+// resolve to a class in their own namespace. Files that import one of these namespaces beside UnityEngine
+// must write UnityEngine.JsonUtility.
 namespace Renvetra.Onyx.Central.Core.Requests.Central.Achievement
 {
     internal static class JsonUtility

@@ -23,7 +23,7 @@ namespace Renvetra.Onyx.Central.Core.Requests.Central.Market {
 		}
 
 		public void SendRequest(long gameId, long userId, string sessionId, string token, string apiKey) {
-			string url = "https://platform.example/market/v1/api/shop/BuyRegularPack/";
+			string url = ServerApiUrl.Instance.ServerMarketUrl + "/v1/api/RegularShop/GetUserInventory/";
 			
 			// Only authentication fields are sent, with no item or pack data.
 			AuthMessage req = new AuthMessage();

@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using OnyxStandIn;
+using Renvetra.Onyx.Core.Messages.Responses;
+using Renvetra.Onyx.Unity;
+using Renvetra.Onyx.Unity.Utils;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// A clean engine and PlayerPrefs folder, the stand-in server on a free loopback port with the SDK's base
+// URLs pointed at it, and a fresh OnyxManager initialised as the game's OnyxController does.
+sealed class OnyxTestSession : IDisposable
+{
+    public const string GameId = "7";
+    public readonly OnyxServer Server;
+
+    public OnyxTestSession(OnyxServerSettings settings = null)
+    {
+        Engine.PrefsFolder = Path.Combine(Path.GetTempPath(), "renvetra-onyx-" + Guid.NewGuid().ToString("N"));
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        settings = settings ?? new OnyxServerSettings();
+        settings.Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Server = new OnyxServer(settings);
+        Server.Start();
+
+        ServerApiUrl urls = ServerApiUrl.Instance;
+        urls.ServerUrl = Server.BaseUrl + "/central";
+        urls.ServerLeaderboardUrl = Server.BaseUrl + "/leaderboard";
+        urls.ServerAchievementUrl = Server.BaseUrl + "/achievement";
+        urls.ServerVoucherUrl = Server.BaseUrl + "/voucher";
+        urls.ServerMarketUrl = Server.BaseUrl + "/market";
+        Restart();
+    }
+
+    public OnyxManager Onyx { get { return OnyxManager.Instance; } }
+
+    // A new launch: the engine's objects and the SDK's singleton go, PlayerPrefs stays on disk.
+    public void Restart()
+    {
+        Engine.Reset();
+        typeof(OnyxManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        OnyxManager.Instance.Init(GameId, "TEST_API_KEY");
+    }
+
+    // Runs the engine until the SDK's callback has the answer.
+    public static T Call<T>(Action<Action<T>> send) where T : class
+    {
+        T result = null;
+        send(r => result = r);
+        Assert.True(Engine.RunUntil(() => result != null, 10f), "no answer");
+        return result;
+    }
+
+    public static ServerResponseMessage Call(Action<Action<ServerResponseMessage>> send)
+    {
+        return Call<ServerResponseMessage>(send);
+    }
+
+    // Registers (and so signs in) a new user.
+    public void SignUp(string email, string password = "secret")
+    {
+        Assert.Equal(0, Call(cb => Onyx.User.RegisterByEmail(email, password, cb)).ErrorCode);
+    }
+
+    // A list-row prefab as the game's would be: text children, an Icon, and the row component.
+    public static GameObject Prefab<T>(string name, params string[] texts) where T : Component
+    {
+        var root = new GameObject(name);
+        foreach (string text in texts) {
+            new GameObject(text, typeof(Text)).transform.SetParent(root.transform);
+        }
+        new GameObject("Icon", typeof(RawImage)).transform.SetParent(root.transform);
+        root.AddComponent<T>();
+        return root;
+    }
+
+    public static string TextOf(Transform row, string child)
+    {
+        return row.Find(child).GetComponent<Text>().text;
+    }
+
+    public void Dispose()
+    {
+        Server.Dispose();
+    }
+}
