@@ -104,11 +104,7 @@ public class MyIAP
             return;
 
         SpecialOfferMax pack = Sale.OfferItemList[id];
-        Buy("sale_" + id, () =>
-        {
-            GiveGifts(pack.GiftType, pack.GiftQty);
-            OnStarterBought(id);
-        });
+        Buy("sale_" + id, () => GiveGifts(pack.GiftType, pack.GiftQty));
     }
 
     private void Buy(string product, UnityAction reward)
