@@ -353,8 +353,8 @@ public class EventDungeonController : MonoBehaviour
         else
         {
             SoundManager.Instance.PlaySFX(Hero.NormalAttack);
-            MainCamera.Shake();
-            HeroCamera.Shake();
+            MainCamera.Shake(false);
+            HeroCamera.Shake(false);
         }
 
         OnEnemyHit(damage, isCritical);

@@ -85,11 +85,12 @@ public class LBData
     }
 
     /// <summary>
-    /// Requires Prize to be non-null; call only when HavePrize is true. The prize is cleared and
-    /// saved after crediting, so one prize pays out once.
+    /// Does nothing without a prize. The prize is cleared and saved after crediting, so one prize
+    /// pays out once.
     /// </summary>
     public void ClaimGift()
     {
+        if (Prize == null) return;
         LastReward = null;
         PlayerDataController.Instance.PlayerData.AddMoney(Prize.TotalCoin);
         PlayerDataController.Instance.PlayerData.AddPremiumMoney(Prize.TotalGem);

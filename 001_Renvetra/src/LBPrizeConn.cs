@@ -82,7 +82,7 @@ public class LBPrizeConn : MonoBehaviour
 
         if (string.IsNullOrEmpty(request.error))
         {
-            PrizeData prizeData = JsonUtility.FromJson<PrizeData>(request.text);
+            PrizeData prizeData = JsonUtility.FromJson<PrizeReply>(request.text).ToPrizeData();
             EventLastReward lastReward = null;
 
             // lastReward stays null when the server sends no LastWin string.

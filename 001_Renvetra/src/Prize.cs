@@ -49,6 +49,31 @@ public class PrizeData
 }
 
 /// <summary>
+/// The prize server's reply as plain fields, which JsonUtility can fill; copied into PrizeData.
+/// </summary>
+[Serializable]
+public class PrizeReply
+{
+    public string Period;
+    public int TotalGem;
+    public int TotalCoin;
+    public int LastRank;
+    public int IsPlaying;
+    public string LastWin;
+    public string UserName;
+    public int LastScore;
+    public int error_code;
+
+    public PrizeData ToPrizeData()
+    {
+        return new PrizeData {
+            Period = Period, TotalGem = TotalGem, TotalCoin = TotalCoin, LastRank = LastRank, IsPlaying = IsPlaying,
+            LastWin = LastWin, UserName = UserName, LastScore = LastScore, error_code = error_code
+        };
+    }
+}
+
+/// <summary>
 /// error_code is compared against LBResultError values; 0 means success.
 /// </summary>
 [Serializable]

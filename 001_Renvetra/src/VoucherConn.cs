@@ -111,7 +111,7 @@ public class VoucherConn : MonoBehaviour
             if(json != null && json.HasField("data") && json.HasField("random_number"))
             {
                 string voucherData = json["data"].str.ToString();
-                voucherData = SecurityLib.DecryptRJ256("", voucherData);
+                voucherData = SecurityLib.DecryptRJ256("PLACEHOLDER_32_BYTE_SECRET_KEY__", voucherData);
                 
                 Debug.Log("data: " + voucherData);
                 JSONObject dataJson = new JSONObject(voucherData);
