@@ -85,8 +85,8 @@ public class CoinEventController : MonoBehaviour {
             if (response.IsSuccess) {
                 if (PlayerDataController.Instance.EndlessTower.CoinPeriodId != OnyxController.Instance.CoinBoard.PeriodId) {
                     // The reset notice is skipped on the first period, when no period id is stored
-                    // yet, and when the panel is already open.
-                    if (!string.IsNullOrEmpty(PlayerDataController.Instance.EndlessTower.CoinPeriodId) && !EventPageUIController.Instance.EventResetPanel.activeSelf) {
+                    // yet, when the panel is already open, and away from the event page.
+                    if (!string.IsNullOrEmpty(PlayerDataController.Instance.EndlessTower.CoinPeriodId) && EventPageUIController.Instance != null && !EventPageUIController.Instance.EventResetPanel.activeSelf) {
                         EventPageUIController.Instance.DisplayEventReset();
                     }
 
@@ -106,7 +106,9 @@ public class CoinEventController : MonoBehaviour {
 
         yield return new WaitUntil(() => { return isPageLoaded;});
 
-        EventPageUIController.Instance.ShowEventPage();
+        if (EventPageUIController.Instance != null) {
+            EventPageUIController.Instance.ShowEventPage();
+        }
     }
     
     private void OnMoneyAdded(ObscuredInt value) {
