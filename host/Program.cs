@@ -1,0 +1,206 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    /// <summary>
+    /// Plays Unity's part: defines the scenes, loads the first one, runs the player loop on the
+    /// simulated clock and takes one typed command a line. What the game logs goes to stdout.
+    /// </summary>
+    public static class Program
+    {
+        const string Usage = "Host.exe [--server URL] [--game-id N] [--prefs FOLDER]";
+        const string Help =
+            "call <Component>.<Method> [args]   call a public method on the active instance, as a button bound in the inspector\n" +
+            "tap <path or name>                 tap a Button\n" +
+            "wait <seconds>                     let game time pass\n" +
+            "show                               the visible texts, with their object paths\n" +
+            "scene                              the scene on screen\n" +
+            "quit";
+
+        // Game time run after a call or a tap, so its effects (a scene change, say) are there.
+        const float Settle = 0.2f;
+
+        static string _scene = string.Empty;
+
+        static int Main(string[] args)
+        {
+            for (int i = 0; i < args.Length; i += 2)
+            {
+                string value = i + 1 < args.Length ? args[i + 1] : null;
+                if (args[i] == "--server" && value != null) Settings.ServerUrl = value;
+                else if (args[i] == "--game-id" && value != null) Settings.GameId = value;
+                else if (args[i] == "--prefs" && value != null) Engine.PrefsFolder = value;
+                else
+                {
+                    Console.Error.WriteLine(Usage);
+                    return 2;
+                }
+            }
+            Settings.Apply();
+            Scenes.Define();
+            SceneManager.LoadScene(0);
+            // The boot scene moves on by itself once the data, the save and the version check are in.
+            Engine.RunUntil(() => { Report(); return _scene != "Boot"; }, 15f);
+            Advance(Settle);
+
+            bool echo = Console.IsInputRedirected;
+            while (true)
+            {
+                if (!echo) Console.Write("> ");
+                string line = Console.ReadLine();
+                if (line == null) break;
+                line = line.Trim();
+                if (line.Length == 0) continue;
+                if (echo) Console.WriteLine("> " + line);
+                if (!Run(line)) break;
+            }
+            Engine.Quit();
+            return 0;
+        }
+
+        /// <summary>
+        /// Runs one command line; false on quit.
+        /// </summary>
+        public static bool Run(string line)
+        {
+            string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            string rest = line.Substring(words[0].Length).Trim();
+            try
+            {
+                switch (words[0])
+                {
+                    case "call":
+                        Call(words.Length > 1 ? words[1] : string.Empty, words.Skip(2).ToArray());
+                        Advance(Settle);
+                        break;
+                    case "tap":
+                        Tap(rest);
+                        Advance(Settle);
+                        break;
+                    case "wait":
+                        Advance(float.Parse(rest, CultureInfo.InvariantCulture));
+                        break;
+                    case "show":
+                        Show();
+                        break;
+                    case "scene":
+                        Console.WriteLine(SceneManager.GetActiveScene().name);
+                        break;
+                    case "quit":
+                        return false;
+                    default:
+                        Console.WriteLine(Help);
+                        break;
+                }
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Error: " + e.Message);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Runs frames for that much game time, telling each scene change.
+        /// </summary>
+        public static void Advance(float seconds)
+        {
+            float end = Time.unscaledTime + seconds - 1e-4f;
+            while (Time.unscaledTime < end)
+            {
+                Engine.Step();
+                Report();
+            }
+        }
+
+        static void Report()
+        {
+            string scene = SceneManager.GetActiveScene().name;
+            if (scene == _scene) return;
+            _scene = scene;
+            Console.WriteLine("-- scene " + scene);
+        }
+
+        static void Call(string target, string[] args)
+        {
+            int dot = target.LastIndexOf('.');
+            if (dot <= 0) throw new ArgumentException("call <Component>.<Method> [args]");
+            string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+            Type type = typeof(PlayerDataController).Assembly.GetTypes().Concat(typeof(Object).Assembly.GetTypes())
+                .FirstOrDefault(t => typeof(Component).IsAssignableFrom(t) && (t.Name == typeName || t.FullName == typeName));
+            if (type == null) throw new ArgumentException("No component type " + typeName);
+            Object target0 = Object.FindObjectOfType(type);
+            if (target0 == null) throw new ArgumentException("No active " + typeName);
+            MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+            if (method == null) throw new ArgumentException("No public " + typeName + "." + methodName + " taking " + args.Length + " argument(s)");
+            ParameterInfo[] parameters = method.GetParameters();
+            object[] values = new object[args.Length];
+            for (int i = 0; i < args.Length; i++) values[i] = Parse(args[i], parameters[i].ParameterType);
+
+            object result = method.Invoke(target0, values);
+            if (result is IEnumerator) ((MonoBehaviour)target0).StartCoroutine((IEnumerator)result);
+            else if (method.ReturnType != typeof(void)) Console.WriteLine("= " + result);
+        }
+
+        static object Parse(string s, Type type)
+        {
+            if (type == typeof(string)) return s;
+            if (type.IsEnum) return Enum.Parse(type, s, true);
+            if (type.IsPrimitive) return Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
+            // Types such as ObscuredInt take a plain value.
+            foreach (MethodInfo op in type.GetMethods(BindingFlags.Public | BindingFlags.Static))
+            {
+                Type from = op.Name == "op_Implicit" && op.ReturnType == type ? op.GetParameters()[0].ParameterType : null;
+                if (from != null && (from.IsPrimitive || from == typeof(string))) return op.Invoke(null, new[] { Parse(s, from) });
+            }
+            throw new ArgumentException("Can't pass \"" + s + "\" as " + type.Name);
+        }
+
+        static void Tap(string name)
+        {
+            Button[] buttons = Object.FindObjectsOfType<Button>();
+            List<Button> found = buttons.Where(b => PathOf(b.transform) == name).ToList();
+            if (found.Count == 0) found = buttons.Where(b => b.name == name || PathOf(b.transform).EndsWith("/" + name)).ToList();
+            if (found.Count == 0) throw new ArgumentException("No active button " + name);
+            if (found.Count > 1) throw new ArgumentException("Which one? " + string.Join(", ", found.Select(b => PathOf(b.transform))));
+            if (!found[0].IsInteractable()) Console.WriteLine("(not interactable)");
+            found[0].OnPointerClick(null);
+        }
+
+        static void Show()
+        {
+            // The scene on screen first, then what was kept from earlier scenes.
+            Scene active = SceneManager.GetActiveScene();
+            IEnumerable<GameObject> roots = active.GetRootGameObjects().Concat(Object.FindObjectsOfType<Transform>()
+                .Where(t => t.parent == null && t.gameObject.scene.name != active.name).Select(t => t.gameObject));
+            foreach (GameObject root in roots) ShowTexts(root.transform, root.name);
+        }
+
+        static void ShowTexts(Transform t, string path)
+        {
+            if (!t.gameObject.activeSelf) return;
+            Text text = t.GetComponent<Text>();
+            if (text != null && text.enabled && text.text.Length > 0) Console.WriteLine(path + ": " + text.text.Replace("\n", " / "));
+            foreach (Transform child in t) ShowTexts(child, path + "/" + child.name);
+        }
+
+        static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+    }
+}
