@@ -1,0 +1,31 @@
+using UnityEngine;
+using Xunit;
+
+public class PopUpQueueTest
+{
+    [Fact]
+    public void PopUpsShowOneAtATimeInTheOrderAskedFor()
+    {
+        Engine.Reset();
+        Engine.PrefsFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "renvetra-popup-" + System.Guid.NewGuid().ToString("N"));
+        var queue = new GameObject("Pop Ups").AddComponent<PopUpQueue>();
+        queue.PopUps = new GameObject[4];
+        for (int i = 0; i < queue.PopUps.Length; i++)
+        {
+            queue.PopUps[i] = new GameObject(((PopUpType)i).ToString());
+            queue.PopUps[i].SetActive(false);
+        }
+        Engine.Step();
+        Assert.True(queue.hasInitialized);
+
+        queue.ShowPopUp(PopUpType.DailyLogin);
+        queue.EnqueuePopUp(3);
+        Engine.Run(0.5f);
+        Assert.True(queue.PopUps[(int)PopUpType.DailyLogin].activeSelf);
+        Assert.False(queue.PopUps[(int)PopUpType.Offer].activeSelf);
+
+        queue.PopUps[(int)PopUpType.DailyLogin].SetActive(false);
+        Engine.Step();
+        Assert.True(queue.PopUps[(int)PopUpType.Offer].activeSelf);
+    }
+}
