@@ -6,7 +6,7 @@ namespace Host
     /// <summary>
     /// The build settings: every scene, one line each in build order (the first one starts the
     /// game), then every prefab Resources.Load finds, one line each:
-    ///     SceneManager.Define("Kitchen", KitchenScene.Build);          // host/Scenes/KitchenScene.cs
+    ///     SceneManager.Define("Kitchen", KitchenScene.Build);   // host/Scenes/Kitchen.cs
     ///     Resources.Define("Tutorial/First Weapon", FirstWeaponPrefab.Build);   // returns its root
     /// A scene's Build makes its root objects (see Build.cs); what it leaves unset is filled as a
     /// scene file would fill it. A prefab's Build ends with Engine.FillSerializedFields(root) for
