@@ -42,12 +42,14 @@ public class TavernUIController : MonoBehaviour
         {
             GameObject[] panels = { AdsConfirmPanel, AdsGiftPanel, GnomeGiftPanel, RecipeGiftPanel, HunterSelectionPanel,
                 MapSelectedPanel, HunterWaitingPanel, HunterWarningPanel, HunterGiftPanel, NoEnergyPanel, RateUsPanel, DailyLoginPanel };
+            // The tutorials are left out: theirs holds the tavern busy from the start of a new game,
+            // which would keep the opening story from ever starting.
             foreach (GameObject panel in panels)
             {
                 if (panel.activeSelf)
                     return true;
             }
-            return TutorialController.IsUIOpened;
+            return false;
         }
     }
 
