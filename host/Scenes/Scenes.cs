@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    /// <summary>
+    /// The build settings: every scene, one line each in build order (the first one starts the
+    /// game), then every prefab Resources.Load finds, one line each:
+    ///     SceneManager.Define("Kitchen", KitchenScene.Build);   // host/Scenes/Kitchen.cs
+    ///     Resources.Define("Tutorial/First Weapon", FirstWeaponPrefab.Build);   // returns its root
+    /// A scene's Build makes its root objects (see Build.cs); what it leaves unset is filled as a
+    /// scene file would fill it. A prefab's Build ends with Engine.FillSerializedFields(root) for
+    /// the same.
+    /// </summary>
+    public static class Scenes
+    {
+        public static void Define()
+        {
+            SceneManager.Define("Boot", BootScene.Build);
+            SceneManager.Define("Comic", ComicScene.Build);
+            SceneManager.Define("Tavern", TavernScene.Build);
+        }
+    }
+}
