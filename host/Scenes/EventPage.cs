@@ -1,167 +1,171 @@
-// The Event Page scene (Endless Tower and Coin Collector) and the persistent event services.
 using Renvetra.Localize;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static Host.Build;
 
-public static class EventPageScene
+namespace Host
 {
-    public const string Name = "EventPage";
-
-    public static void Define()
-    {
-        SceneManager.Define(Name, Build);
-    }
-
     /// <summary>
-    /// The objects that live across scenes: the coin event counter, the prize server connection
-    /// (pointed at serverUrl) and the Facebook sign-in. Part of the boot scene.
+    /// The Event Page: the Endless Tower's chances and next floor, the two event leaderboards, the
+    /// event info, the prize table and the prizes to claim. BuildServices makes the persistent event
+    /// objects the boot scene holds.
     /// </summary>
-    public static void BuildServices(string serverUrl)
+    public static class EventPageScene
     {
-        var services = new GameObject("Event Services");
-        services.AddComponent<CoinEventController>();
-        var conn = services.AddComponent<LBPrizeConn>();
-        conn.PrizeLink = serverUrl + "/dc_get_prize.php";
-        conn.PrizeListLink = serverUrl + "/dc_prize_list.php";
-        conn.ScoreLink = serverUrl + "/dc_post_score.php";
-        services.AddComponent<LBPrizeController>().PrizeConn = conn;
-        services.AddComponent<FBController>();
-    }
-
-    static void Build()
-    {
-        var root = new GameObject("Event Page");
-        var ui = root.AddComponent<EventPageUIController>();
-        root.AddComponent<EventBattleController>();
-
-        ui.LoadingPanel = Child(root, "Loading", true);
-        ui.EventPage = Child(root, "Page", false);
-        GameObject page = ui.EventPage;
-
-        ui.ErrorPanel = Child(root, "Error Panel", false);
-        ui.ErrorViewer = ui.ErrorPanel.AddComponent<ErrorViewer>();
-        ui.ErrorViewer.ErrorText = Add<LocalizeLabel>(ui.ErrorPanel, "Error");
-        ui.ErrorViewer.ErrorCodeText = Add<Text>(ui.ErrorPanel, "Error Code");
-
-        ui.EventResetPanel = Child(root, "Event Reset Panel", false);
-
-        ui.BattlePanel = Child(page, "Battle Panel", false);
-        ui.BattleViewer = ui.BattlePanel.AddComponent<EventBattleViewer>();
-        ui.BattleViewer.Chance = new GameObject[3];
-        for (int i = 0; i < 3; i++)
+        /// <summary>
+        /// The coin event counter, the prize server connection and the Facebook sign-in, kept
+        /// across scenes.
+        /// </summary>
+        public static void BuildServices()
         {
-            ui.BattleViewer.Chance[i] = Child(ui.BattlePanel, "Chance " + (i + 1), false);
+            GameObject services = Object("Event Services");
+            services.AddComponent<CoinEventController>();
+            LBPrizeConn conn = services.AddComponent<LBPrizeConn>();
+            conn.PrizeLink = Settings.OnServer(conn.PrizeLink);
+            conn.PrizeListLink = Settings.OnServer(conn.PrizeListLink);
+            conn.ScoreLink = Settings.OnServer(conn.ScoreLink);
+            services.AddComponent<LBPrizeController>().PrizeConn = conn;
+            services.AddComponent<FBController>();
         }
 
-        ui.NextFloorPanel = Child(page, "Next Floor Panel", false);
-        var next = ui.NextFloorViewer = ui.NextFloorPanel.AddComponent<NextFloorViewer>();
-        next.FloorLevel = Add<LocalizeLabel>(ui.NextFloorPanel, "Floor");
-        next.MonsterName = Add<LocalizeLabel>(ui.NextFloorPanel, "Monster");
-        next.Health = Add<Text>(ui.NextFloorPanel, "Health");
-        next.WeaponLevelContainer = Child(ui.NextFloorPanel, "Weapon Level", false);
-        next.WeaponLevel = Add<Text>(next.WeaponLevelContainer, "Level");
-        next.NextButton = Add<Button>(ui.NextFloorPanel, "Go");
-        next.WeaponRepo = Add<WeaponRepo>(ui.NextFloorPanel, "Weapons");
-        next.WeaponRepo.WeaponIcons = Sprites("Weapon", 1);
-        next.MonsterRepo = Add<MonsterBookRepo>(ui.NextFloorPanel, "Monsters");
-        next.MonsterRepo.Avatars = Sprites("Monster", 1);
-
-        ui.ChanceWarningPanel = Child(root, "Chance Warning Panel", false);
-        ui.ChanceWarningViewer = ui.ChanceWarningPanel.AddComponent<ChanceWarningViewer>();
-        ui.ChanceWarningViewer.NeededDiamondText = Add<Text>(ui.ChanceWarningPanel, "Needed");
-        ui.ChanceWarningViewer.CurrentDiamondText = Add<Text>(ui.ChanceWarningPanel, "Elixir");
-
-        ui.PrizeInfoViewer = Add<PrizeInfoViewer>(page, "Prize Info");
-        GameObject prizeInfo = ui.PrizeInfoViewer.gameObject;
-        ui.PrizeInfoViewer.Icons = Sprites("Prize", 2);
-        ui.PrizeInfoViewer.Error = Child(prizeInfo, "Error", false);
-        ui.PrizeInfoViewer.Items = new PrizeInfoItem[5];
-        for (int i = 0; i < 5; i++)
+        public static void Build()
         {
-            var item = ui.PrizeInfoViewer.Items[i] = Add<PrizeInfoItem>(prizeInfo, "Prize " + (i + 1));
-            item.Rank = Add<Text>(item.gameObject, "Rank");
-            item.Amount = Add<Text>(item.gameObject, "Amount");
-            item.Icon = Add<Image>(item.gameObject, "Icon");
+            GameObject canvas = Object("Canvas");
+            EventPageUIController ui = canvas.AddComponent<EventPageUIController>();
+            canvas.AddComponent<EventBattleController>();
+
+            ui.LoadingPanel = Object("Loading", canvas);
+            Text("Message", ui.LoadingPanel, "Loading...");
+            GameObject page = ui.EventPage = Object("Page", canvas, false);
+            if (SceneController.Instance != null) Button("Back", page, SceneController.Instance, "MoveToTavern", "Back");
+
+            ui.ErrorPanel = Object("Error", canvas, false);
+            ErrorViewer error = ui.ErrorViewer = ui.ErrorPanel.AddComponent<ErrorViewer>();
+            error.ErrorText = Add<LocalizeLabel>("Message", ui.ErrorPanel);
+            error.ErrorCodeText = Text("Code", ui.ErrorPanel);
+            Button("Retry", ui.ErrorPanel, error, "Retry", "Retry");
+
+            ui.EventResetPanel = Object("Event Reset", canvas, false);
+            Text("Message", ui.EventResetPanel, "A new event period has begun.");
+            Button("OK", ui.EventResetPanel, ui, "DisplayEventReset", "OK");
+
+            ui.BattlePanel = Object("Endless Tower", page, false);
+            EventBattleViewer battle = ui.BattleViewer = ui.BattlePanel.AddComponent<EventBattleViewer>();
+            battle.Chance = new GameObject[3];
+            for (int i = 0; i < battle.Chance.Length; i++)
+            {
+                battle.Chance[i] = Object("Chance " + (i + 1), ui.BattlePanel, false);
+                Text("Label", battle.Chance[i], "Chance");
+            }
+            Button("Battle", ui.BattlePanel, battle, "GoToBattle", "Battle");
+
+            ui.NextFloorPanel = Object("Next Floor", page, false);
+            NextFloorViewer next = ui.NextFloorViewer = ui.NextFloorPanel.AddComponent<NextFloorViewer>();
+            next.FloorLevel = Add<LocalizeLabel>("Floor", ui.NextFloorPanel);
+            next.MonsterName = Add<LocalizeLabel>("Monster", ui.NextFloorPanel);
+            next.MonsterIcon = Add<Image>("Monster Icon", ui.NextFloorPanel);
+            next.Health = Text("Health", ui.NextFloorPanel);
+            next.WeaponIcon = Add<Image>("Weapon Icon", ui.NextFloorPanel);
+            next.WeaponLevelContainer = Object("Weapon Level", ui.NextFloorPanel, false);
+            next.WeaponLevel = Text("Level", next.WeaponLevelContainer);
+            next.WeaponRepo = Add<WeaponRepo>("Weapon Icons", ui.NextFloorPanel);
+            next.WeaponRepo.WeaponIcons = Sprites("Weapon", 4);
+            next.MonsterRepo = Add<MonsterBookRepo>("Monster Avatars", ui.NextFloorPanel);
+            next.MonsterRepo.Avatars = Sprites("Monster", 4);
+            next.NextButton = Button("Go", ui.NextFloorPanel, next, "GoToBattle", "Go");
+
+            ui.ChanceWarningPanel = Object("Chance Warning", canvas, false);
+            ChanceWarningViewer warning = ui.ChanceWarningViewer = ui.ChanceWarningPanel.AddComponent<ChanceWarningViewer>();
+            Text("Message", ui.ChanceWarningPanel, "No chances left. Buy one with an elixir?");
+            warning.NeededDiamondText = Text("Price", ui.ChanceWarningPanel);
+            warning.CurrentDiamondText = Text("Elixir", ui.ChanceWarningPanel);
+            Button("Buy", ui.ChanceWarningPanel, warning, "BuyChance", "Buy");
+            Button("Close", ui.ChanceWarningPanel, ui, "DisplayChanceWarningPanel", "Close");
+
+            EventInfoViewer info = ui.EventInfoViewer = Add<EventInfoViewer>("Event Info", page);
+            info.HighScore = Text("High Score", info.gameObject);
+            info.Period = Text("Period", info.gameObject);
+
+            LeaderboardViewer board = ui.LeaderboardViewer = Add<LeaderboardViewer>("Leaderboard", page);
+            board.Title = Add<LocalizeLabel>("Title", board.gameObject);
+            board.EndlessButton = Button("Endless Tower", board.gameObject, board, "DisplayEndless", "Endless Tower");
+            board.CoinButton = Button("Coin Collector", board.gameObject, board, "DisplayCoin", "Coin Collector");
+            board.EndlessList = Object("Endless List", board.gameObject, false);
+            board.EndlessViewer = RankList("Endless Ranks", board.EndlessList, board.gameObject);
+            board.CoinList = Object("Coin List", board.gameObject, false);
+            board.CoinViewer = RankList("Coin Ranks", board.CoinList, board.gameObject);
+
+            PrizeInfoViewer prizes = ui.PrizeInfoViewer = Add<PrizeInfoViewer>("Prizes", page);
+            prizes.Icons = Sprites("Prize", 2);
+            prizes.Error = Object("Error", prizes.gameObject, false);
+            Text("Message", prizes.Error, "No prizes.");
+            prizes.Items = new PrizeInfoItem[5];
+            for (int i = 0; i < prizes.Items.Length; i++)
+            {
+                PrizeInfoItem item = prizes.Items[i] = Add<PrizeInfoItem>("Prize " + (i + 1), prizes.gameObject, false);
+                item.Rank = Text("Rank", item.gameObject);
+                item.Amount = Text("Amount", item.gameObject);
+                item.Icon = Add<Image>("Icon", item.gameObject);
+            }
+
+            ui.ClaimPrizePanel = Object("Claim Prize", canvas, false);
+            ClaimPrizeViewer claim = ui.ClaimPrizeViewer = ui.ClaimPrizePanel.AddComponent<ClaimPrizeViewer>();
+            Text("Title", ui.ClaimPrizePanel, "Event prizes");
+            claim.TowerPrize = ClaimItem("Endless Tower", ui.ClaimPrizePanel);
+            claim.CoinPrize = ClaimItem("Coin Collector", ui.ClaimPrizePanel);
+            Button("Claim", ui.ClaimPrizePanel, claim, "Claim", "Claim").onClick.AddPersistentListener(ui, "CloseClaimPrize");
+
+            EventTutorialController tutorial = ui.TutorialController = Add<EventTutorialController>("Tutorial", canvas);
+            tutorial.TutorialParent = tutorial.gameObject;
+            // The tutorial prefab's contents, already in place (the controller loads it only when missing).
+            EndlessTutorialViewer viewer = tutorial.EndlessTowerTutorial = Add<EndlessTutorialViewer>("Endless Tower Tutorial", tutorial.gameObject);
+            viewer.IntroductionPanel = Object("Introduction", viewer.gameObject, false);
+            viewer.IntroductionPopUp = viewer.IntroductionPanel.AddComponent<PopUpAnimator>();
+            Text("Message", viewer.IntroductionPanel, "Climb the Endless Tower: each floor's monster is stronger, your HP carries over, and the score counts on the weekly board.");
+            Button("Close", viewer.IntroductionPanel, viewer, "CloseTutorial", "Close");
         }
 
-        ui.ClaimPrizePanel = Child(root, "Claim Prize Panel", false);
-        ui.ClaimPrizeViewer = ui.ClaimPrizePanel.AddComponent<ClaimPrizeViewer>();
-        ui.ClaimPrizeViewer.TowerPrize = ClaimItem(ui.ClaimPrizePanel, "Tower Prize");
-        ui.ClaimPrizeViewer.CoinPrize = ClaimItem(ui.ClaimPrizePanel, "Coin Prize");
-
-        var board = ui.LeaderboardViewer = Add<LeaderboardViewer>(page, "Leaderboard");
-        board.Title = Add<LocalizeLabel>(board.gameObject, "Title");
-        board.EndlessButton = Add<Button>(board.gameObject, "Endless Tab");
-        board.CoinButton = Add<Button>(board.gameObject, "Coin Tab");
-        board.EndlessList = Child(board.gameObject, "Endless List", false);
-        board.EndlessViewer = RankList(board.EndlessList);
-        board.CoinList = Child(board.gameObject, "Coin List", false);
-        board.CoinViewer = RankList(board.CoinList);
-
-        var info = ui.EventInfoViewer = Add<EventInfoViewer>(page, "Event Info");
-        info.HighScore = Add<Text>(info.gameObject, "High Score");
-        info.Period = Add<Text>(info.gameObject, "Period");
-
-        var tutorial = ui.TutorialController = Add<EventTutorialController>(root, "Tutorial");
-        tutorial.TutorialParent = tutorial.gameObject;
-        var viewer = tutorial.EndlessTowerTutorial = Add<EndlessTutorialViewer>(tutorial.gameObject, "Endless Tower Tutorial");
-        viewer.IntroductionPanel = Child(viewer.gameObject, "Introduction", false);
-        viewer.IntroductionPopUp = viewer.IntroductionPanel.AddComponent<PopUpAnimator>();
-    }
-
-    static ClaimPrizeItem ClaimItem(GameObject parent, string name)
-    {
-        var item = Add<ClaimPrizeItem>(parent, name);
-        item.Rank = Add<Text>(item.gameObject, "Rank");
-        item.Point = Add<Text>(item.gameObject, "Score");
-        item.AmountPrize = Add<Text>(item.gameObject, "Amount");
-        item.PrizeIcon = Add<Image>(item.gameObject, "Icon");
-        return item;
-    }
-
-    static LBRankViewer RankList(GameObject list)
-    {
-        var viewer = list.AddComponent<LBRankViewer>();
-        viewer.Items = new LBRankItem[10];
-        for (int i = 0; i < viewer.Items.Length; i++)
+        static ClaimPrizeItem ClaimItem(string name, GameObject parent)
         {
-            viewer.Items[i] = RankItem(list, "Row " + (i + 1));
+            ClaimPrizeItem item = Add<ClaimPrizeItem>(name, parent, false);
+            item.Rank = Text("Rank", item.gameObject);
+            item.Point = Text("Score", item.gameObject);
+            item.AmountPrize = Text("Amount", item.gameObject);
+            item.PrizeIcon = Add<Image>("Icon", item.gameObject);
+            return item;
         }
-        viewer.PlayerData = RankItem(list, "You");
-        return viewer;
-    }
 
-    static LBRankItem RankItem(GameObject parent, string name)
-    {
-        var item = Add<LBRankItem>(parent, name);
-        item.Rank = Add<Text>(item.gameObject, "Rank");
-        item.Name = Add<Text>(item.gameObject, "Name");
-        item.Score = Add<Text>(item.gameObject, "Score");
-        item.PlayerHighlight = Child(item.gameObject, "Highlight", false);
-        return item;
-    }
-
-    static Sprite[] Sprites(string name, int count)
-    {
-        var sprites = new Sprite[count];
-        for (int i = 0; i < count; i++)
+        // The viewer sits outside its list, which is hidden while the other board shows.
+        static LBRankViewer RankList(string name, GameObject list, GameObject parent)
         {
-            sprites[i] = new Sprite { name = name + " " + i };
+            LBRankViewer viewer = Add<LBRankViewer>(name, parent);
+            viewer.Items = new LBRankItem[10];
+            for (int i = 0; i < viewer.Items.Length; i++)
+            {
+                viewer.Items[i] = RankItem("Row " + (i + 1), list);
+            }
+            viewer.PlayerData = RankItem("You", list);
+            return viewer;
         }
-        return sprites;
-    }
 
-    static GameObject Child(GameObject parent, string name, bool active)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        go.SetActive(active);
-        return go;
-    }
+        static LBRankItem RankItem(string name, GameObject parent)
+        {
+            LBRankItem item = Add<LBRankItem>(name, parent, false);
+            item.Rank = Text("Rank", item.gameObject);
+            item.Name = Text("Name", item.gameObject);
+            item.Score = Text("Score", item.gameObject);
+            item.PlayerHighlight = Object("Highlight", item.gameObject, false);
+            return item;
+        }
 
-    static T Add<T>(GameObject parent, string name) where T : Component
-    {
-        return Child(parent, name, true).AddComponent<T>();
+        static Sprite[] Sprites(string name, int count)
+        {
+            Sprite[] sprites = new Sprite[count];
+            for (int i = 0; i < count; i++)
+            {
+                sprites[i] = new Sprite { name = name + " " + i };
+            }
+            return sprites;
+        }
     }
 }
