@@ -407,7 +407,7 @@ public class EventDungeonController : MonoBehaviour
 
         _currentScore += Mathf.FloorToInt(multiplier);
 
-        var hPpercentage = Hero.Data.GetHPPercentage();
+        var hPpercentage = Hero.Data.GetHPPercentage() * 100;
 
         if (hPpercentage > 75)
         {
