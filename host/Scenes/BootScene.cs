@@ -23,6 +23,7 @@ namespace Host
             Add<MyAnalytics>("Analytics");
             Add<MyAds>("Ads");
             Add<OnyxController>("Onyx Controller").GameId = Settings.GameId;
+            EventPageScene.BuildServices();
 
             VersionManager version = Add<VersionManager>("Version Manager");
             version.XMLVersionLink = Settings.OnServer(version.XMLVersionLink);

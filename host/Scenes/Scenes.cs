@@ -19,6 +19,8 @@ namespace Host
             SceneManager.Define("Boot", BootScene.Build);
             SceneManager.Define("Comic", ComicScene.Build);
             SceneManager.Define("Tavern", TavernScene.Build);
+            SceneManager.Define("EventPage", EventPageScene.Build);
+            SceneManager.Define("EventDungeon", EventDungeonScene.Build);
         }
     }
 }

@@ -1,0 +1,44 @@
+using System;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class EventDungeonTest
+{
+    // Job 42: a tower floor fought to the end; the score goes to the board and the rank comes back.
+    [Fact]
+    public void TowerFloorWonSendsTheScoreAndTheRankComesBack()
+    {
+        using (var s = new EventSession()) {
+            for (int i = 0; i < 4; i++) {
+                int id = i;
+                Resources.Define("Dungeon/Monster" + id, () => { var m = new GameObject("Monster" + id).AddComponent<MonsterAnimator>(); m.Animation = m.gameObject.AddComponent<SkeletonAnimation>(); m.RareEffect = new GameObject("Rare"); m.RareEffect.transform.SetParent(m.transform); return m.gameObject; });
+                Resources.Define("Dungeon/BG" + id, () => new GameObject("BG" + id));
+            }
+            s.SignIn();
+            EventPageUIController ui = s.OpenEventPage();
+            EventSession.Tap(ui.BattlePanel, "Battle");
+            EventMonster monster = GameDataInitiator.Instance.EventMonsterList.EventMonsters[(int)EventSession.Player.EndlessTower.EventMonsterId];
+            EventSession.Tap(ui.NextFloorPanel, "Go");
+            Assert.True(EventSession.Run(() => SceneManager.GetActiveScene().name == "EventDungeon"));
+
+            EventDungeonUIController panels = null;
+            Assert.True(EventSession.Run(() => {
+                panels = EventDungeonUIController.Instance;
+                if (EventDungeonController.Instance != null) EventDungeonController.Instance.AttackEnemy();
+                return panels != null && (panels.WinningPanel.activeSelf || panels.LosePanel.activeSelf);
+            }, 120f));
+            Assert.True(panels.WinningPanel.activeSelf);
+            PlayerEndlessTower tower = EventSession.Player.EndlessTower;
+            Assert.Equal(2, (int)tower.Floor);
+            // Points, the speed bonus (x2, x1.6, x1.3 or none) and the HP bonus (over 75%: 10, over 50%: 5, else 3).
+            int point = (int)monster.Point;
+            long hpBonus = tower.HPPercentage > 75 ? 10 : tower.HPPercentage > 50 ? 5 : 3;
+            Assert.Contains(tower.Score - hpBonus - point, new long[] { point * 2, (long)Math.Floor(point * 1.6f), (long)Math.Floor(point * 1.3f), point });
+            Assert.Equal(tower.Score.ToString(), panels.WinViewer.Score.text);
+            Assert.Equal((long)tower.Score, OnyxController.Instance.TowerBoard.YourScore);
+            Assert.Equal(1, OnyxController.Instance.TowerBoard.YourRank);
+        }
+    }
+}
