@@ -34,7 +34,7 @@ public class FloorListController : MonoBehaviour
             Ingredient meat = GameDataInitiator.Instance.IngredientsList.GetIngredient(monster.IngredientId);
             Equip equip = GameDataInitiator.Instance.EquipList.Equips[floor.EquipId];
 
-            FloorItemViewer item = Instantiate(FloorItem, FloorParent, false);
+            FloorItemViewer item = Instantiate(FloorItem, FloorParent);
             item.gameObject.SetActive(true);
             item.SetDungeon(floor.Id, floor.Name, meat.Id, BackgroundRepo.GetPreview(floor.BackgroundId),
                 MonsterRepo.GetAvatar(monster.Id), WeaponRepo.GetWeapon(equip.Id),

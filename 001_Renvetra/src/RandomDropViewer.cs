@@ -53,7 +53,11 @@ public class RandomDropViewer : MonoBehaviour
         {
             inventPopUp.ShowPopUp();
 
-            currentQty = Mathf.Min(currentQty + addedQtyPerIcon, total);
+            currentQty += addedQtyPerIcon;
+            if (currentQty > total)
+            {
+                currentQty = total;
+            }
             IconMover[i].gameObject.SetActive(true);
             IconMover[i].AnimateOut(currentQty);
             yield return new WaitForSeconds(0.1f);
