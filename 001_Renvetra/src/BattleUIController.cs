@@ -66,9 +66,6 @@ public class BattleUIController : MonoBehaviour
 
     private void Start()
     {
-        // The buttons show once StartBattle runs (after the tutorial or the rare intro).
-        ActivateActionButtons(false);
-        DangerBlock.SetActive(false);
         BattleController.Instance.OnEnemyHit += ShowEnemyDamage;
         BattleController.Instance.OnPlayerHit += ShowPlayerDamage;
     }

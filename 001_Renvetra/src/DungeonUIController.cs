@@ -66,18 +66,6 @@ public class DungeonUIController : MonoBehaviour
         }
     }
 
-    private void Start()
-    {
-        // Only the battle shows at first; the prize notices show once the win gives them.
-        WinningPanel.SetActive(false);
-        SkipEventPanel.SetActive(false);
-        PrizePanel.SetActive(false);
-        LosePanel.SetActive(false);
-        RecipeReceived.SetActive(false);
-        DiamondReceived.SetActive(false);
-        ElixirReceived.SetActive(false);
-    }
-
     private void OnDestroy()
     {
         if (_instance == this)

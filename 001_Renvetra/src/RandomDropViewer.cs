@@ -1,4 +1,5 @@
 using System.Collections;
+using Renvetra.Localize;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,6 +10,7 @@ using UnityEngine.UI;
 public class RandomDropViewer : MonoBehaviour
 {
     public Image Icon;
+    public LocalizeLabel ItemName;
     public Text QuantityText;
     public IngredientUIMover[] IconMover;
 
@@ -21,6 +23,7 @@ public class RandomDropViewer : MonoBehaviour
         Ingredient item = GameDataInitiator.Instance.IngredientsList.GetIngredient(id);
         Sprite icon = IngredientResourcesRepository.Instance.GetIngredientSprite(item.SpriteId);
         Icon.sprite = icon;
+        ItemName.SetKey("ING_NAME_" + id);
 
         for (int i = 0; i < IconMover.Length; i++)
         {

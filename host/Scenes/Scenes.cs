@@ -15,6 +15,7 @@ namespace Host
             SceneManager.Define("Boot", BootScene.Build);
             SceneManager.Define("Comic", ComicScene.Build);
             SceneManager.Define("Tavern", TavernScene.Build);
+            DungeonScene.Define();
         }
     }
 }
