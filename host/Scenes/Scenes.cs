@@ -21,6 +21,7 @@ namespace Host
             SceneManager.Define("Tavern", TavernScene.Build);
             SceneManager.Define("EventPage", EventPageScene.Build);
             SceneManager.Define("EventDungeon", EventDungeonScene.Build);
+            DungeonScene.Define();
         }
     }
 }
