@@ -61,9 +61,9 @@ public class CoinShopController : MonoBehaviour {
 			if(i < Items.Length){
 				Items[i] = new BMItem();
 				Items[i].DiamondPrice = DiamondNeeded[i];
-				// Truncates toward zero, e.g. level 15 gives 18000 * 4.2 = 75600 coins for the
-				// second pack.
-				Items[i].Quantity = (int) (basePrice * PriceMultiplier[i]);
+				// Rounded to the coin, as 4.2f is not exact: level 15 gives 18000 * 4.2 = 75600 coins
+				// for the second pack.
+				Items[i].Quantity = Mathf.RoundToInt(basePrice * PriceMultiplier[i]);
 			}
 		}
 	}

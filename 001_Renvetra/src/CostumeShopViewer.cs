@@ -217,7 +217,7 @@ public class CostumeShopViewer : MonoBehaviour
             {
                 if(i < _tailorIds.Count)
                 {
-                    CostumeItems[i].SetId(_tailorIds[j], _tailorIds[i] , CostumeRepo.GetAvatar(_tailorIds[j]));
+                    CostumeItems[i].SetId(_tailorIds[j], _tailorIds[i] , CostumeRepo.GetAvatar(_tailorIds[j] + 1));
                 }
                 else
                 {

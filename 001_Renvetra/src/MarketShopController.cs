@@ -29,34 +29,39 @@ public class MarketShopController : MonoBehaviour
 
     public void BuyIngredient(ObscuredInt ingredientId, ObscuredInt price, ObscuredInt quantity)
     {
-        if (!PayMoney(price))
+        if (!Pay(price, false))
             return;
 
         PlayerDataController.Instance.Inventory.AddIngredient(ingredientId, quantity);
+        Bought("ingredient " + ingredientId + " x" + quantity);
     }
 
     public void BuyEquip(int equipId, int price)
     {
-        if (!PayMoney(price))
+        if (!Pay(price, false))
             return;
 
         PlayerDataController.Instance.PlayerData.AddEquipment(equipId);
+        Bought("equip " + equipId + " (level " + PlayerDataController.Instance.PlayerData.GetEquipLevel(equipId) + ")");
     }
 
     public void BuyRecipe(int recipeId, ObscuredInt price)
     {
-        if (!PayMoney(price))
+        if (!Pay(price, false))
             return;
 
         PlayerDataController.Instance.Inventory.AddRecipe(recipeId);
+        Bought("recipe " + recipeId);
     }
 
     public void BuyMap(int mapId, int price)
     {
-        if (!PayMoney(price))
+        if (!Pay(price, false))
             return;
 
-        HunterMarketController.Instance.MyHunter.UpgradeMap(mapId);
+        Hunter hunter = HunterMarketController.Instance.MyHunter;
+        hunter.UpgradeMap(mapId);
+        Bought("map " + mapId + " (level " + hunter.GetMapLevel(mapId) + ")");
     }
 
     public void BuyCostume(int tailorId)
@@ -64,10 +69,11 @@ public class MarketShopController : MonoBehaviour
         if (PlayerDataController.Instance.Tailor.HasTailor(tailorId))
             return;
 
-        if (!PayDiamond(GameDataInitiator.Instance.TailorList.Tailors[tailorId].Price))
+        if (!Pay(GameDataInitiator.Instance.TailorList.Tailors[tailorId].Price, true))
             return;
 
         PlayerDataController.Instance.Tailor.UnlockArmor(tailorId);
+        Bought("costume " + tailorId);
     }
 
     public void BuyFairySkin(int skinId)
@@ -75,35 +81,37 @@ public class MarketShopController : MonoBehaviour
         if (PlayerDataController.Instance.Skin.HasSkin(skinId))
             return;
 
-        if (!PayDiamond(GameDataInitiator.Instance.FairySkinList.Fairies[skinId].Price))
+        if (!Pay(GameDataInitiator.Instance.FairySkinList.Fairies[skinId].Price, true))
             return;
 
         PlayerDataController.Instance.Skin.UnlockSkins(skinId);
+        Bought("fairy skin " + skinId);
     }
 
-    private bool PayMoney(int price)
+    /// <summary>
+    /// Takes price in coins, or in diamonds when isDiamond; false, taking nothing, when the player
+    /// holds less.
+    /// </summary>
+    private bool Pay(int price, bool isDiamond)
     {
         PlayerData data = PlayerDataController.Instance.PlayerData;
-        if (data.Money < price)
+        int held = isDiamond ? (int)data.PremiumMoney : (int)data.Money;
+        if (held < price)
         {
-            Debug.Log("Not enough money: " + price + " needed, " + data.Money + " held");
+            Debug.Log("Not enough " + (isDiamond ? "diamonds" : "coins") + ": " + price + " needed, " + held + " held");
             return false;
         }
 
-        data.AddMoney(-price);
+        if (isDiamond)
+            data.AddPremiumMoney(-price);
+        else
+            data.AddMoney(-price);
         return true;
     }
 
-    private bool PayDiamond(int price)
+    private void Bought(string item)
     {
         PlayerData data = PlayerDataController.Instance.PlayerData;
-        if (data.PremiumMoney < price)
-        {
-            Debug.Log("Not enough diamonds: " + price + " needed, " + data.PremiumMoney + " held");
-            return false;
-        }
-
-        data.AddPremiumMoney(-price);
-        return true;
+        Debug.Log("Bought " + item + "; coins " + data.Money + ", diamonds " + data.PremiumMoney);
     }
 }
