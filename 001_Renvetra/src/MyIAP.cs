@@ -80,7 +80,10 @@ public class MyIAP
         Buy(OfferProduct(isMaxOffer, id), () =>
         {
             GiveGifts(types, qty);
-            PlayerDataController.Instance.Offer.CheckCurrentOffer();
+            // A bought offer is over: its day counts as spent, which ends it.
+            PlayerSpecialOffer offer = PlayerDataController.Instance.Offer;
+            offer.OfferStartTime = System.DateTime.UtcNow.AddDays(-1).ToString();
+            offer.CheckCurrentOffer();
             OnOfferBought();
         });
     }

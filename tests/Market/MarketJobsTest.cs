@@ -1,0 +1,175 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The market's jobs, from the buttons of the market scene the host builds.
+public class MarketJobsTest
+{
+    // A started game moved on to the market, with coins and diamonds to spend.
+    static BootSession Market(int coins, int diamonds)
+    {
+        var s = new BootSession().SkipComic();
+        s.Start();
+        s.Player.PlayerData.AddMoney(coins);
+        s.Player.PlayerData.AddPremiumMoney(diamonds - (int)s.Player.PlayerData.PremiumMoney);
+        s.Type("call SceneController.MoveToMarket");
+        Assert.Equal("Market", s.Scene);
+        return s;
+    }
+
+    static T Row<T>(System.Func<T, bool> which) where T : Component
+    {
+        return Object.FindObjectsOfType<T>().First(which);
+    }
+
+    static PlayerData Data { get { return PlayerDataController.Instance.PlayerData; } }
+
+    [Fact]
+    public void GroceryRefusesABundleTheCoinsDoNotCoverAndSellsItWhenTheyDo()
+    {
+        using (var s = Market(0, 0))
+        {
+            GroceryItemViewer row = Row<GroceryItemViewer>(r => r.IngredientId >= 0 && !r.LockPanel.activeSelf);
+            int price = int.Parse(row.Price.text);
+
+            row.Buy();
+            Assert.Equal(0, (int)Data.Money);
+            Assert.Equal(0, s.Player.Inventory.GetIngredientQty(row.IngredientId));
+
+            Data.AddMoney(price + 5);
+            row.Buy();
+            Assert.Equal(5, (int)Data.Money);
+            Assert.Equal(10, s.Player.Inventory.GetIngredientQty(row.IngredientId));
+        }
+    }
+
+    [Fact]
+    public void BlacksmithUpgradesTheSwordAndSellsTheNextWeaponOnceUnlocked()
+    {
+        using (var s = Market(1000, 0))
+        {
+            s.Type("tap Blacksmith Tab");
+            BlacksmithItem sword = Row<BlacksmithItem>(r => r.EquipId == 0);
+            int price = int.Parse(sword.Price.text);
+            sword.ClickBuy();
+            Assert.Equal(2, Data.GetEquipLevel(0));
+            Assert.Equal(1000 - price, (int)Data.Money);
+
+            Data.AddExp(100);
+            BlacksmithItem pike = Row<BlacksmithItem>(r => r.EquipId == 1);
+            pike.ClickBuy();
+            Assert.Equal(1, Data.GetEquipLevel(1));
+            Assert.True(Data.UnlockEquips[1]);
+        }
+    }
+
+    [Fact]
+    public void RecipeShopTeachesARecipeForItsDishPrice()
+    {
+        using (var s = Market(1000, 0))
+        {
+            s.Type("tap Recipes Tab");
+            RecipeShopItem row = Row<RecipeShopItem>(r => r.RecipeId >= 0 && !r.LockPanel.activeSelf);
+            Assert.False(s.Player.Inventory.RecipeUnlock[row.RecipeId]);
+            int price = int.Parse(row.Price.text);
+            row.Buy();
+            Assert.True(s.Player.Inventory.RecipeUnlock[row.RecipeId]);
+            Assert.Equal(1000 - price, (int)Data.Money);
+            Assert.True(row.LearnedIcon.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void CartographerSellsAMapThenRaisesItsLevelInTheHuntersSave()
+    {
+        using (var s = Market(1000, 0))
+        {
+            s.Type("tap Maps Tab");
+            MapShopItem row = Row<MapShopItem>(r => r.MapId == 0);
+            row.ClickBuy();
+            row.ClickBuy();
+            var hunter = new Hunter();
+            hunter.Init();
+            Assert.Equal(2, hunter.GetMapLevel(0));
+            Assert.Equal(1000 - 100 - 150, (int)Data.Money);
+            Assert.Equal("1", row.LevelText.text);
+        }
+    }
+
+    [Fact]
+    public void TailorSellsACostumeForDiamondsAndItIsWornFromItsRow()
+    {
+        using (var s = Market(0, 100))
+        {
+            s.Type("tap Tailor Tab");
+            CostumeShopItemViewer row = Row<CostumeShopItemViewer>(r => r.Id == 3);
+            row.ClickBuy();
+            MarketUIController.Instance.ConfirmViewer.Buy();
+            Assert.True(s.Player.Tailor.HasTailor(3));
+            Assert.Equal(100 - 60, (int)Data.PremiumMoney);
+            Assert.False(MarketUIController.Instance.ConfirmPanel.activeSelf);
+
+            row.ChangeCostumButton.onClick.Invoke();
+            Assert.Equal(3, (int)s.Player.Tailor.EquippedArmor);
+        }
+    }
+
+    [Fact]
+    public void TailorSellsAFairySkinForDiamondsAndItIsWornFromItsRow()
+    {
+        using (var s = Market(0, 100))
+        {
+            s.Type("tap Tailor Tab");
+            s.Type("tap Fairy Skins Tab");
+            FairyShopItemViewer row = Row<FairyShopItemViewer>(r => r.Id == 1);
+            int price = int.Parse(row.Price.text);
+            row.ClickBuy();
+            MarketUIController.Instance.ConfirmViewer.Buy();
+            Assert.True(s.Player.Skin.HasSkin(1));
+            Assert.Equal(100 - price, (int)Data.PremiumMoney);
+
+            row.ChangeFairySkinButton.onClick.Invoke();
+            Assert.Equal(1, (int)s.Player.Skin.EquippedSkin);
+        }
+    }
+
+    [Fact]
+    public void BlackMarketSellsElixirsAndCoinsForDiamonds()
+    {
+        using (var s = Market(0, 60))
+        {
+            s.Type("tap Black Market Tab");
+            MarketUIController ui = MarketUIController.Instance;
+            int elixir = s.Player.PlayerEnergy.Elixir;
+
+            ui.ElixirViewer.Items[0].ClickBuy();
+            Assert.True(ui.ConfirmPanel.activeSelf);
+            ui.ConfirmViewer.Buy();
+            Assert.Equal(elixir + 1, (int)s.Player.PlayerEnergy.Elixir);
+            Assert.Equal(50, (int)Data.PremiumMoney);
+
+            ui.CoinViewer.Items[0].ClickBuy();
+            ui.ConfirmViewer.Buy();
+            Assert.Equal(15000, (int)Data.Money);
+            Assert.Equal(0, (int)Data.PremiumMoney);
+            Assert.False(ui.CoinViewer.Items[0].BuyButton.interactable);
+        }
+    }
+
+    [Fact]
+    public void ALevelUpBadgesTheBlacksmithAndOpeningTheTabClearsIt()
+    {
+        using (var s = Market(0, 0))
+        {
+            var badges = Object.FindObjectOfType<MarketShopsNotifViewer>();
+            Assert.False(badges.BSNotif.activeSelf);
+
+            // Level 2 opens the pike, the next weapon after the owned sword.
+            Data.AddExp(100);
+            Assert.True(badges.BSNotif.activeSelf);
+            s.Type("tap Blacksmith Tab");
+            Assert.False(badges.BSNotif.activeSelf);
+            Assert.DoesNotContain("\"HasNewEquip\":true", (string)LocalStorageRepository.GetString("mr_bs_shop_notif"));
+        }
+    }
+}
