@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Billing;
 using Xunit;
 
@@ -24,6 +26,69 @@ public class PurchaseTest
             s.Type("tap Shop/Pack 1/Buy");
             Assert.Equal(diamonds + 550, (int)data.PremiumMoney);
             Assert.Equal(550, (int)data.PremiumByIAP);
+        }
+    }
+
+    [Fact]
+    public void SpecialOfferGivesItsGiftsOnlyWhenPaidAndThenEnds()
+    {
+        using (var s = new BootSession().SkipComic())
+        {
+            s.Start();
+            PlayerData data = s.Player.PlayerData;
+            // Level 3 starts its offer: 20 diamonds and 500 coins.
+            data.AddExp(150);
+            s.Type("call SceneController.MoveToMarket");
+            MyIAP iap = DiamondShop.Instance.IAP;
+            int bought = 0;
+            iap.OnOfferBought += () => bought++;
+            int diamonds = data.PremiumMoney, coins = data.Money;
+
+            iap.BuyOffer(false, 3);
+            Assert.Equal(diamonds, (int)data.PremiumMoney);
+            Assert.Equal(3, (int)s.Player.Offer.CurrentOfferId);
+
+            Store.PayNext();
+            iap.BuyOffer(false, 3);
+            Assert.Equal(diamonds + 20, (int)data.PremiumMoney);
+            Assert.Equal(coins + 500, (int)data.Money);
+            Assert.Equal(1, bought);
+            Assert.Equal(-1, (int)s.Player.Offer.CurrentOfferId);
+        }
+    }
+
+    [Fact]
+    public void StarterPackAndEventSaleGiveTheirPacksWhenPaid()
+    {
+        using (var s = new BootSession().SkipComic())
+        {
+            s.Start();
+            s.Type("call SceneController.MoveToMarket");
+            MyIAP iap = DiamondShop.Instance.IAP;
+            PlayerData data = s.Player.PlayerData;
+            int diamonds = data.PremiumMoney;
+            int starter = -1;
+            iap.OnStarterBought += id => starter = id;
+
+            // Pack 1: costume 5 and 50 diamonds.
+            iap.BuyStarterPack(1);
+            Assert.False(s.Player.Tailor.HasTailor(5));
+            Store.PayNext();
+            iap.BuyStarterPack(1);
+            Assert.True(s.Player.Tailor.HasTailor(5));
+            Assert.Equal(diamonds + 50, (int)data.PremiumMoney);
+            Assert.Equal(1, starter);
+
+            var pack = new SpecialOfferMax
+            {
+                GiftType = new[] { SpecialOfferLevelList.OfferGiftType.Elixir },
+                GiftQty = new CodeStage.AntiCheat.ObscuredTypes.ObscuredInt[] { 4 }
+            };
+            iap.Sale = new EventSale(DateTime.Now.AddDays(2), new List<SpecialOfferMax> { pack });
+            int elixir = s.Player.PlayerEnergy.Elixir;
+            Store.PayNext();
+            iap.BuyEventSale(0);
+            Assert.Equal(elixir + 4, (int)s.Player.PlayerEnergy.Elixir);
         }
     }
 }
