@@ -22,6 +22,7 @@ namespace Host
             SceneManager.Define("EventPage", EventPageScene.Build);
             SceneManager.Define("EventDungeon", EventDungeonScene.Build);
             DungeonScene.Define();
+            MarketScene.Define();
         }
     }
 }
