@@ -19,19 +19,7 @@ namespace Host
         public const int Floors = 4;
         const int DropSlots = 3;
 
-        public static void Define()
-        {
-            SceneManager.Define("Dungeon", Build);
-            for (int id = 0; id < Floors; id++)
-            {
-                int i = id;
-                Resources.Define("Dungeon/BG" + i, () => Object("BG" + i));
-                Resources.Define("Dungeon/Monster" + i, () => Monster("Monster" + i));
-            }
-            Resources.Define("Tutorial/Dungeon Tutorial", Tutorial);
-        }
-
-        static void Build()
+        public static void Build()
         {
             BattleController battle = Add<BattleController>("Battle");
             Add<DungeonBGRepository>("Background Repo");
@@ -223,15 +211,25 @@ namespace Host
             return drop;
         }
 
-        static GameObject Monster(string name)
+        /// <summary>
+        /// The floor's background and monster prefabs.
+        /// </summary>
+        public static void DefineFloor(int id)
         {
-            MonsterAnimator monster = Add<MonsterAnimator>(name);
+            Resources.Define("Dungeon/BG" + id, () => Object("BG" + id));
+            Resources.Define("Dungeon/Monster" + id, () => Monster(id));
+        }
+
+        static GameObject Monster(int id)
+        {
+            MonsterAnimator monster = Add<MonsterAnimator>("Monster" + id);
             monster.Animation = monster.gameObject.AddComponent<SkeletonAnimation>();
             monster.RareEffect = Object("Rare Aura", monster.gameObject, false);
+            Engine.FillSerializedFields(monster.gameObject);
             return monster.gameObject;
         }
 
-        static GameObject Tutorial()
+        public static GameObject Tutorial()
         {
             DungeonTutorial tutorial = Add<DungeonTutorial>("Dungeon Tutorial");
             tutorial.IntroductionPanel = Panel(tutorial.gameObject, "Introduction", out tutorial.IntroductionPopUp);

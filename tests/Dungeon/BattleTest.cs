@@ -1,0 +1,62 @@
+using System.Linq;
+using Analytics;
+using UnityEngine;
+using Xunit;
+
+public class BattleTest
+{
+    // Job 36: a fight on floor 0 with a perfect block, a counter after a charge and plain attacks, to a
+    // perfect win: energy spent, three stars, the meat drop, and on a later win the monster's recipe.
+    [Fact]
+    public void BlockChargeAndAttackWinAPerfectFightWithStarsDropsAndLaterTheRecipe()
+    {
+        using (var s = new DungeonSession())
+        {
+            int energy = s.Player.PlayerEnergy.Energy;
+            s.EnterFloor(0);
+            Assert.Equal("Dungeon", s.Scene);
+            Assert.Equal(energy - 1, (int)s.Player.PlayerEnergy.Energy);
+            Assert.True(s.UI.WinningPanel.activeSelf == false && BattleUIController.Instance.AttackButton.activeSelf);
+
+            // Defend just before the blow: a super block, no damage, and the monster is stunned.
+            s.UntilBlowIn(0.15f);
+            s.Type("tap Defend");
+            Engine.Run(0.3f);
+            s.Battle.HeroReleaseDefend();
+            Assert.Equal(100, (int)s.Battle.Hero.Data.Health);
+            Assert.Equal("stun", s.Enemy.MonsterAnimator.Animation.AnimationName);
+
+            // A stunned monster takes double damage.
+            s.Type("tap Attack");
+            Assert.True(s.Enemy.Data.Health <= 60 - 20);
+
+            // A full charge, then a strike just before the next blow: a counter that takes the blow.
+            s.Battle.Charge();
+            Engine.Run(2.2f);
+            int before = s.Enemy.Data.Health;
+            s.UntilBlowIn(0.15f);
+            s.Type("tap Attack");
+            Assert.True(before - s.Enemy.Data.Health >= 20);
+            Engine.Run(0.5f);
+            Assert.Equal(100, (int)s.Battle.Hero.Data.Health);
+
+            s.AttackToWin();
+            Assert.True(s.UI.WinningPanel.activeSelf && s.UI.SkipEventPanel.activeSelf);
+            Assert.Equal(3, (int)s.Player.PlayerData.DungeonStars[0]);
+            Assert.True(s.Player.Inventory.MonsterUnlock[0] && s.Player.Inventory.MonsterPerfect[0]);
+            // Slime jelly: 3 base, +2 for three stars.
+            Assert.Equal(5, s.Player.Inventory.GetIngredientQty(0));
+            Assert.Contains("battle dungeon=0 equip_level=1 result=1 revived=False", AnalyticsService.Events);
+
+            // The monster is known now, so a win may teach its recipe (7); here the roll is made sure.
+            GameDataInitiator.Instance.MonsterList.Monsters[0].RecipeChance = 1f;
+            s.EnterFloor(0);
+            s.AttackToWin();
+            Assert.True(s.Player.Inventory.RecipeUnlock[7]);
+            s.Type("tap Skip Event");
+            Engine.Run(1f);
+            Assert.True(s.UI.PrizePanel.activeSelf && s.UI.RecipeReceived.activeSelf);
+            Assert.Equal("Slime Pudding", s.UI.RecipeName.text);
+        }
+    }
+}
