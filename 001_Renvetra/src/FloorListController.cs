@@ -1,41 +1,38 @@
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Floor selection: builds one card per dungeon floor from the FloorItem template and opens the
-/// confirm popup for the card tapped. A floor opens once its weapon is owned; a locked floor whose
-/// weapon the player's level allows offers the way to the blacksmith instead.
+/// Floor selection: fills the map's floor cards, card i with floor i, and opens the confirm popup
+/// for the card tapped. A floor opens once its weapon is owned; a locked floor whose weapon the
+/// player's level allows offers the way to the blacksmith instead.
 /// </summary>
 public class FloorListController : MonoBehaviour
 {
-    public FloorItemViewer FloorItem;
-    public Transform FloorParent;
+    public FloorItemViewer[] Floors;
     public DungeonPreviewRepo BackgroundRepo;
     public MonsterBookRepo MonsterRepo;
     public WeaponRepo WeaponRepo;
 
-    private List<FloorItemViewer> _floors = new List<FloorItemViewer>();
-
-    public List<FloorItemViewer> Floors
-    {
-        get { return _floors; }
-    }
-
     IEnumerator Start()
     {
-        FloorItem.gameObject.SetActive(false);
         yield return new WaitUntil(() => PlayerDataController.Instance.IsLoaded);
 
         PlayerData playerData = PlayerDataController.Instance.PlayerData;
-        foreach (DungeonFloor floor in GameDataInitiator.Instance.FloorsList.Floors.Values)
+        for (int i = 0; i < Floors.Length; i++)
         {
+            // Cards past the data's floors stay hidden.
+            if (!GameDataInitiator.Instance.FloorsList.Floors.ContainsKey(i))
+            {
+                Floors[i].gameObject.SetActive(false);
+                continue;
+            }
+
+            DungeonFloor floor = GameDataInitiator.Instance.FloorsList.Floors[i];
             Monster monster = GameDataInitiator.Instance.MonsterList.Monsters[floor.MonsterId];
             Ingredient meat = GameDataInitiator.Instance.IngredientsList.GetIngredient(monster.IngredientId);
             Equip equip = GameDataInitiator.Instance.EquipList.Equips[floor.EquipId];
 
-            FloorItemViewer item = Instantiate(FloorItem, FloorParent);
-            item.gameObject.SetActive(true);
+            FloorItemViewer item = Floors[i];
             item.SetDungeon(floor.Id, floor.Name, meat.Id, BackgroundRepo.GetPreview(floor.BackgroundId),
                 MonsterRepo.GetAvatar(monster.Id), WeaponRepo.GetWeapon(equip.Id),
                 IngredientResourcesRepository.Instance.GetIngredientSprite(meat.SpriteId), equip.Id, playerData.DungeonStars[floor.Id]);
@@ -50,7 +47,6 @@ public class FloorListController : MonoBehaviour
             }
 
             item.OnFloorClicked += SelectFloor;
-            _floors.Add(item);
         }
     }
 

@@ -167,7 +167,7 @@ namespace Host
         /// The drop view: its component on an object that stays active, its stars and slots in the
         /// prize panel.
         /// </summary>
-        static ItemDropViewer ItemDrop(GameObject holder, GameObject panel, InventoryPopUpController inventory)
+        public static ItemDropViewer ItemDrop(GameObject holder, GameObject panel, InventoryPopUpController inventory)
         {
             inventory.InventoryPopUp = Object("Pop Up", inventory.gameObject, false);
             inventory.ItemIcon = Add<Image>("Icon", inventory.InventoryPopUp);
