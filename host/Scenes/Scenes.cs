@@ -23,6 +23,9 @@ namespace Host
             SceneManager.Define("EventDungeon", EventDungeonScene.Build);
             DungeonScene.Define();
             MarketScene.Define();
+            SceneManager.Define("Dungeon", DungeonScene.Build);
+            for (int id = 0; id < DungeonScene.Floors; id++) DungeonScene.DefineFloor(id);   // Dungeon/BG<id>, Dungeon/Monster<id>
+            Resources.Define("Tutorial/Dungeon Tutorial", DungeonScene.Tutorial);
         }
     }
 }
