@@ -1,5 +1,4 @@
 using System;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -11,11 +10,6 @@ public class EventDungeonTest
     public void TowerFloorWonSendsTheScoreAndTheRankComesBack()
     {
         using (var s = new EventSession()) {
-            for (int i = 0; i < 4; i++) {
-                int id = i;
-                Resources.Define("Dungeon/Monster" + id, () => { var m = new GameObject("Monster" + id).AddComponent<MonsterAnimator>(); m.Animation = m.gameObject.AddComponent<SkeletonAnimation>(); m.RareEffect = new GameObject("Rare"); m.RareEffect.transform.SetParent(m.transform); return m.gameObject; });
-                Resources.Define("Dungeon/BG" + id, () => new GameObject("BG" + id));
-            }
             s.SignIn();
             EventPageUIController ui = s.OpenEventPage();
             EventSession.Tap(ui.BattlePanel, "Battle");
