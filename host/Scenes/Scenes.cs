@@ -26,6 +26,11 @@ namespace Host
             SceneManager.Define("Dungeon", DungeonScene.Build);
             for (int id = 0; id < DungeonScene.Floors; id++) DungeonScene.DefineFloor(id);   // Dungeon/BG<id>, Dungeon/Monster<id>
             Resources.Define("Tutorial/Dungeon Tutorial", DungeonScene.Tutorial);
+            SceneManager.Define("Dungeon", DungeonScene.Build);
+            for (int id = 0; id < DungeonScene.Floors; id++) DungeonScene.DefineFloor(id);   // Dungeon/BG<id>, Dungeon/Monster<id>
+            Resources.Define("Tutorial/Dungeon Tutorial", DungeonScene.Tutorial);
+            SceneManager.Define("EventPage", EventPageScene.Build);
+            SceneManager.Define("EventDungeon", EventDungeonScene.Build);
         }
     }
 }
