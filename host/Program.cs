@@ -21,9 +21,12 @@ namespace Host
         const string Help =
             "call <Component>.<Method> [args]   call a public method on the active instance, as a button bound in the inspector\n" +
             "tap <path or name>                 tap a Button\n" +
+            "touch <object>[, <object>...]      a finger down for a frame over UI objects, the topmost first;\n" +
+            "                                   a Button among them is pressed in that frame\n" +
             "wait <seconds>                     let game time pass\n" +
             "show                               the visible texts, with their object paths\n" +
             "scene                              the scene on screen\n" +
+            "load <scene>                       open a scene as the editor does (the test scenes)\n" +
             "quit";
 
         // Game time run after a call or a tap, so its effects (a scene change, say) are there.
@@ -86,6 +89,10 @@ namespace Host
                         Tap(rest);
                         Advance(Settle);
                         break;
+                    case "touch":
+                        Touch(rest.Split(','));
+                        Advance(Settle);
+                        break;
                     case "wait":
                         Advance(float.Parse(rest, CultureInfo.InvariantCulture));
                         break;
@@ -94,6 +101,10 @@ namespace Host
                         break;
                     case "scene":
                         Console.WriteLine(SceneManager.GetActiveScene().name);
+                        break;
+                    case "load":
+                        SceneManager.LoadScene(rest);
+                        Advance(Settle);
                         break;
                     case "quit":
                         return false;
@@ -179,6 +190,31 @@ namespace Host
             if (found.Count > 1) throw new ArgumentException("Which one? " + string.Join(", ", found.Select(b => PathOf(b.transform))));
             if (!found[0].IsInteractable()) Console.WriteLine("(not interactable)");
             found[0].OnPointerClick(null);
+        }
+
+        /// <summary>
+        /// The touch is there only inside the next frame, so a Button under it is pressed from a
+        /// coroutine, in that frame, as a pointer-down trigger would call its method.
+        /// </summary>
+        static void Touch(string[] names)
+        {
+            Transform[] all = Object.FindObjectsOfType<Transform>();
+            List<GameObject> hits = new List<GameObject>();
+            foreach (string name in names.Select(n => n.Trim()))
+            {
+                Transform t = all.FirstOrDefault(a => PathOf(a) == name) ?? all.FirstOrDefault(a => a.name == name || PathOf(a).EndsWith("/" + name));
+                if (t == null) throw new ArgumentException("No active object " + name);
+                hits.Add(t.gameObject);
+            }
+            Input.SimulateTouch(Vector2.zero, TouchPhase.Began, hits.ToArray());
+            Button button = hits.Select(h => h.GetComponent<Button>()).FirstOrDefault(b => b != null);
+            if (button != null) button.StartCoroutine(Press(button));
+        }
+
+        static IEnumerator Press(Button button)
+        {
+            yield return null;
+            button.OnPointerClick(null);
         }
 
         static void Show()

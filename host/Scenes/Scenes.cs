@@ -19,6 +19,7 @@ namespace Host
             SceneManager.Define("Boot", BootScene.Build);
             SceneManager.Define("Comic", ComicScene.Build);
             SceneManager.Define("Tavern", TavernScene.Build);
+            TestScenes.Define();   // host/Scenes/TestScenes.cs
         }
     }
 }

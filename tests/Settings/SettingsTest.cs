@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Notifications;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class SettingsTest
+{
+    // A test scene opened as the host opens it (load <scene>), without the boot before it.
+    static void Open(string scene)
+    {
+        Engine.Reset();
+        Engine.PrefsFolder = Path.Combine(Path.GetTempPath(), "renvetra-settings-" + Guid.NewGuid().ToString("N"));
+        Host.Scenes.Define();
+        Host.Program.Run("load " + scene);
+    }
+
+    static List<string> Logs(Action run)
+    {
+        var logs = new List<string>();
+        Application.LogCallback log = (message, stack, type) => logs.Add(message);
+        Application.logMessageReceived += log;
+        try { run(); }
+        finally { Application.logMessageReceived -= log; }
+        return logs;
+    }
+
+    [Fact]
+    public void MusicAndSoundMutesFromTheSettingsPanelAreKeptForTheNextStart()
+    {
+        using (var s = new BootSession().SkipComic())
+        {
+            s.Start();
+            GameObject panel = Host.SettingsPanel.Build(Host.Build.Object("HUD"));
+            Engine.Step();
+            Assert.False(SoundManager.Instance.BGMSource.mute || SoundManager.Instance.SFXSource.mute);
+            panel.SetActive(true);
+            s.Type("tap Music");
+            s.Type("tap Sound");
+            Assert.True(SoundManager.Instance.BGMSource.mute && SoundManager.Instance.SFXSource.mute && SoundManager.Instance.VoiceSource.mute);
+
+            s.Start();
+            panel = Host.SettingsPanel.Build(Host.Build.Object("HUD"));
+            Engine.Step();
+            Assert.True(SoundManager.Instance.BGMSource.mute && SoundManager.Instance.SFXSource.mute);
+            Assert.True(panel.transform.Find("Music Off").gameObject.activeSelf);
+            Assert.Equal("v" + VersionManager.CURRENT_ANDROID_VERSION, panel.transform.Find("Version").GetComponent<UnityEngine.UI.Text>().text);
+
+            panel.SetActive(true);
+            s.Type("tap Music");
+            Assert.False(SoundManager.Instance.BGMSource.mute);
+            Assert.True(SoundManager.Instance.SFXSource.mute);
+            Assert.Equal(0, PlayerPrefs.GetInt("mr_bgm_mute", -1));
+        }
+    }
+
+    [Fact]
+    public void TestNotifSchedulesOneNotificationPerTypeDeliveredOnTheClock()
+    {
+        Open("Test Notif");
+        Host.Program.Run("tap Notif 60");
+        Host.Program.Run("tap Notif 30");
+        Host.Program.Run("tap Test Post");
+        Assert.Equal(new[] { "Test" }, LocalNotifications.Delivered.Select(n => n.Title));
+
+        // 10 s on the 30 one is out; posting the energy one again replaces the one due at 20 s.
+        Engine.Run(10f);
+        Host.Program.Run("tap Notif 60");
+        Engine.Run(19f);
+        Assert.Equal(new[] { "Test", "Test Title" }, LocalNotifications.Delivered.Select(n => n.Title));
+        Engine.Run(1.5f);
+        Assert.Equal(new[] { "Test", "Test Title", "Test Title 2" }, LocalNotifications.Delivered.Select(n => n.Title));
+        Assert.Empty(LocalNotifications.Pending);
+    }
+
+    [Fact]
+    public void DialogueTesterPlaysTheChosenMainOrderDialogueLineByLine()
+    {
+        using (var s = new BootSession().SkipComic())
+        {
+            s.Start();
+            s.Type("load Test Dialogue");
+            var test = UnityEngine.Object.FindObjectOfType<TestDialogue>();
+            Assert.Equal("ID: 1", test.Dialogues[1].IDText.text);
+
+            s.Type("tap Dialogue 2/Play");
+            var shown = new List<string>();
+            while (test.IsEventPlaying)
+            {
+                Assert.True(Engine.RunUntil(() => test.NextButton.activeSelf, 10f));
+                shown.Add((test.NPCBubble.activeSelf ? "Npc: " + test.NPCText.text : "Player: " + test.PlayerText.text).Trim());
+                s.Type("tap Next");
+                Engine.Run(1f);
+            }
+            var lines = DialogueParser.ParseDialogue(GameDataInitiator.Instance.DialogueList.Dialogues[1].Chat);
+            Assert.Equal(lines.Select(l => l.Id + ": " + l.Text), shown);
+            Assert.True(test.ButtonContainer.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void SmallEngineTestScreensReachTheirResults()
+    {
+        Open("Test Cheat");
+        Assert.Equal(10, (int)UnityEngine.Object.FindObjectOfType<TestCheat>().TestInt);
+
+        Open("Test Click");
+        Assert.Equal(new[] { "I'm Clicked 1", "I'm Clicked 2" }, Logs(() => Host.Program.Run("touch Touch Area, Card 1, Card 2")));
+
+        Open("Test Container");
+        Host.Program.Run("tap Expand");
+        Transform pages = GameObject.Find("Pages").transform;
+        Assert.Equal(2, pages.childCount);
+        Assert.Equal(new[] { 0, 1, 2 }, pages.GetChild(1).GetComponentsInChildren<temTestI>().Select(i => i.index));
+
+        Open("Test 3D");
+        var hero = UnityEngine.Object.FindObjectOfType<Animation>();
+        Assert.Equal("Die", hero.clip.name);
+        Engine.Run(1.5f);
+        Assert.Equal("Die Idle", hero.clip.name);
+        Assert.True(hero.isPlaying);
+    }
+}
