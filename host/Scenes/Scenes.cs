@@ -31,6 +31,7 @@ namespace Host
             Resources.Define("Tutorial/Dungeon Tutorial", DungeonScene.Tutorial);
             SceneManager.Define("EventPage", EventPageScene.Build);
             SceneManager.Define("EventDungeon", EventDungeonScene.Build);
+            TestScenes.Define();   // host/Scenes/TestScenes.cs
         }
     }
 }
