@@ -52,6 +52,7 @@ public class IngredientBookViewer : MonoBehaviour
         }
 
         ExpandPage();
+        UpdateView();
 
         for (int i = 0; i < BookItems.Length; i++)
         {

@@ -258,7 +258,7 @@ public class KitchenUIController : MonoBehaviour
         InventoryShop shop = InventoryShopListener.Instance.InventoryShop;
         BuyInventoryViewer.SetPrice(shop.CalculateInventory());
 
-        int stovePrice = Mathf.Min(shop.CalculateStoves(), 100);
+        int stovePrice = System.Math.Min((int)shop.CalculateStoves(), 100);
         BuyStoveViewer.SetPrice(stovePrice);
         BuyNoStovesViewer.SetPrice(stovePrice);
 

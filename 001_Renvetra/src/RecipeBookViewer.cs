@@ -33,8 +33,6 @@ public class RecipeBookViewer : MonoBehaviour
 
     private void InitData ()
     {
-        // There is no UpdateView call here, so with a single page the slots stay unfilled until
-        // ExpandPage runs.
         BookItems = new BookItemViewer[MaxItemPerPage];
         for (int i = 0; i < MaxItemPerPage; i++)
         {
@@ -43,6 +41,7 @@ public class RecipeBookViewer : MonoBehaviour
             BookItems[i] = obj1.GetComponent<BookItemViewer>();
         }
         ExpandPage ();
+        UpdateView ();
 
         foreach (BookItemViewer item in BookItems)
         {
