@@ -42,6 +42,8 @@ public class KitchenController : MonoBehaviour
     private int _cookIndex = -1;
     private int _finishIndex;
     private int _finishType;
+    private int _adsIndex;
+    private int _adsType;
 
     #region MonoBehaviour
     void Awake()
@@ -337,10 +339,28 @@ public class KitchenController : MonoBehaviour
         KitchenUIController.Instance.DisplayFinishCook();
     }
 
+    /// <summary>
+    /// A rewarded video finishes the stove; the timer shows the button only for stoves cooked with
+    /// AdsAvailable.
+    /// </summary>
     void AdsClicked(int index, int type)
     {
-        _finishIndex = index;
-        _finishType = type;
+        if (!MyAds.Instance.IsRewardedReady())
+            return;
+
+        _adsIndex = index;
+        _adsType = type;
+        MyAds.Instance.OnRewardedFinish += AdsWatched;
+        MyAds.Instance.ShowRewarded(MyAds.AdsType.Kitchen);
+    }
+
+    void AdsWatched(MyAds.AdsType adsType)
+    {
+        if (adsType != MyAds.AdsType.Kitchen)
+            return;
+
+        MyAds.Instance.OnRewardedFinish -= AdsWatched;
+        FinishCooking(_adsIndex, _adsType);
     }
 
     /// <summary>

@@ -11,7 +11,8 @@ public class MyAds : MonoBehaviour
     public enum AdsType
     {
         Tavern,
-        Revive
+        Revive,
+        Kitchen
     }
 
     private static MyAds _instance;

@@ -19,19 +19,14 @@ namespace Host
             SceneManager.Define("Boot", BootScene.Build);
             SceneManager.Define("Comic", ComicScene.Build);
             SceneManager.Define("Tavern", TavernScene.Build);
+            SceneManager.Define("Dungeon", DungeonScene.Build);
+            for (int id = 0; id < DungeonScene.Floors; id++) DungeonScene.DefineFloor(id);   // Dungeon/BG<id>, Dungeon/Monster<id>
+            Resources.Define("Tutorial/Dungeon Tutorial", DungeonScene.Tutorial);
             SceneManager.Define("EventPage", EventPageScene.Build);
             SceneManager.Define("EventDungeon", EventDungeonScene.Build);
-            DungeonScene.Define();
             MarketScene.Define();
-            SceneManager.Define("Dungeon", DungeonScene.Build);
-            for (int id = 0; id < DungeonScene.Floors; id++) DungeonScene.DefineFloor(id);   // Dungeon/BG<id>, Dungeon/Monster<id>
-            Resources.Define("Tutorial/Dungeon Tutorial", DungeonScene.Tutorial);
-            SceneManager.Define("Dungeon", DungeonScene.Build);
-            for (int id = 0; id < DungeonScene.Floors; id++) DungeonScene.DefineFloor(id);   // Dungeon/BG<id>, Dungeon/Monster<id>
-            Resources.Define("Tutorial/Dungeon Tutorial", DungeonScene.Tutorial);
-            SceneManager.Define("EventPage", EventPageScene.Build);
-            SceneManager.Define("EventDungeon", EventDungeonScene.Build);
             TestScenes.Define();   // host/Scenes/TestScenes.cs
+            KitchenScene.Define();   // host/Scenes/Kitchen.cs
         }
     }
 }
