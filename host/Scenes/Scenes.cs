@@ -26,6 +26,7 @@ namespace Host
             SceneManager.Define("EventDungeon", EventDungeonScene.Build);
             MarketScene.Define();
             TestScenes.Define();   // host/Scenes/TestScenes.cs
+            KitchenScene.Define();   // host/Scenes/Kitchen.cs
         }
     }
 }
