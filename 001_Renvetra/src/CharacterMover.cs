@@ -4,7 +4,7 @@ using UnityEngine.Events;
 /// <summary>
 /// Walks a tavern character at Speed units a second and reports each arrival: OnCharacterMoved
 /// after MoveTo/MoveLocalTo, OnCharacterMovedIn after MoveIn, OnCharacterMovedOut after MoveOut.
-/// A tap raises OnCharacterClicked while IsClickable.
+/// A tap raises OnCharacterClicked while IsClickable and nothing covers the tavern.
 /// </summary>
 public class CharacterMover : MonoBehaviour
 {
@@ -28,8 +28,20 @@ public class CharacterMover : MonoBehaviour
 
     private void OnMouseUpAsButton()
     {
-        if (IsClickable)
-            OnCharacterClicked();
+        if (!IsClickable)
+            return;
+        // As the tavern's other scene objects, a character ignores taps under an open panel or
+        // during a story scene.
+        if (MainOrderEventController.Instance != null && MainOrderEventController.Instance.IsEventPlaying)
+            return;
+        if (TavernUIController.Instance != null && TavernUIController.Instance.IsUIOpened)
+            return;
+        if (PlayerUIController.Instance != null && PlayerUIController.Instance.IsUIOpened)
+            return;
+        if (GeneralUIController.Instance != null && GeneralUIController.Instance.IsUIOpened)
+            return;
+
+        OnCharacterClicked();
     }
 
     private void Update()
@@ -87,9 +99,13 @@ public class CharacterMover : MonoBehaviour
         transform.localPosition = localPosition;
     }
 
+    /// <summary>
+    /// Off screen the character cannot be tapped.
+    /// </summary>
     public void PlaceCharacterOut()
     {
         PlaceCharacterTo(OutPosition);
+        IsClickable = false;
     }
 
     public void FaceLeft()

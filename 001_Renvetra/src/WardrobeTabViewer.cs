@@ -20,6 +20,7 @@ public class WardrobeTabViewer : MonoBehaviour
         {
             GameObject obj = Instantiate(Resources.Load("Tavern/Wardrobe Item", typeof(GameObject))) as GameObject;
             obj.transform.SetParent(ItemParent.transform, false);
+            obj.name = "Item " + id;
             Items[id] = obj.GetComponent<WardrobeItem>();
             Items[id].SetItem(this, id, CostumeIcon.GetAvatar(IsFairy ? id : id + 1));
         }

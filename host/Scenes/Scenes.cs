@@ -19,6 +19,7 @@ namespace Host
             SceneManager.Define("Boot", BootScene.Build);
             SceneManager.Define("Comic", ComicScene.Build);
             SceneManager.Define("Tavern", TavernScene.Build);
+            TavernScene.DefinePrefabs();
             SceneManager.Define("Dungeon", DungeonScene.Build);
             for (int id = 0; id < DungeonScene.Floors; id++) DungeonScene.DefineFloor(id);   // Dungeon/BG<id>, Dungeon/Monster<id>
             Resources.Define("Tutorial/Dungeon Tutorial", DungeonScene.Tutorial);

@@ -69,9 +69,10 @@ public class PlayerStateTest
             offer.OfferStartTime = DateTime.UtcNow.AddDays(-2).ToString();
             offer.CheckCurrentOffer();
             Assert.Equal(-1, (int)offer.CurrentOfferId);
+            // (Pack 1 gives costume 5, owned, so the tavern's offer viewer ends it at once.)
             s.Start();
             Assert.True(s.Player.Offer.IsMaxOffer);
-            Assert.Equal(1, (int)s.Player.Offer.CurrentOfferId);
+            Assert.Equal(1, (int)s.Player.Offer.LastMaxOfferId);
         }
     }
 }
