@@ -100,7 +100,7 @@ public class TavernTutorialController : MonoBehaviour
         }
         else {
             // The kitchen tutorial only appears once the first weapon tutorial is done and neither
-            // the cook nor the kitchen flag is set.
+            // the cook nor the kitchen flag is set. This method never writes the kitchen flag.
             bool hasCook = LocalStorageRepository.GetInt("mr_cook_tutorial", 0) == 1;
 
             if (!hasCook) {
@@ -211,9 +211,12 @@ public class TavernTutorialController : MonoBehaviour
         StartCoroutine(OpenKitchenTutorial());
     }
 
+    /// <summary>
+    /// Unlike the other tutorials, this writes no storage flag, so WaitInit decides whether to show
+    /// it again from keys set elsewhere.
+    /// </summary>
     private IEnumerator OpenKitchenTutorial() {
         yield return new WaitForSeconds(0.1f);
-        LocalStorageRepository.SetInt("mr_kitchen_tutorial", 1);
         this.KitchenTutorial.DisplayKitchenTutorial();
     }
 

@@ -360,6 +360,10 @@ namespace Host
             TavernTutorialController tutorial = ui.TutorialController = Add<TavernTutorialController>("Tutorials", canvas);
             tutorial.TutorialParent = tutorial.gameObject;
             tutorial.EnergyNotif = hud.GetComponentInChildren<EnergyNotifController>(true);
+            // Empty until a tutorial prefab is loaded.
+            tutorial.FirstWeaponTutorial = DungeonScene.None<FirstWeaponTutorial>();
+            tutorial.KitchenTutorial = DungeonScene.None<KitchenTutorial>();
+            tutorial.FairyTutorial = tutorial.AdsTutorial = tutorial.GnomeTutorial = tutorial.ElixirTutorial = tutorial.HunterTutorial = DungeonScene.None<FairyTutorial>();
         }
 
         static void PopUps(GameObject canvas, TavernUIController ui, PlayerUIController playerUI)

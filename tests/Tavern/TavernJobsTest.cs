@@ -351,11 +351,14 @@ public class TavernJobsTest
             PlayerPrefs.DeleteKey("mr_cook_tutorial");
             s.Start();
             Assert.True(TavernUIController.Instance.TutorialController.KitchenTutorial.KitchenTutorialPanel.activeSelf);
-            Assert.Equal(1, (int)LocalStorageRepository.GetInt("mr_kitchen_tutorial"));
 
             s.Type("tap Kitchen Tutorial Panel/Next", 0.5f);
             s.Type("tap Force Kitchen Panel/Go", 0.5f);
             Assert.Equal("Kitchen", s.Scene);
+            // Reaching the kitchen ends it (the flag the daily login waits for).
+            Assert.Equal(1, (int)LocalStorageRepository.GetInt("mr_kitchen_tutorial"));
+            s.Start();
+            Assert.True(TavernUIController.Instance.TutorialController.KitchenTutorial == null);
         }
     }
 
