@@ -26,10 +26,18 @@ namespace Host
             Resources.Define("Tavern/Wardrobe Item", WardrobeRow);
             Resources.Define("Tutorial/First Weapon", FirstWeapon);
             Resources.Define("Tutorial/Kitchen Tutorial", KitchenTutorialPrefab);
-            foreach (string name in new[] { "Fairy", "Ads", "Gnome", "Elixir", "Hunter" })
+            string[,] tutorials =
             {
-                string tutorial = name + " Tutorial";
-                Resources.Define("Tutorial/" + tutorial, () => FairyTutorialPrefab(tutorial));
+                { "Fairy", "Tap me and I fetch ingredients! Tap the gifts I bring to keep them." },
+                { "Ads", "Watch an advert at the board for a reward." },
+                { "Gnome", "The gnome has a gift for you once a day." },
+                { "Elixir", "An elixir gives one energy back." },
+                { "Hunter", "Give the hunter a map and he brings back meat." }
+            };
+            for (int i = 0; i < tutorials.GetLength(0); i++)
+            {
+                string name = tutorials[i, 0] + " Tutorial", text = tutorials[i, 1];
+                Resources.Define("Tutorial/" + name, () => FairyTutorialPrefab(name, text));
             }
         }
 
@@ -113,7 +121,10 @@ namespace Host
             story.SkipButton = Button("Skip", panel, story, "SkipText", "Skip").gameObject;
             story.SkipButton.SetActive(false);
             story.NextIndicator = new[] { Object("Next Indicator", panel, false) };
+            // The way out of the tavern, hidden while a story scene plays.
             story.NaviButton = Object("Navigation", panel);
+            Button("Market", story.NaviButton, SceneController(), "MoveToMarket", "Market");
+            Button("Events", story.NaviButton, SceneController(), "MoveToEventPage", "Events");
 
             // The kitchen door and the shortcuts into the kitchen.
             ShortcutManager shortcut = Add<ShortcutManager>("Shortcuts", canvas);
@@ -474,11 +485,11 @@ namespace Host
             return tutorial.gameObject;
         }
 
-        static GameObject FairyTutorialPrefab(string name)
+        static GameObject FairyTutorialPrefab(string name, string text)
         {
             FairyTutorial tutorial = Add<FairyTutorial>(name);
             tutorial.FairyPanel = Object("Panel", tutorial.gameObject, false);
-            Text("Text", tutorial.FairyPanel, name);
+            Text("Text", tutorial.FairyPanel, text);
             tutorial.FairyPopUp = tutorial.FairyPanel.AddComponent<PopUpAnimator>();
             Button("Close", tutorial.FairyPanel, tutorial, "CloseTutorial", "OK");
             Engine.FillSerializedFields(tutorial.gameObject);
