@@ -302,6 +302,7 @@ namespace Host
             item.Quantity = Text("Owned", item.gameObject);
             item.RecipeNotification = Text("Ordered", item.gameObject, "Ordered").gameObject;
             item.NewNotif = Text("New", item.gameObject, "New").gameObject;
+            item.NewNotif.SetActive(false);
             item.CookButton = Button("Cook", item.gameObject, item, "ChooseRecipe", "Cook").gameObject;
             item.ForceCookButton = Button("Force Cook", item.gameObject, item, "ChooseForceCook", "Cook for diamonds").gameObject;
             Button("Hint", item.gameObject, item, "ShowHint", "Hint");
@@ -324,6 +325,7 @@ namespace Host
             item.ItemName = Add<LocalizeLabel>("Name", item.gameObject);
             item.Lock = Text("Lock", item.gameObject, "Locked").gameObject;
             item.NewIcon = Text("New", item.gameObject, "New").gameObject;
+            item.NewIcon.SetActive(false);
             Button("Open", item.gameObject, item, "ClickDictionaryItem");
             Engine.FillSerializedFields(item.gameObject);
             return item.gameObject;
