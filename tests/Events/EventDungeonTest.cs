@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class EventDungeonTest
@@ -20,7 +21,8 @@ public class EventDungeonTest
             EventDungeonUIController panels = null;
             Assert.True(EventSession.Run(() => {
                 panels = EventDungeonUIController.Instance;
-                if (EventDungeonController.Instance != null) EventDungeonController.Instance.AttackEnemy();
+                var buttons = EventBattleUIController.Instance;
+                if (buttons != null && buttons.AttackButton.activeSelf) buttons.AttackButton.GetComponent<Button>().OnPointerClick(null);
                 return panels != null && (panels.WinningPanel.activeSelf || panels.LosePanel.activeSelf);
             }, 120f));
             Assert.True(panels.WinningPanel.activeSelf);
