@@ -304,9 +304,7 @@ namespace Host
 
             playerUI.SettingPanel = SettingsPanel.Build(canvas);
             Button("Close", playerUI.SettingPanel, playerUI, "DisplaySetting", "Close");
-            playerUI.VoucherPanel = Object("Voucher", canvas, false);
-            playerUI.VoucherGiftPanel = Object("Voucher Gift", canvas, false);
-            playerUI.VoucherGiftViewer = playerUI.VoucherGiftPanel.AddComponent<VoucherGiftViewer>();
+            OnlinePanels.BuildVoucher(playerUI, canvas);   // host/Scenes/OnlinePanels.cs
 
             // The special offer: its HUD button, and the panel the pop-up queue opens (up to three gifts).
             OfferItemViewer offer = playerUI.OfferItemViewer = Add<OfferItemViewer>("Offer", hud);
@@ -402,8 +400,8 @@ namespace Host
             login.MoverPool.PooledObj.SetActive(false);
             Button("OK", ui.DailyLoginPanel, ui, "DisplayDailyLogin", "OK");
 
-            // PopUpType: rate us, Facebook sign-in (not in this scene), daily login, offer.
-            queue.PopUps = new[] { ui.RateUsPanel, Object("Facebook", canvas, false), ui.DailyLoginPanel, playerUI.OfferPanel };
+            // PopUpType: rate us, Facebook sign-in, daily login, offer.
+            queue.PopUps = new[] { ui.RateUsPanel, OnlinePanels.BuildFacebookLogin(canvas).DescPopUp, ui.DailyLoginPanel, playerUI.OfferPanel };
         }
 
         // ---- prefabs ----
