@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Billing;
+using UnityEngine;
 using Xunit;
 
 // Real-money purchases: the store stand-in answers unpaid unless the test pays.
@@ -30,30 +31,30 @@ public class PurchaseTest
     }
 
     [Fact]
-    public void SpecialOfferGivesItsGiftsOnlyWhenPaidAndThenEnds()
+    public void SpecialOfferFromTheTavernGivesItsGiftsOnlyWhenPaidAndThenEnds()
     {
-        using (var s = new BootSession().SkipComic())
+        using (var s = Tavern.Settled())
         {
             s.Start();
             PlayerData data = s.Player.PlayerData;
-            // Level 3 starts its offer: 20 diamonds and 500 coins.
+            // Level 3 starts its offer: 20 diamonds and 500 coins; the tavern shows it on its next visit.
             data.AddExp(150);
-            s.Type("call SceneController.MoveToMarket");
-            MyIAP iap = DiamondShop.Instance.IAP;
-            int bought = 0;
-            iap.OnOfferBought += () => bought++;
+            s.Type("call SceneController.MoveToTavern");
+            PlayerUIController ui = PlayerUIController.Instance;
+            Assert.True(Engine.RunUntil(() => ui.OfferItemViewer.IsInit && ui.OfferPanel.activeSelf, 10f));
+            Assert.Equal("$0.99", ui.OfferItemViewer.Price.text);
             int diamonds = data.PremiumMoney, coins = data.Money;
 
-            iap.BuyOffer(false, 3);
+            s.Type("tap Offer/Buy");
             Assert.Equal(diamonds, (int)data.PremiumMoney);
             Assert.Equal(3, (int)s.Player.Offer.CurrentOfferId);
 
             Store.PayNext();
-            iap.BuyOffer(false, 3);
+            s.Type("tap Offer/Buy");
             Assert.Equal(diamonds + 20, (int)data.PremiumMoney);
             Assert.Equal(coins + 500, (int)data.Money);
-            Assert.Equal(1, bought);
             Assert.Equal(-1, (int)s.Player.Offer.CurrentOfferId);
+            Assert.True(ui.OfferGiftPanel.activeSelf);
         }
     }
 
