@@ -132,7 +132,9 @@ namespace Host
         {
             CostumeShopViewer shop = tab.AddComponent<CostumeShopViewer>();
             shop.CostumeWindow = Object("Costumes", tab);
-            shop.FairySkinWindow = Object("Fairy Skins", tab, false);
+            // Both windows start shown: the shop clones its pages when it starts, and rows on a
+            // hidden page would be left out.
+            shop.FairySkinWindow = Object("Fairy Skins", tab);
             shop.CostumeTabButton = Add<Button>("Costumes Tab", tab);
             shop.CostumeTabButton.onClick.AddPersistentListener(shop, "SwitchTab", true);
             shop.FairyTabButton = Add<Button>("Fairy Skins Tab", tab);
