@@ -65,6 +65,11 @@ public class KitchenController : MonoBehaviour
         {
             _instance = null;
         }
+        // A video still playing when the kitchen closes finishes nothing.
+        if (MyAds.Instance != null)
+        {
+            MyAds.Instance.OnRewardedFinish -= AdsWatched;
+        }
     }
 
     IEnumerator Start()
@@ -324,7 +329,7 @@ public class KitchenController : MonoBehaviour
         particle.OnFinishedPlaying += ParticleFinished;
         GetStoves(type)[index].RemoveFood(dish, particle);
 
-        // Empty until the first cook tutorial has served its order.
+        // The tutorial hook is one-shot: it is null once its handler has run.
         var serveOrder = KitchenTutorialController.Instance.StartForceServeOrder;
         if (serveOrder != null)
         {
