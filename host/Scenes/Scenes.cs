@@ -20,6 +20,8 @@ namespace Host
             SceneManager.Define("Comic", ComicScene.Build);
             SceneManager.Define("Tavern", TavernScene.Build);
             TavernScene.DefinePrefabs();
+            SceneManager.Define("FloorSelection", FloorSelectionScene.Build);
+            SceneManager.Define("TutorialFloorSelection", FloorSelectionScene.Build);   // the same scene; its tutorial mode is the saved flags'
             SceneManager.Define("Dungeon", DungeonScene.Build);
             for (int id = 0; id < DungeonScene.Floors; id++) DungeonScene.DefineFloor(id);   // Dungeon/BG<id>, Dungeon/Monster<id>
             Resources.Define("Tutorial/Dungeon Tutorial", DungeonScene.Tutorial);
