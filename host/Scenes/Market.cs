@@ -90,6 +90,80 @@ namespace Host
             Button("Cancel", ui.ConfirmPanel, ui, "DisplayConfirm", "Cancel");
 
             DiamondShop(canvas);
+            Hud(canvas, ui.CostumeViewer);
+        }
+
+        /// <summary>
+        /// The player's panels the market shows: the special offer (through the pop-up queue) and
+        /// the starter packs of its menu button.
+        /// </summary>
+        static void Hud(GameObject canvas, CostumeShopViewer tailor)
+        {
+            // Ahead of the offer, so the queue is up when the offer asks for it.
+            // PopUpType: rate us, Facebook sign-in, daily login (none here), offer.
+            PopUpQueue queue = Add<PopUpQueue>("Pop Up Queue", canvas);
+            GameObject hud = Object("HUD", canvas);
+            PlayerUIController playerUI = hud.AddComponent<PlayerUIController>();
+            playerUI.SettingPanel = Object("Settings", canvas, false);
+            playerUI.VoucherPanel = Object("Voucher", canvas, false);
+            playerUI.VoucherGiftPanel = Object("Voucher Gift", canvas, false);
+            playerUI.CostumeViewer = tailor.CostumeViewer;
+            playerUI.CostumePanel = tailor.CostumeViewer.gameObject;
+
+            OfferItemViewer offer = playerUI.OfferItemViewer = Add<OfferItemViewer>("Offer", hud);
+            offer.OfferButton = Button("Offer", hud, playerUI, "DisplayOffer", "Special offer").gameObject;
+            offer.OfferButton.SetActive(false);
+            offer.RemainingTime2 = Text("Time Left", offer.OfferButton);
+            playerUI.OfferPanel = Object("Offer", canvas, false);
+            offer.RemainingTime = Text("Time Left", playerUI.OfferPanel);
+            offer.Price = Text("Price", playerUI.OfferPanel);
+            offer.BuyButton = Button("Buy", playerUI.OfferPanel, offer, "BuyOffer", "Buy").gameObject;
+            offer.GiftIcons = new Sprite[5];
+            offer.Items = Gifts(playerUI.OfferPanel);
+            Button("Close", playerUI.OfferPanel, playerUI, "DisplayOffer", "Close").onClick.AddPersistentListener(offer, "SetSeenFlag");
+            playerUI.OfferGiftPanel = Object("Offer Gift", canvas, false);
+            playerUI.OfferGiftViewer = playerUI.OfferGiftPanel.AddComponent<OfferGiftViewer>();
+            playerUI.OfferGiftViewer.Prize = Gifts(playerUI.OfferGiftPanel);
+            Button("OK", playerUI.OfferGiftPanel, playerUI, "DisplayOfferGift", "OK");
+
+            GameObject none = Object("No Pop Up", canvas, false);
+            queue.PopUps = new[] { none, none, none, playerUI.OfferPanel };
+
+            playerUI.StarterPackPanel = Object("Starter Pack", canvas, false);
+            StarterPackViewer starter = playerUI.StarterPackViewer = playerUI.StarterPackPanel.AddComponent<StarterPackViewer>();
+            starter.CostumeRepo = tailor.CostumeRepo;
+            starter.Items = new StarterItem[GameDataInitiator.Instance.OfferMaxList.OffersLevel.Count];
+            for (int i = 0; i < starter.Items.Length; i++)
+            {
+                StarterItem card = starter.Items[i] = Add<StarterItem>("Pack " + i, playerUI.StarterPackPanel);
+                card.ParentViewer = starter;
+                card.Price = Text("Price", card.gameObject);
+                card.BuyButton = Add<Button>("Buy", card.gameObject);
+                card.BuyButton.onClick.AddPersistentListener(card, "ClickBuy", false);
+                Text("Label", card.BuyButton.gameObject, "Buy");
+                card.Items = Gifts(card.gameObject);
+            }
+            Button("Close", playerUI.StarterPackPanel, playerUI, "DisplayStarterPack", "Close");
+
+            StarterPackMarketViewer menu = Add<StarterPackMarketViewer>("Starter Pack Menu", hud);
+            menu.StarterPackViewer = starter;
+            Button button = Button("Starter Pack", hud, menu, "DisplayStarterPack", "Starter pack");
+            button.onClick.AddPersistentListener(playerUI, "DisplayStarterPack");
+            menu.StarterPackMenuButton = button.gameObject;
+        }
+
+        static OfferItem[] Gifts(GameObject parent)
+        {
+            OfferItem[] gifts = new OfferItem[3];
+            for (int i = 0; i < gifts.Length; i++)
+            {
+                gifts[i] = Add<OfferItem>("Gift " + (i + 1), parent);
+                gifts[i].GiftNameContainer = Object("Name Box", gifts[i].gameObject, false);
+                gifts[i].DetailContainer = Object("Detail", gifts[i].gameObject, false);
+                gifts[i].GiftName = Add<LocalizeLabel>("Name", gifts[i].gameObject);
+                gifts[i].GiftyQty = Text("Quantity", gifts[i].gameObject);
+            }
+            return gifts;
         }
 
         /// <summary>

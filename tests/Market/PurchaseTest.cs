@@ -59,36 +59,36 @@ public class PurchaseTest
     }
 
     [Fact]
-    public void StarterPackAndEventSaleGiveTheirPacksWhenPaid()
+    public void StarterPackFromTheMarketGivesItsPackWhenPaidOnceAndTheSaleItsOwn()
     {
         using (var s = new BootSession().SkipComic())
         {
             s.Start();
             s.Type("call SceneController.MoveToMarket");
-            MyIAP iap = DiamondShop.Instance.IAP;
             PlayerData data = s.Player.PlayerData;
             int diamonds = data.PremiumMoney;
-            int starter = -1;
-            iap.OnStarterBought += id => starter = id;
+            s.Type("tap HUD/Starter Pack");
+            StarterItem card = PlayerUIController.Instance.StarterPackViewer.Items[1];
+            Assert.Equal("$2.99", card.Price.text);
 
             // Pack 1: costume 5 and 50 diamonds.
-            iap.BuyStarterPack(1);
+            s.Type("tap Starter Pack/Pack 1/Buy");
             Assert.False(s.Player.Tailor.HasTailor(5));
             Store.PayNext();
-            iap.BuyStarterPack(1);
+            s.Type("tap Starter Pack/Pack 1/Buy");
             Assert.True(s.Player.Tailor.HasTailor(5));
             Assert.Equal(diamonds + 50, (int)data.PremiumMoney);
-            Assert.Equal(1, starter);
+            Assert.False(card.gameObject.activeSelf);
 
             var pack = new SpecialOfferMax
             {
                 GiftType = new[] { SpecialOfferLevelList.OfferGiftType.Elixir },
                 GiftQty = new CodeStage.AntiCheat.ObscuredTypes.ObscuredInt[] { 4 }
             };
-            iap.Sale = new EventSale(DateTime.Now.AddDays(2), new List<SpecialOfferMax> { pack });
+            DiamondShop.Instance.IAP.Sale = new EventSale(DateTime.Now.AddDays(2), new List<SpecialOfferMax> { pack });
             int elixir = s.Player.PlayerEnergy.Elixir;
             Store.PayNext();
-            iap.BuyEventSale(0);
+            PlayerUIController.Instance.StarterPackViewer.Items[0].ClickBuy(true);
             Assert.Equal(elixir + 4, (int)s.Player.PlayerEnergy.Elixir);
         }
     }
