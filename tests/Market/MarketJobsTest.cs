@@ -172,4 +172,18 @@ public class MarketJobsTest
             Assert.DoesNotContain("\"HasNewEquip\":true", (string)LocalStorageRepository.GetString("mr_bs_shop_notif"));
         }
     }
+
+    [Fact]
+    public void AShortcutFlagOpensItsTabOnce()
+    {
+        using (var s = Market(0, 0))
+        {
+            Assert.True(MarketUIController.Instance.Tabs[MarketUIController.GROCERY].activeSelf);
+            LocalStorageRepository.SetInt("mr_sc_map", 1);
+            s.Type("call SceneController.MoveToMarket");
+            Assert.True(MarketUIController.Instance.Tabs[MarketUIController.MAP].activeSelf);
+            Assert.False(MarketUIController.Instance.Tabs[MarketUIController.GROCERY].activeSelf);
+            Assert.Equal(0, (int)LocalStorageRepository.GetInt("mr_sc_map"));
+        }
+    }
 }
