@@ -213,7 +213,8 @@ namespace Host
             shop.CostumeTabButton.onClick.AddPersistentListener(shop, "SwitchTab", true);
             shop.FairyTabButton = Add<Button>("Fairy Skins Tab", tab);
             shop.FairyTabButton.onClick.AddPersistentListener(shop, "SwitchTab", false);
-            shop.LimitedCostumeId = new int[0];
+            // Costume 5 comes only with the offers and starter packs.
+            shop.LimitedCostumeId = new[] { 5 };
             shop.LimitedfairySkinId = new int[0];
             shop.CostumeItemParent = Object("Pages", shop.CostumeWindow);
             shop.CostumeItemList = Object("Page", shop.CostumeItemParent);
