@@ -12,6 +12,7 @@ namespace Host
         {
             SceneManager.Define("Test Notif", TestNotifScene.Build);
             SceneManager.Define("Test Dialogue", TestDialogueScene.Build);
+            SceneManager.Define("Test Parser", TestParserScene.Build);
             SceneManager.Define("Test Cheat", TestCheatScene.Build);
             SceneManager.Define("Test Click", TestClickScene.Build);
             SceneManager.Define("Test Container", TestContainerScene.Build);

@@ -31,28 +31,27 @@ public class SettingsTest
     [Fact]
     public void MusicAndSoundMutesFromTheSettingsPanelAreKeptForTheNextStart()
     {
-        using (var s = new BootSession().SkipComic())
+        using (var s = Tavern.Settled())
         {
             s.Start();
-            GameObject panel = Host.SettingsPanel.Build(Host.Build.Object("HUD"));
-            Engine.Step();
-            Assert.False(SoundManager.Instance.BGMSource.mute || SoundManager.Instance.SFXSource.mute);
-            panel.SetActive(true);
+            SoundManager sound = SoundManager.Instance;
+            Assert.False(sound.BGMSource.mute || sound.SFXSource.mute);
+            s.Type("tap Settings");
             s.Type("tap Music");
             s.Type("tap Sound");
-            Assert.True(SoundManager.Instance.BGMSource.mute && SoundManager.Instance.SFXSource.mute && SoundManager.Instance.VoiceSource.mute);
+            Assert.True(sound.BGMSource.mute && sound.SFXSource.mute && sound.VoiceSource.mute);
 
             s.Start();
-            panel = Host.SettingsPanel.Build(Host.Build.Object("HUD"));
-            Engine.Step();
-            Assert.True(SoundManager.Instance.BGMSource.mute && SoundManager.Instance.SFXSource.mute);
+            sound = SoundManager.Instance;
+            Assert.True(sound.BGMSource.mute && sound.SFXSource.mute);
+            GameObject panel = PlayerUIController.Instance.SettingPanel;
             Assert.True(panel.transform.Find("Music Off").gameObject.activeSelf);
             Assert.Equal("v" + VersionManager.CURRENT_ANDROID_VERSION, panel.transform.Find("Version").GetComponent<UnityEngine.UI.Text>().text);
 
-            panel.SetActive(true);
+            s.Type("tap Settings");
             s.Type("tap Music");
-            Assert.False(SoundManager.Instance.BGMSource.mute);
-            Assert.True(SoundManager.Instance.SFXSource.mute);
+            Assert.False(sound.BGMSource.mute);
+            Assert.True(sound.SFXSource.mute);
             Assert.Equal(0, PlayerPrefs.GetInt("mr_bgm_mute", -1));
         }
     }
@@ -76,28 +75,43 @@ public class SettingsTest
         Assert.Empty(LocalNotifications.Pending);
     }
 
-    [Fact]
-    public void DialogueTesterPlaysTheChosenMainOrderDialogueLineByLine()
+    // The lines a dialogue player shows, each read once its Next button is up, until it stops playing.
+    static List<string> Read(BootSession s, Func<bool> playing, GameObject next, Func<string> line, string tapNext)
     {
-        using (var s = new BootSession().SkipComic())
+        var shown = new List<string>();
+        while (playing())
+        {
+            Assert.True(Engine.RunUntil(() => next.activeSelf || !playing(), 10f));
+            if (!playing()) break;
+            shown.Add(line().Trim());
+            s.Type(tapNext);
+            Engine.Run(1f);
+        }
+        return shown;
+    }
+
+    [Fact]
+    public void DialogueTestersPlayTheChosenMainOrderDialogueLineByLine()
+    {
+        using (var s = Tavern.Settled())
         {
             s.Start();
+            var lines = DialogueParser.ParseDialogue(GameDataInitiator.Instance.DialogueList.Dialogues[1].Chat);
             s.Type("load Test Dialogue");
             var test = UnityEngine.Object.FindObjectOfType<TestDialogue>();
             Assert.Equal("ID: 1", test.Dialogues[1].IDText.text);
 
             s.Type("tap Dialogue 2/Play");
-            var shown = new List<string>();
-            while (test.IsEventPlaying)
-            {
-                Assert.True(Engine.RunUntil(() => test.NextButton.activeSelf, 10f));
-                shown.Add((test.NPCBubble.activeSelf ? "Npc: " + test.NPCText.text : "Player: " + test.PlayerText.text).Trim());
-                s.Type("tap Next");
-                Engine.Run(1f);
-            }
-            var lines = DialogueParser.ParseDialogue(GameDataInitiator.Instance.DialogueList.Dialogues[1].Chat);
-            Assert.Equal(lines.Select(l => l.Id + ": " + l.Text), shown);
+            Assert.Equal(lines.Select(l => l.Id + ": " + l.Text), Read(s, () => test.IsEventPlaying, test.NextButton,
+                () => test.NPCBubble.activeSelf ? "Npc: " + test.NPCText.text : "Player: " + test.PlayerText.text, "tap Next"));
             Assert.True(test.ButtonContainer.activeSelf);
+
+            // TestParser plays it through the tavern's story controller.
+            s.Type("load Test Parser");
+            Engine.Run(3f);
+            s.Type("call TestParser.StartEvent 1");
+            var story = MainOrderEventController.Instance;
+            Assert.Equal(lines.Select(l => l.Text), Read(s, () => story.IsEventPlaying, story.NextButton, () => story.MainText.text, "tap Story/Next"));
         }
     }
 
