@@ -37,7 +37,7 @@ namespace Host
             ui.LoadingPanel = Object("Loading", canvas);
             Text("Message", ui.LoadingPanel, "Loading...");
             GameObject page = ui.EventPage = Object("Page", canvas, false);
-            if (SceneController.Instance != null) Button("Back", page, SceneController.Instance, "MoveToTavern", "Back");
+            if (SceneController.Instance != null) Button("Back", canvas, SceneController.Instance, "MoveToTavern", "Back");
 
             ui.ErrorPanel = Object("Error", canvas, false);
             ErrorViewer error = ui.ErrorViewer = ui.ErrorPanel.AddComponent<ErrorViewer>();

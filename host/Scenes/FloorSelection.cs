@@ -18,6 +18,7 @@ namespace Host
             PlayerEnergyViewer energy = hud.AddComponent<PlayerEnergyViewer>();
             energy.EnergyText = Text("Energy", hud);
             energy.Timer = Text("Energy Timer", hud);
+            Button("Back", hud, SceneController.Instance, "MoveToTavern", "Back");
 
             FloorListController list = Add<FloorListController>("Floors", canvas);
             list.Floors = new FloorItemViewer[DungeonScene.Floors];

@@ -125,6 +125,8 @@ namespace Host
             story.NaviButton = Object("Navigation", panel);
             Button("Market", story.NaviButton, SceneController(), "MoveToMarket", "Market");
             Button("Events", story.NaviButton, SceneController(), "MoveToEventPage", "Events");
+            // The floor selection: one scene, in tutorial mode only while the saved flags say so.
+            Button("Dungeon", story.NaviButton, SceneController(), "MoveToTutorialFloorSelection", "Dungeon");
 
             // The kitchen door and the shortcuts into the kitchen.
             ShortcutManager shortcut = Add<ShortcutManager>("Shortcuts", canvas);
