@@ -58,9 +58,6 @@ namespace Host
             tutorial.OrderTutorial = tutorial.BoilTutorial = tutorial.GrillTutorial = None<FairyTutorial>();
             tutorial.ProcessTutorial = tutorial.OtherTutorial = tutorial.OrderTutorial;
 
-            DiamondShop diamonds = Add<DiamondShop>("Diamond Shop");
-            diamonds.ShopPanel = Object("Shop", diamonds.gameObject, false);
-
             Stoves(kitchen);
             kitchen.TimerPool = Pool("Timers", Timer);
             kitchen.DishPool = Pool("Dishes", pool => Add<DishMover>("Dish", pool, false).gameObject);
@@ -74,6 +71,8 @@ namespace Host
             Button("Inventory", hud, ui, "DisplayInventory", "Inventory");
             Button("Book", hud, ui, "DisplayBook", "Book");
             Button("Add Stove", hud, ui, "DisplayBuyStove", "Add stove");
+            Button("Back", hud, SceneController.Instance, "MoveToTavern", "Back");
+            MarketScene.DiamondShop(canvas);
 
             ui.PlayerRecipePanel = Object("Recipes", canvas, false);
             ui.PlayerRecipeViewer = ui.PlayerRecipePanel.AddComponent<PlayerRecipeViewer>();
