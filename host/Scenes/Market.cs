@@ -129,9 +129,18 @@ namespace Host
             GameObject none = Object("No Pop Up", canvas, false);
             queue.PopUps = new[] { none, none, none, playerUI.OfferPanel };
 
+            StarterPack(canvas, hud, playerUI, tailor.CostumeRepo);
+        }
+
+        /// <summary>
+        /// The starter pack panel and the HUD button that opens it through its menu viewer (which
+        /// fills the cards once the store is ready); the market and the tavern hold one.
+        /// </summary>
+        public static void StarterPack(GameObject canvas, GameObject hud, PlayerUIController playerUI, MonsterBookRepo costumes)
+        {
             playerUI.StarterPackPanel = Object("Starter Pack", canvas, false);
             StarterPackViewer starter = playerUI.StarterPackViewer = playerUI.StarterPackPanel.AddComponent<StarterPackViewer>();
-            starter.CostumeRepo = tailor.CostumeRepo;
+            starter.CostumeRepo = costumes;
             starter.Items = new StarterItem[GameDataInitiator.Instance.OfferMaxList.OffersLevel.Count];
             for (int i = 0; i < starter.Items.Length; i++)
             {

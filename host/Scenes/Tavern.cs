@@ -307,7 +307,6 @@ namespace Host
         {
             Button("Settings", hud, playerUI, "DisplaySetting", "Settings");
             Button("Wardrobe", hud, playerUI, "DisplayCostume", "Wardrobe");
-            Button("Starter Pack", hud, playerUI, "DisplayStarterPack", "Starter pack");
 
             EnergyNotifController notif = Add<EnergyNotifController>("Energy Notif", hud);
             notif.FullNotif = Object("Full", notif.gameObject, false);
@@ -347,10 +346,7 @@ namespace Host
             }
             Button("OK", playerUI.OfferGiftPanel, playerUI, "DisplayOfferGift", "OK");
 
-            playerUI.StarterPackPanel = Object("Starter Pack", canvas, false);
-            playerUI.StarterPackViewer = playerUI.StarterPackPanel.AddComponent<StarterPackViewer>();
-            playerUI.StarterPackViewer.CostumeRepo = Icons(playerUI.StarterPackPanel, "Costume", 7);
-            Button("Close", playerUI.StarterPackPanel, playerUI, "DisplayStarterPack", "Close");
+            MarketScene.StarterPack(canvas, hud, playerUI, Icons(hud, "Costume", 7));
 
             playerUI.CostumePanel = Object("Wardrobe", canvas, false);
             CostumeViewer wardrobe = playerUI.CostumeViewer = playerUI.CostumePanel.AddComponent<CostumeViewer>();
@@ -362,8 +358,7 @@ namespace Host
             wardrobe.FairyTabViewer.CostumeIcon = Icons(wardrobe.FairyTabViewer.gameObject, "Fairy", 5);
             Button("Close", playerUI.CostumePanel, playerUI, "DisplayCostume", "Close");
 
-            DiamondShop shop = Add<DiamondShop>("Diamond Shop", canvas);
-            shop.ShopPanel = Object("Shop", shop.gameObject, false);
+            MarketScene.DiamondShop(canvas);
         }
 
         static void Tutorials(GameObject canvas, TavernUIController ui, GameObject hud)
