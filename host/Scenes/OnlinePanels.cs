@@ -29,6 +29,7 @@ namespace Host
             voucher.ErrorCode = Text("Code", voucher.ErrorCodeContainer);
             voucher.ClaimButton = Button("Claim", ui.VoucherPanel, voucher, "ClaimVoucher");
             voucher.ClaimButtonText = Add<LocalizeLabel>("Label", voucher.ClaimButton.gameObject);
+            voucher.ClaimButtonText.text = "Claim";
             Button("Close", ui.VoucherPanel, ui, "DisplayVoucher", "Close");
 
             ui.VoucherGiftPanel = Object("Voucher Gift", parent, false);
