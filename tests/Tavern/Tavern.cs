@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 // The tavern as the host plays it: a save laid out before the start, then taps and waits typed into the host.
 static class Tavern
@@ -35,11 +34,5 @@ static class Tavern
             s.Type("tap Next");
         }
         Engine.Run(3f);
-    }
-
-    // Scenes another issue builds; a blank one stands in where the host has none yet.
-    public static void Blank(string scene)
-    {
-        SceneManager.Define(scene, () => new GameObject(scene));
     }
 }

@@ -331,7 +331,6 @@ public class TavernJobsTest
         using (var s = new BootSession().SkipComic())
         {
             s.Start();
-            Tavern.Blank("TutorialFloorSelection");
             s.ReadStory();
             TavernTutorialController tutorial = TavernUIController.Instance.TutorialController;
             Assert.True(tutorial.FirstWeaponTutorial.FirstWeaponPanel.activeSelf);
