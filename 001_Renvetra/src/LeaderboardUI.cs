@@ -36,8 +36,6 @@ public class LeaderboardUI : MonoBehaviour {
 
 		_lbData.LoadData((ServerResponseMessage response) => {
 
-			MyScore.text = "Your Score : " + _lbData.YourScore;
-			MyRank.text = "Your Rank : " + _lbData.YourRank;
 
 			SetLeaderboard(_lbData.Pages);
 
@@ -60,7 +58,7 @@ public class LeaderboardUI : MonoBehaviour {
 
 	public void CloseUI()
 	{
-		Renvetra.Onyx.Unity.OnyxManager.Instance.Achievement.HideAchievementUI ();
+		Destroy(gameObject);
 	}
 
 	public void SetLeaderboard(List<LeaderboardPage> leaderboards)
@@ -72,7 +70,7 @@ public class LeaderboardUI : MonoBehaviour {
 		_lbData.LoadPage(page, (ServerResponseMessage response) => {
 
 			Debug.Log("Row : " + (leaderboards[page].Rows != null ? leaderboards[page].Rows.Count : 0));
-			if(leaderboards[page].Rows != null)
+			if(leaderboards[page].Rows.Count > 0)
 			{				
 				foreach (var current in leaderboards[page].Rows) 
 				{
@@ -100,6 +98,8 @@ public class LeaderboardUI : MonoBehaviour {
 				isNoMorePage = true;
 			}
 
+			MyScore.text = "Your Score : " + _lbData.YourScore;
+			MyRank.text = "Your Rank : " + _lbData.YourRank;
 			// Cleared even on an empty page so the loading flag never stays stuck.
 			isLoading = false;
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using Newtonsoft.Json;
 using OnyxStandIn;
 using Renvetra.Onyx.Quest.Core.Messages;
@@ -30,35 +31,43 @@ public class OnyxServicesTest
     }
 
     [Fact]
-    public void LeaderboardPagesRanksAndSubmitsScores()
+    public void LeaderboardPanelShowsRanksAndPagesToTheEndAndCloses()
     {
         using (var s = new OnyxTestSession(new OnyxServerSettings { PageSize = 2 })) {
-            LeaderboardObject board = null;
-            var userIds = new string[3];
             long[] scores = { 30, 50, 40 };
             for (int i = 0; i < 3; i++) {
                 s.Onyx.User.Logout();
                 s.SignUp("player" + i + "@example.com");
-                userIds[i] = s.Onyx.User.Profile.UserId;
-                board = s.Onyx.Leaderboard.CreateLeaderboard("0");
+                var board = s.Onyx.Leaderboard.CreateLeaderboard("0");
                 Assert.Equal(0, OnyxTestSession.Call(cb => board.SendScore(scores[i], cb)).ErrorCode);
             }
-            // The last score, 40, comes back second.
-            Assert.Equal(2, board.YourRank);
-            Assert.Equal(40, board.YourScore);
-
-            Assert.Equal(0, OnyxTestSession.Call(board.LoadData).ErrorCode);
-            Assert.Equal("Leaderboard", board.Name);
-            Assert.True(board.ResetDate > System.DateTime.Now);
-
-            for (int page = 0; page < 3; page++) {
-                Assert.Equal(0, OnyxTestSession.Call(cb => board.LoadPage(page, cb)).ErrorCode);
+            var prefab = new GameObject("LB Item", typeof(LeaderboardItem));
+            Engine.FillSerializedFields(prefab);
+            var ui = new GameObject("Leaderboard Panel UI").AddComponent<LeaderboardUI>();
+            ui.PrefabLBItem = prefab;
+            ui.LBTop3 = new LeaderboardItem[3];
+            for (int i = 0; i < 3; i++) {
+                ui.LBTop3[i] = new GameObject("Top " + i, typeof(LeaderboardItem)).GetComponent<LeaderboardItem>();
+                ui.LBTop3[i].transform.SetParent(ui.transform);
             }
-            Assert.Equal(new long[] { 50, 40 }, board.Pages[0].Rows.Select(r => r.Score));
-            Assert.Equal(new[] { userIds[1], userIds[2] }, board.Pages[0].Rows.Select(r => r.Profile.UserId));
-            Assert.Equal(3, board.Pages[1].Rows.Single().Number);
-            Assert.Equal(userIds[0], board.Pages[1].Rows.Single().Profile.UserId);
-            Assert.Empty(board.Pages[2].Rows);
+            Engine.FillSerializedFields(ui.gameObject);
+
+            // Two rows per page: the top slots take page 0, the list page 1; the empty page 2 ends the list.
+            Assert.True(Engine.RunUntil(() => ui.ParentLBItem.childCount == 1, 5f));
+            Engine.Run(1f);
+            Assert.Equal(new[] { "1", "2", "" }, ui.LBTop3.Select(t => t.Rank.text));
+            Assert.Equal(new[] { "50", "40", "" }, ui.LBTop3.Select(t => t.Score.text));
+            var last = ui.ParentLBItem.GetChild(0).GetComponent<LeaderboardItem>();
+            Assert.Equal("3 30", last.Rank.text + " " + last.Score.text);
+            Assert.Equal("Your Score : 40", ui.MyScore.text);
+            Assert.Equal("Your Rank : 2", ui.MyRank.text);
+            var lb = (LeaderboardObject)typeof(LeaderboardUI).GetField("_lbData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ui);
+            Assert.Equal("Leaderboard", lb.Name);
+            Assert.Equal(3, lb.Pages.Count);
+
+            ui.BtnClose.onClick.Invoke();
+            Engine.Step();
+            Assert.True(ui == null);
         }
     }
 
