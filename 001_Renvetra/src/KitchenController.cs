@@ -90,6 +90,18 @@ public class KitchenController : MonoBehaviour
         MyKitchen.Refresh();
         IsLoaded = true;
 
+        // The tavern's shortcuts open the kitchen on its inventory or its orders, once.
+        if (LocalStorageRepository.GetInt("mr_sc_invent", 0) == 1)
+        {
+            LocalStorageRepository.SetInt("mr_sc_invent", 0);
+            KitchenUIController.Instance.DisplayInventory();
+        }
+        if (LocalStorageRepository.GetInt("mr_sc_order", 0) == 1)
+        {
+            LocalStorageRepository.SetInt("mr_sc_order", 0);
+            KitchenUIController.Instance.ShowOrderPanel();
+        }
+
         // Reaching the kitchen ends the tavern's kitchen tutorial; the first visit walks through a
         // first cook.
         LocalStorageRepository.SetInt("mr_kitchen_tutorial", 1);

@@ -276,7 +276,8 @@ public class TavernJobsTest
             s.Start();
             s.Type("tap Shortcuts/Inventory", 0.5f);
             Assert.Equal("Kitchen", s.Scene);
-            Assert.Equal(1, (int)LocalStorageRepository.GetInt("mr_sc_invent"));
+            Assert.True(KitchenUIController.Instance.InventoryPanel.activeSelf);
+            Assert.Equal(0, (int)LocalStorageRepository.GetInt("mr_sc_invent"));
         }
     }
 
