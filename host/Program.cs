@@ -183,11 +183,16 @@ namespace Host
 
         static void Tap(string name)
         {
+            // "#N" at the end picks the Nth of several buttons of the same path (cloned rows).
+            int nth = 0;
+            int mark = name.LastIndexOf(" #", StringComparison.Ordinal);
+            if (mark > 0 && int.TryParse(name.Substring(mark + 2), out nth)) name = name.Substring(0, mark);
             Button[] buttons = Object.FindObjectsOfType<Button>();
             List<Button> found = buttons.Where(b => PathOf(b.transform) == name).ToList();
             if (found.Count == 0) found = buttons.Where(b => b.name == name || PathOf(b.transform).EndsWith("/" + name)).ToList();
             if (found.Count == 0) throw new ArgumentException("No active button " + name);
-            if (found.Count > 1) throw new ArgumentException("Which one? " + string.Join(", ", found.Select(b => PathOf(b.transform))));
+            if (nth > 0 && nth <= found.Count) found = new List<Button> { found[nth - 1] };
+            if (found.Count > 1) throw new ArgumentException("Which one? " + string.Join(", ", found.Select(b => PathOf(b.transform))) + " (add #1 to #" + found.Count + ")");
             if (!found[0].IsInteractable()) Console.WriteLine("(not interactable)");
             found[0].OnPointerClick(null);
         }
