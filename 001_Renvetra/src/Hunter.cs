@@ -56,7 +56,7 @@ public class Hunter
     {
         HunterDungeon dungeon = GameDataInitiator.Instance.HunterDungeonList.HunterDungeons[id];
         float bonus = (GetMapLevel(id) - 1) * 3f / 100f;
-        return (int)(((float)dungeon.Probability + bonus) * 100);
+        return Mathf.RoundToInt(((float)dungeon.Probability + bonus) * 100);
     }
 
     /// <summary>

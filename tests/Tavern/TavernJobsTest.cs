@@ -180,12 +180,15 @@ public class TavernJobsTest
     {
         using (var s = Tavern.Settled())
         {
-            new Hunter().UpgradeMap(0);
+            var hunter = new Hunter();
+            hunter.UpgradeMap(0);
+            hunter.UpgradeMap(0);
             s.Start();
             s.Type("tap Hunter/Tap", 0.5f);
             Assert.True(TavernUIController.Instance.HunterSelectionPanel.activeSelf);
             MapItemViewer map = UnityEngine.Object.FindObjectOfType<MapItemViewer>();
-            Assert.Equal("50%", map.CatchRate.text);
+            // Level 2: the base 50% plus 3.
+            Assert.Equal("53%", map.CatchRate.text);
 
             s.Type("tap Map(Clone)/Choose", 0.5f);
             Assert.True(TavernUIController.Instance.MapSelectedPanel.activeSelf);
