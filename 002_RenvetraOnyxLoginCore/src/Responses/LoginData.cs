@@ -2,14 +2,12 @@ namespace Renvetra.Onyx.Login.Core.Responses {
     using System;
 
     /// <summary>
-    /// One user's login record, as the central core's LoginData.
+    /// One user's login record.
     /// </summary>
     public class LoginData {
         public long UserId { get; set; }
         public String Email { get; set; }
-        public String Password { get; set; }
         public String SessionId { get; set; }
-        public DateTime ExpiredDt { get; set; }
         public String GoogleId { get; set; }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace Renvetra.Onyx.Core.Messages
 {
@@ -18,7 +17,6 @@ namespace Renvetra.Onyx.Core.Messages
         public string EncryptedDeviceId { get; set; }
         public DateTime ExpiredDt { get; set; }
         public long GameId { get; set; }
-        public Dictionary<string, object> Permission { get; set; }
         public long UserId { get; set; }
     }
 }
