@@ -41,17 +41,12 @@ namespace Renvetra.Localize
             OnLanguageChanged.Invoke();
         }
 
-        /// <summary>
-        /// A key without a text shows its own name.
-        /// </summary>
         public static string Get(LocalizeKey key)
         {
             if (_texts == null)
                 Load();
 
-            Entry entry;
-            if (!_texts.TryGetValue(key, out entry))
-                return key.ToString();
+            Entry entry = _texts[key];
             if (_language == LanguageType.jp && !string.IsNullOrEmpty(entry.jp))
                 return entry.jp;
             return entry.en;
