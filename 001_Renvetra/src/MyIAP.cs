@@ -45,9 +45,6 @@ public class MyIAP
 
     public void BuyDiamond(int id)
     {
-        if (id < 0 || id >= DiamondPacks.Length)
-            return;
-
         Buy("diamond_" + id, () =>
         {
             PlayerDataController.Instance.PlayerData.AddPremiumMoney(DiamondPacks[id]);
@@ -62,17 +59,13 @@ public class MyIAP
 
         if (isMaxOffer)
         {
-            SpecialOfferMax offer;
-            if (!GameDataInitiator.Instance.OfferMaxList.OffersLevel.TryGetValue(id, out offer))
-                return;
+            SpecialOfferMax offer = GameDataInitiator.Instance.OfferMaxList.OffersLevel[id];
             types = offer.GiftType;
             qty = offer.GiftQty;
         }
         else
         {
-            SpecialOfferLevel offer;
-            if (!GameDataInitiator.Instance.OfferByLevelList.OffersLevel.TryGetValue(id, out offer))
-                return;
+            SpecialOfferLevel offer = GameDataInitiator.Instance.OfferByLevelList.OffersLevel[id];
             types = offer.GiftType;
             qty = offer.GiftQty;
         }
@@ -90,10 +83,7 @@ public class MyIAP
 
     public void BuyStarterPack(int id)
     {
-        SpecialOfferMax pack;
-        if (!GameDataInitiator.Instance.OfferMaxList.OffersLevel.TryGetValue(id, out pack))
-            return;
-
+        SpecialOfferMax pack = GameDataInitiator.Instance.OfferMaxList.OffersLevel[id];
         Buy("starter_" + id, () =>
         {
             GiveGifts(pack.GiftType, pack.GiftQty);
@@ -103,7 +93,7 @@ public class MyIAP
 
     public void BuyEventSale(int id)
     {
-        if (!Sale || id < 0 || id >= Sale.OfferItemList.Count)
+        if (!Sale)
             return;
 
         SpecialOfferMax pack = Sale.OfferItemList[id];
