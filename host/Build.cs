@@ -44,5 +44,30 @@ namespace Host
             if (label != null) Text("Label", button.gameObject, label);
             return button;
         }
+
+        /// <summary>
+        /// A reference the scene leaves empty: an unwoken component destroyed at the end of the
+        /// first frame, so the scene's filling of references passes it over and the game sees null.
+        /// </summary>
+        public static T None<T>() where T : Component
+        {
+            GameObject holder = Object("None", null, false);
+            T component = holder.AddComponent<T>();
+            UnityEngine.Object.Destroy(holder);
+            return component;
+        }
+
+        /// <summary>
+        /// Blank art named name 0, name 1, ...
+        /// </summary>
+        public static Sprite[] Sprites(string name, int count)
+        {
+            Sprite[] sprites = new Sprite[count];
+            for (int i = 0; i < count; i++)
+            {
+                sprites[i] = new Sprite { name = name + " " + i };
+            }
+            return sprites;
+        }
     }
 }

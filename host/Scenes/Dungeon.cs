@@ -248,17 +248,5 @@ namespace Host
             popUp = panel.AddComponent<PopUpAnimator>();
             return panel;
         }
-
-        /// <summary>
-        /// A reference the scene leaves empty: an unwoken component destroyed at the end of the
-        /// first frame, so the scene's filling of references passes it over.
-        /// </summary>
-        public static T None<T>() where T : Component
-        {
-            GameObject holder = Object("None", null, false);
-            T component = holder.AddComponent<T>();
-            UnityEngine.Object.Destroy(holder);
-            return component;
-        }
     }
 }

@@ -157,15 +157,5 @@ namespace Host
             item.PlayerHighlight = Object("Highlight", item.gameObject, false);
             return item;
         }
-
-        static Sprite[] Sprites(string name, int count)
-        {
-            Sprite[] sprites = new Sprite[count];
-            for (int i = 0; i < count; i++)
-            {
-                sprites[i] = new Sprite { name = name + " " + i };
-            }
-            return sprites;
-        }
     }
 }

@@ -87,11 +87,11 @@ namespace Host
                 typeof(PlayerUIController).GetField(field).SetValue(playerUI, Object(field, playerUI.gameObject, false));
             }
             // The HUD's panels hold no viewer here; the floor selection's jobs open none of them.
-            playerUI.VoucherGiftViewer = DungeonScene.None<VoucherGiftViewer>();
-            playerUI.OfferItemViewer = DungeonScene.None<OfferItemViewer>();
-            playerUI.OfferGiftViewer = DungeonScene.None<OfferGiftViewer>();
-            playerUI.CostumeViewer = DungeonScene.None<CostumeViewer>();
-            playerUI.StarterPackViewer = DungeonScene.None<StarterPackViewer>();
+            playerUI.VoucherGiftViewer = None<VoucherGiftViewer>();
+            playerUI.OfferItemViewer = None<OfferItemViewer>();
+            playerUI.OfferGiftViewer = None<OfferGiftViewer>();
+            playerUI.CostumeViewer = None<CostumeViewer>();
+            playerUI.StarterPackViewer = None<StarterPackViewer>();
             confirm.PlayerUI = playerUI;
 
             LevelUpViewer levelUp = Add<LevelUpViewer>("Level Up", canvas);

@@ -397,17 +397,5 @@ namespace Host
         {
             target.GetType().GetField(field).SetValue(target, value);
         }
-
-        /// <summary>
-        /// A reference the scene leaves empty: an unwoken component destroyed at the end of the first
-        /// frame, so the filling of the scene's references passes it over and the game then sees null.
-        /// </summary>
-        static T None<T>() where T : Component
-        {
-            GameObject holder = Object("None", null, false);
-            T component = holder.AddComponent<T>();
-            UnityEngine.Object.Destroy(holder);
-            return component;
-        }
     }
 }

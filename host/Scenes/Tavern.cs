@@ -367,9 +367,9 @@ namespace Host
             tutorial.TutorialParent = tutorial.gameObject;
             tutorial.EnergyNotif = hud.GetComponentInChildren<EnergyNotifController>(true);
             // Empty until a tutorial prefab is loaded.
-            tutorial.FirstWeaponTutorial = DungeonScene.None<FirstWeaponTutorial>();
-            tutorial.KitchenTutorial = DungeonScene.None<KitchenTutorial>();
-            tutorial.FairyTutorial = tutorial.AdsTutorial = tutorial.GnomeTutorial = tutorial.ElixirTutorial = tutorial.HunterTutorial = DungeonScene.None<FairyTutorial>();
+            tutorial.FirstWeaponTutorial = None<FirstWeaponTutorial>();
+            tutorial.KitchenTutorial = None<KitchenTutorial>();
+            tutorial.FairyTutorial = tutorial.AdsTutorial = tutorial.GnomeTutorial = tutorial.ElixirTutorial = tutorial.HunterTutorial = None<FairyTutorial>();
         }
 
         static void PopUps(GameObject canvas, TavernUIController ui, PlayerUIController playerUI)
@@ -546,16 +546,6 @@ namespace Host
             MonsterBookRepo repo = Add<MonsterBookRepo>(prefab);
             repo.Avatars = Sprites(name, count);
             return repo.gameObject;
-        }
-
-        static Sprite[] Sprites(string name, int count)
-        {
-            Sprite[] sprites = new Sprite[count];
-            for (int i = 0; i < count; i++)
-            {
-                sprites[i] = new Sprite { name = name + " " + i };
-            }
-            return sprites;
         }
 
         static SceneController SceneController()
