@@ -63,7 +63,7 @@ public class KitchenUIController : MonoBehaviour
     {
         get
         {
-            if (KitchenTutorial != null && KitchenTutorial.IsUIOpened)
+            if (KitchenTutorial.IsUIOpened)
                 return true;
 
             foreach (GameObject panel in Panels())
