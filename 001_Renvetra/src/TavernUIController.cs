@@ -76,7 +76,7 @@ public class TavernUIController : MonoBehaviour
 
     private void Update()
     {
-        if (RateUsController.Instance != null && RateUsController.Instance.status == WaitingStatus.Showing)
+        if (RateUsController.Instance.status == WaitingStatus.Showing)
         {
             RateUsController.Instance.status = WaitingStatus.Disable;
             PopUpQueue.Instance.ShowPopUp(PopUpType.RateUs);
