@@ -8,7 +8,6 @@ namespace UnityEngine
         readonly byte[] m_Bytes;
 
         public TextAsset() : this(new byte[0]) { }
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text)) { }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 
         public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
@@ -25,22 +24,9 @@ namespace UnityEngine
         public override string ToString() { return text; }
     }
 
-    public class Texture : Object
-    {
-        public virtual int width { get { return 0; } }
-        public virtual int height { get { return 0; } }
-    }
+    public class Texture : Object { }
 
-    public class Texture2D : Texture
-    {
-        readonly int m_Width, m_Height;
-
-        public Texture2D() : this(2, 2) { }
-        public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
-
-        public override int width { get { return m_Width; } }
-        public override int height { get { return m_Height; } }
-    }
+    public class Texture2D : Texture { }
 
     public sealed class Sprite : Object { }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's plain engine components (SpriteRenderer, CanvasGroup, Collider2D, ParticleSystem, Animation, Animator): they hold their state; nothing is drawn.
+// Stand-in for Unity's plain engine components (SpriteRenderer, BoxCollider2D, ParticleSystem, Animation, Animator): they hold their state; nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,47 +6,21 @@ namespace UnityEngine
     public sealed class SpriteRenderer : Component
     {
         [SerializeField] Sprite m_Sprite;
-        [SerializeField] Color m_Color = Color.white;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public Color color { get { return m_Color; } set { m_Color = value; } }
     }
 
-    public sealed class CanvasGroup : Behaviour
-    {
-        [SerializeField] float m_Alpha = 1f;
-        [SerializeField] bool m_Interactable = true;
-        [SerializeField] bool m_BlocksRaycasts = true;
+    public sealed class BoxCollider2D : Behaviour { }
 
-        public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public bool blocksRaycasts { get { return m_BlocksRaycasts; } set { m_BlocksRaycasts = value; } }
-    }
-
-    public class Collider2D : Behaviour { }
-
-    public sealed class BoxCollider2D : Collider2D { }
-
-    // Plays for duration seconds of game time (looping if loop), starting when enabled if playOnAwake.
+    // Plays for a second of game time from when it is enabled.
     public sealed class ParticleSystem : Component
     {
-        public float duration = 1f;
-        public bool loop;
-        public bool playOnAwake = true;
         double m_StartTime = double.NaN;
 
-        public bool isPlaying { get { return !double.IsNaN(m_StartTime) && (loop || Engine.s_Time < m_StartTime + duration); } }
-        public bool isStopped { get { return !isPlaying; } }
+        public bool isStopped { get { return double.IsNaN(m_StartTime) || Engine.s_Time >= m_StartTime + 1; } }
 
-        public void Play() { m_StartTime = Engine.s_Time; }
-        public void Stop() { m_StartTime = double.NaN; }
-
-        void OnEnable()
-        {
-            if (playOnAwake) Play();
-        }
-
-        void OnDisable() { Stop(); }
+        void OnEnable() { m_StartTime = Engine.s_Time; }
+        void OnDisable() { m_StartTime = double.NaN; }
     }
 
     public sealed class AnimationClip : Object
@@ -90,8 +64,6 @@ namespace UnityEngine
 
     public sealed class Animator : Behaviour
     {
-        readonly HashSet<string> m_Triggers = new HashSet<string>();
-
-        public void SetTrigger(string name) { m_Triggers.Add(name); }
+        public void SetTrigger(string name) { }
     }
 }

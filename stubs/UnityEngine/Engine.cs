@@ -1,8 +1,7 @@
 // Stand-in for Unity's player loop (messages, coroutines, Invoke, Destroy, Time) with the static class Engine that drives it.
 //
 // Engine is a stand-in-only API (Unity has no such class); the host and the tests drive the simulated loop with it:
-//   Engine.FrameTime                  seconds of game time per frame (default 1/30)
-//   Engine.Step()                     one frame: WWW requests in flight complete, Start, Update, Invoke, coroutines,
+//   Engine.Step()                     one frame of 1/30 s: WWW requests in flight complete, Start, Update, Invoke, coroutines,
 //                                     end of frame, Destroy, scene load
 //   Engine.Run(seconds)               frames until the unscaled clock advanced that much
 //   Engine.RunUntil(cond, maxSeconds) frames until cond() holds; false if maxSeconds passed first
@@ -26,7 +25,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public static float FrameTime { get; set; } = 1f / 30f;
+        const float FrameTime = 1f / 30f;
 
         internal static int s_AssetMode, s_Deserializing;
         internal static readonly List<GameObject> s_Live = new List<GameObject>();
@@ -37,9 +36,9 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, double>> s_Destroys = new List<KeyValuePair<Object, double>>();
         static bool s_InFrame, s_InEndOfFrame;
 
-        internal static double s_Time, s_UnscaledTime;
+        internal static double s_Time;
         internal static int s_FrameCount;
-        internal static float s_DeltaTime, s_UnscaledDeltaTime, s_TimeScale = 1f;
+        internal static float s_DeltaTime;
 
         public static void Step()
         {
@@ -48,9 +47,7 @@ namespace UnityEngine
             try
             {
                 s_FrameCount++;
-                s_UnscaledDeltaTime = FrameTime;
-                s_DeltaTime = FrameTime * s_TimeScale;
-                s_UnscaledTime += s_UnscaledDeltaTime;
+                s_DeltaTime = FrameTime;
                 s_Time += s_DeltaTime;
                 CompleteRequests();
                 Input.BeginFrame();
@@ -79,15 +76,15 @@ namespace UnityEngine
 
         public static void Run(float seconds)
         {
-            double end = s_UnscaledTime + seconds - 1e-6;
-            while (s_UnscaledTime < end) Step();
+            double end = s_Time + seconds - 1e-6;
+            while (s_Time < end) Step();
         }
 
         public static bool RunUntil(Func<bool> condition, float maxSeconds)
         {
             if (condition()) return true;
-            double end = s_UnscaledTime + maxSeconds - 1e-6;
-            while (s_UnscaledTime < end)
+            double end = s_Time + maxSeconds - 1e-6;
+            while (s_Time < end)
             {
                 Step();
                 if (condition()) return true;
@@ -106,10 +103,9 @@ namespace UnityEngine
             s_Invokes.Clear();
             s_Destroys.Clear();
             s_Requests.Clear();
-            s_Time = s_UnscaledTime = 0;
+            s_Time = 0;
             s_FrameCount = 0;
-            s_DeltaTime = s_UnscaledDeltaTime = 0f;
-            s_TimeScale = 1f;
+            s_DeltaTime = 0f;
             Random.InitState(Random.DefaultSeed);
             Input.Clear();
             EventSystems.EventSystem.current = null;
@@ -205,7 +201,7 @@ namespace UnityEngine
             try
             {
                 IEnumerator routine = m.Invoke(c, args) as IEnumerator;
-                if (routine != null && c is MonoBehaviour) StartCoroutine((MonoBehaviour)c, routine, null);
+                if (routine != null && c is MonoBehaviour) StartCoroutine((MonoBehaviour)c, routine);
             }
             catch (TargetInvocationException e)
             {
@@ -403,7 +399,7 @@ namespace UnityEngine
 
         // ---- coroutines ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (!owner.m_GameObject.m_Live || !owner.m_GameObject.activeInHierarchy)
@@ -411,7 +407,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+            Coroutine c = new Coroutine { m_Owner = owner, m_Routine = routine };
             s_Coroutines.Add(c);
             Run(c);
             return c;
@@ -469,12 +465,6 @@ namespace UnityEngine
                 CustomYieldInstruction cy = (CustomYieldInstruction)y;
                 if (!cy.keepWaiting) return false;
                 c.m_Ready = () => !cy.keepWaiting;
-            }
-            else if (y is AsyncOperation)
-            {
-                AsyncOperation op = (AsyncOperation)y;
-                if (op.isDone) return false;
-                c.m_Ready = () => op.isDone;
             }
             else if (y is IEnumerator)
             {
@@ -572,10 +562,9 @@ namespace UnityEngine
             public MethodInfo Method;
             public double Time;
             public int Frame;
-            public float Repeat;
         }
 
-        internal static void AddInvoke(MonoBehaviour target, string methodName, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour target, string methodName, float time)
         {
             MethodInfo m = FindMethod(target.GetType(), methodName, Type.EmptyTypes);
             if (m == null)
@@ -583,17 +572,12 @@ namespace UnityEngine
                 Debug.LogError("Trying to Invoke method: " + target.GetType().Name + "." + methodName + " couldn't be called.");
                 return;
             }
-            s_Invokes.Add(new Invocation { Target = target, Name = methodName, Method = m, Time = s_Time + time, Frame = s_FrameCount, Repeat = repeat });
+            s_Invokes.Add(new Invocation { Target = target, Name = methodName, Method = m, Time = s_Time + time, Frame = s_FrameCount });
         }
 
         internal static void CancelInvoke(MonoBehaviour target, string methodName)
         {
-            s_Invokes.RemoveAll(i => ReferenceEquals(i.Target, target) && (methodName == null || i.Name == methodName));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string methodName)
-        {
-            return s_Invokes.Exists(i => ReferenceEquals(i.Target, target) && i.Name == methodName);
+            s_Invokes.RemoveAll(i => ReferenceEquals(i.Target, target) && i.Name == methodName);
         }
 
         static void RunInvokes()
@@ -602,13 +586,7 @@ namespace UnityEngine
             due.Sort((a, b) => a.Time.CompareTo(b.Time));
             foreach (Invocation i in due)
             {
-                if (!s_Invokes.Contains(i)) continue;
-                if (i.Repeat > 0f)
-                {
-                    i.Time += i.Repeat;
-                    i.Frame = s_FrameCount;
-                }
-                else s_Invokes.Remove(i);
+                if (!s_Invokes.Remove(i)) continue;
                 if (!Object.IsNull(i.Target)) Call(i.Target, i.Method);
             }
         }
@@ -618,15 +596,7 @@ namespace UnityEngine
     {
         public static float time { get { return (float)Engine.s_Time; } }
         public static float deltaTime { get { return Engine.s_DeltaTime; } }
-        public static float unscaledTime { get { return (float)Engine.s_UnscaledTime; } }
-        public static float unscaledDeltaTime { get { return Engine.s_UnscaledDeltaTime; } }
-        public static float realtimeSinceStartup { get { return (float)Engine.s_UnscaledTime; } }
-        public static int frameCount { get { return Engine.s_FrameCount; } }
-
-        public static float timeScale
-        {
-            get { return Engine.s_TimeScale; }
-            set { Engine.s_TimeScale = Mathf.Max(0f, value); }
-        }
+        public static float unscaledTime { get { return (float)Engine.s_Time; } }
+        public static float unscaledDeltaTime { get { return Engine.s_DeltaTime; } }
     }
 }

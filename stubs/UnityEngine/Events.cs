@@ -13,7 +13,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     [Serializable]
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
         sealed class PersistentCall
         {
@@ -23,28 +23,23 @@ namespace UnityEngine.Events
         }
 
         readonly List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+        readonly List<UnityAction> m_Calls = new List<UnityAction>();
 
         // Stand-in only: binds a method the way the inspector does (the call survives Instantiate, with its target
-        // remapped to the clone). With no arguments the event's own arguments are passed when the method takes them.
+        // remapped to the clone).
         public void AddPersistentListener(Object target, string methodName, params object[] arguments)
         {
             m_PersistentCalls.Add(new PersistentCall { Target = target, MethodName = methodName, Arguments = arguments });
         }
 
-        public abstract void RemoveAllListeners();
+        public void AddListener(UnityAction call) { m_Calls.Add(call); }
 
-        protected void InvokePersistent(object[] eventArgs)
+        public void Invoke()
         {
             foreach (PersistentCall call in m_PersistentCalls.ToArray())
             {
                 if (Object.IsNull(call.Target)) continue;
-                object[] args = call.Arguments.Length > 0 ? call.Arguments : eventArgs;
-                MethodInfo m = FindMethod(call.Target.GetType(), call.MethodName, args.Length);
-                if (m == null && call.Arguments.Length == 0)
-                {
-                    args = new object[0];
-                    m = FindMethod(call.Target.GetType(), call.MethodName, 0);
-                }
+                MethodInfo m = FindMethod(call.Target.GetType(), call.MethodName, call.Arguments.Length);
                 if (m == null)
                 {
                     Debug.LogError("Missing method " + call.Target.GetType().Name + "." + call.MethodName + " for a persistent listener.");
@@ -52,13 +47,14 @@ namespace UnityEngine.Events
                 }
                 try
                 {
-                    m.Invoke(call.Target, args);
+                    m.Invoke(call.Target, call.Arguments);
                 }
                 catch (TargetInvocationException e)
                 {
                     ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 }
             }
+            foreach (UnityAction call in m_Calls.ToArray()) call();
         }
 
         static MethodInfo FindMethod(Type t, string name, int argCount)
@@ -69,9 +65,9 @@ namespace UnityEngine.Events
             return null;
         }
 
-        internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
+        internal UnityEvent CloneFor(Dictionary<Object, Object> map)
         {
-            UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
+            UnityEvent copy = (UnityEvent)Activator.CreateInstance(GetType(), true);
             foreach (PersistentCall call in m_PersistentCalls)
             {
                 Object target;
@@ -79,38 +75,6 @@ namespace UnityEngine.Events
                 copy.m_PersistentCalls.Add(new PersistentCall { Target = target, MethodName = call.MethodName, Arguments = call.Arguments });
             }
             return copy;
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
-        readonly List<UnityAction> m_Calls = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
-        public override void RemoveAllListeners() { m_Calls.Clear(); }
-
-        public void Invoke()
-        {
-            InvokePersistent(new object[0]);
-            foreach (UnityAction call in m_Calls.ToArray()) call();
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_Calls.Remove(call); }
-        public override void RemoveAllListeners() { m_Calls.Clear(); }
-
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent(new object[] { arg0 });
-            foreach (UnityAction<T0> call in m_Calls.ToArray()) call(arg0);
         }
     }
 }

@@ -12,10 +12,6 @@ namespace UnityEngine
         internal bool m_Live;                 // false for prefab assets (Resources.Define): no scene, no lifecycle
         internal SceneData m_Scene;           // meaningful on root objects
 
-        public string tag { get; set; } = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -70,8 +66,7 @@ namespace UnityEngine
                 return null;
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type r in new[] { req.m_Type0, req.m_Type1 })
-                    if (r != null && GetComponent(r) == null) AddComponent(r);
+                if (GetComponent(req.m_Type) == null) AddComponent(req.m_Type);
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             m_Components.Add(c);
@@ -90,15 +85,6 @@ namespace UnityEngine
             foreach (Component c in m_Components) if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in m_Components) if (c is T) list.Add((T)(object)c);
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {

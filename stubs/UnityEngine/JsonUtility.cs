@@ -18,27 +18,16 @@ namespace UnityEngine
     {
         const int MaxDepth = 10;
 
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
-            if (obj == null) return "";
-            JObject o = WriteObject(obj, obj.GetType(), 0);
-            using (StringWriter sw = new StringWriter(CultureInfo.InvariantCulture))
-            {
-                JsonTextWriter w = new JsonTextWriter(sw) { Formatting = prettyPrint ? Formatting.Indented : Formatting.None, Indentation = 4 };
-                o.WriteTo(w);
-                w.Flush();
-                return sw.ToString();
-            }
+            return obj == null ? "" : WriteObject(obj, obj.GetType(), 0).ToString(Formatting.None);
         }
 
         public static T FromJson<T>(string json) { return (T)(FromJson(json, typeof(T)) ?? default(T)); }
 
-        public static object FromJson(string json, Type type)
+        static object FromJson(string json, Type type)
         {
             if (string.IsNullOrEmpty(json)) return null;
-            if (type == null) throw new ArgumentNullException("type");
             if (type.IsAbstract || typeof(Object).IsAssignableFrom(type))
                 throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
             object obj = Serialization.Create(type);
@@ -78,7 +67,7 @@ namespace UnityEngine
 
         static bool IsJsonType(Type t)
         {
-            if (typeof(Object).IsAssignableFrom(t) || typeof(Events.UnityEventBase).IsAssignableFrom(t)) return false;
+            if (typeof(Object).IsAssignableFrom(t) || typeof(Events.UnityEvent).IsAssignableFrom(t)) return false;
             Type e = Serialization.ElementType(t);
             return e == null || IsJsonType(e);
         }

@@ -1,18 +1,16 @@
-// Stand-in for Unity's Debug, Application, SystemInfo, Screen, Input (a simulated state the host sets per frame), the inspector attributes
-// and the namespace UnityEngine.Purchasing, which the game only imports.
+// Stand-in for Unity's Debug, Application, SystemInfo, Screen, Input (a simulated state the host sets per frame) and the inspector attributes.
 using System;
 using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     // Log lines go to standard output; warnings and errors carry a prefix.
     public static class Debug
     {
         public static void Log(object message) { Write(LogType.Log, message == null ? "Null" : message.ToString(), ""); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message == null ? "Null" : message.ToString(), ""); }
         public static void LogError(object message) { Write(LogType.Error, message == null ? "Null" : message.ToString(), ""); }
 
@@ -72,9 +70,9 @@ namespace UnityEngine
         public static int height { get { return 720; } }
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary }
 
     public struct Touch
     {
@@ -148,8 +146,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -158,21 +155,13 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class ContextMenu : Attribute
     {
-        public readonly string menuItem;
-        public ContextMenu(string itemName) { menuItem = itemName; }
+        public ContextMenu(string itemName) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        internal readonly Type m_Type0, m_Type1;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+        internal readonly Type m_Type;
+        public RequireComponent(Type requiredComponent) { m_Type = requiredComponent; }
     }
-}
-
-namespace UnityEngine.Purchasing
-{
-    // The game only imports this namespace (the store lives behind the game's own MyIAP).
-    internal static class NamespacePlaceholder { }
 }

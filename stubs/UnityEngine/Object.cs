@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Object: names, instance ids, Unity's null semantics, Instantiate, Destroy, Find.
+// Stand-in for Unity's UnityEngine.Object: names, Unity's null semantics, Instantiate, Destroy, Find.
 using System;
 using System.Collections.Generic;
 
@@ -6,9 +6,6 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int s_NextInstanceID;
-
-        int m_InstanceID = ++s_NextInstanceID;
         string m_Name = "";
         internal bool m_Destroyed;
 
@@ -21,13 +18,10 @@ namespace UnityEngine
         internal virtual string GetName() { return m_Name; }
         internal virtual void SetName(string value) { m_Name = value; }
 
-        public int GetInstanceID() { return m_InstanceID; }
-
         // Instantiate of an asset that is not a GameObject (a Sprite, a TextAsset, ...).
         internal Object CloneAsset()
         {
             Object o = (Object)MemberwiseClone();
-            o.m_InstanceID = ++s_NextInstanceID;
             o.m_Name = m_Name + "(Clone)";
             return o;
         }
@@ -42,8 +36,6 @@ namespace UnityEngine
             return !ReferenceEquals(o, null) && this == o;
         }
 
-        public override int GetHashCode() { return m_InstanceID; }
-
         public override string ToString() { return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")"; }
 
         public static bool operator ==(Object x, Object y)
@@ -57,15 +49,9 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) { return !IsNull(o); }
 
-        public static Object Instantiate(Object original) { return Serialization.Instantiate(original, null, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Serialization.Instantiate(original, parent, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Serialization.Instantiate(original, parent, instantiateInWorldSpace, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Serialization.Instantiate(original, null, true, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Serialization.Instantiate(original, parent, true, position, rotation); }
+        public static Object Instantiate(Object original) { return Serialization.Instantiate(original, null, null); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Serialization.Instantiate(original, position, rotation); }
 
         // Destroy happens at the end of the frame (after t seconds of game time when given).
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -98,8 +84,6 @@ namespace UnityEngine
             foreach (Object o in Engine.FindActive(typeof(T))) list.Add((T)o);
             return list.ToArray();
         }
-
-        public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Engine.FindActive(type)).ToArray(); }
     }
 
     public class UnityException : Exception

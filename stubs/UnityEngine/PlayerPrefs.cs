@@ -66,13 +66,7 @@ namespace UnityEngine
             if (Values.Remove(key)) Save();
         }
 
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
-
-        public static void Save()
+        static void Save()
         {
             JObject o = new JObject();
             foreach (KeyValuePair<string, object> kv in Values) o[kv.Key] = new JValue(kv.Value);

@@ -13,8 +13,6 @@ namespace UnityEngine.SceneManagement
     internal sealed class SceneData
     {
         public string Name;
-        public int BuildIndex;
-        public bool Loaded;
     }
 
     public struct Scene
@@ -24,21 +22,17 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { m_Data = data; }
 
         public string name { get { return m_Data == null ? null : m_Data.Name; } }
-        public int buildIndex { get { return m_Data == null ? -1 : m_Data.BuildIndex; } }
-        public bool isLoaded { get { return m_Data != null && m_Data.Loaded; } }
-        public bool IsValid() { return m_Data != null; }
         public GameObject[] GetRootGameObjects() { return SceneManager.Roots(m_Data).ToArray(); }
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {
         static readonly List<KeyValuePair<string, Action>> s_Definitions = new List<KeyValuePair<string, Action>>();
-        internal static readonly SceneData s_DontDestroy = new SceneData { Name = "DontDestroyOnLoad", BuildIndex = -1, Loaded = true };
-        internal static SceneData s_Active = NewDefaultScene();
+        internal static readonly SceneData s_DontDestroy = new SceneData { Name = "DontDestroyOnLoad" };
+        internal static SceneData s_Active = new SceneData { Name = "" };
         static int s_Pending = -1;
-        static AsyncOperation s_PendingOperation;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
@@ -64,14 +58,6 @@ namespace UnityEngine.SceneManagement
             else s_Pending = sceneBuildIndex;
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            LoadScene(sceneName);
-            if (IndexOf(sceneName) < 0) return null;
-            s_PendingOperation = new AsyncOperation();
-            return s_PendingOperation;
-        }
-
         static int IndexOf(string sceneName) { return s_Definitions.FindIndex(d => d.Key == sceneName); }
 
         internal static List<GameObject> Roots(SceneData scene)
@@ -87,13 +73,10 @@ namespace UnityEngine.SceneManagement
         {
             if (s_Pending < 0) return;
             KeyValuePair<string, Action> definition = s_Definitions[s_Pending];
-            SceneData scene = new SceneData { Name = definition.Key, BuildIndex = s_Pending, Loaded = true };
-            AsyncOperation operation = s_PendingOperation;
+            SceneData scene = new SceneData { Name = definition.Key };
             s_Pending = -1;
-            s_PendingOperation = null;
             foreach (GameObject go in Engine.s_Live.ToArray())
                 if (!go.m_Destroyed && ReferenceEquals(go.transform.m_Parent, null) && go.m_Scene != s_DontDestroy) Engine.DestroyNow(go);
-            s_Active.Loaded = false;
             s_Active = scene;
             List<GameObject> roots;
             Engine.s_Deserializing++;
@@ -115,7 +98,6 @@ namespace UnityEngine.SceneManagement
                 Engine.s_Deserializing--;
             }
             foreach (GameObject go in roots) Engine.Awaken(go);
-            if (operation != null) operation.m_Done = true;
             if (sceneLoaded != null)
                 try
                 {
@@ -131,22 +113,9 @@ namespace UnityEngine.SceneManagement
 
         internal static void ResetScenes()
         {
-            s_Active = NewDefaultScene();
+            s_Active = new SceneData { Name = "" };
             s_Pending = -1;
-            s_PendingOperation = null;
             sceneLoaded = null;
         }
-
-        static SceneData NewDefaultScene() { return new SceneData { Name = "", BuildIndex = -1, Loaded = true }; }
-    }
-}
-
-namespace UnityEngine
-{
-    public class AsyncOperation : YieldInstruction
-    {
-        internal bool m_Done;
-        public bool isDone { get { return m_Done; } }
-        public float progress { get { return m_Done ? 1f : 0f; } }
     }
 }

@@ -42,7 +42,7 @@ namespace UnityEngine
             if (t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             Type e = ElementType(t);
             if (e != null) return (!t.IsArray || t.GetArrayRank() == 1) && ElementType(e) == null && IsSerializable(e);
-            if (typeof(UnityEventBase).IsAssignableFrom(t)) return !t.IsAbstract;
+            if (typeof(UnityEvent).IsAssignableFrom(t)) return true;
             return IsEngineStruct(t) || IsPlain(t);
         }
 
@@ -50,7 +50,7 @@ namespace UnityEngine
         internal static bool IsPlain(Type t)
         {
             return t.IsSerializable && !t.IsAbstract && !t.IsInterface && !t.IsPrimitive && !t.IsEnum && !t.ContainsGenericParameters
-                && !typeof(Delegate).IsAssignableFrom(t) && !typeof(Object).IsAssignableFrom(t) && !typeof(UnityEventBase).IsAssignableFrom(t)
+                && !typeof(Delegate).IsAssignableFrom(t) && !typeof(Object).IsAssignableFrom(t) && !typeof(UnityEvent).IsAssignableFrom(t)
                 && t.Assembly != typeof(object).Assembly && (t.Namespace == null || !t.Namespace.StartsWith("System"))
                 && ElementType(t) == null;
         }
@@ -82,7 +82,7 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject;
@@ -98,26 +98,8 @@ namespace UnityEngine
                 clone = CloneTree(src, null, map, sources);
                 foreach (Component c in sources) CopyFields(c, map[c], map);
                 clone.name = src.name + "(Clone)";
-                Transform ct = clone.transform, st = src.transform;
-                if (!ReferenceEquals(parent, null))
-                {
-                    ct.SetParent(parent, false);
-                    if (worldSpace && !position.HasValue)
-                    {
-                        ct.position = st.position;
-                        ct.rotation = st.rotation;
-                    }
-                }
-                else
-                {
-                    ct.m_LocalPosition = st.position;
-                    ct.m_LocalRotation = st.rotation;
-                }
-                if (position.HasValue)
-                {
-                    ct.position = position.Value;
-                    ct.rotation = rotation.Value;
-                }
+                clone.transform.m_LocalPosition = position ?? src.transform.position;
+                clone.transform.m_LocalRotation = rotation ?? src.transform.rotation;
             }
             finally
             {
@@ -131,7 +113,6 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(src.name);
             go.m_ActiveSelf = src.m_ActiveSelf;
-            go.tag = src.tag;
             map[src] = go;
             Transform st = src.transform;
             Transform ct = st is RectTransform ? go.transform.MakeRect() : go.transform;
@@ -175,7 +156,7 @@ namespace UnityEngine
                 return !ReferenceEquals(o, null) && map.TryGetValue(o, out m) ? m : o;
             }
             if (v == null)
-                return depth < MaxDepth && (IsPlain(t) || typeof(UnityEventBase).IsAssignableFrom(t)) ? Create(t) : null;
+                return depth < MaxDepth && (IsPlain(t) || typeof(UnityEvent).IsAssignableFrom(t)) ? Create(t) : null;
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || IsEngineStruct(t)) return v;
             Type e = ElementType(t);
             if (e != null)
@@ -190,7 +171,7 @@ namespace UnityEngine
                 }
                 return dst;
             }
-            if (v is UnityEventBase) return ((UnityEventBase)v).CloneFor(map);
+            if (v is UnityEvent) return ((UnityEvent)v).CloneFor(map);
             if (depth >= MaxDepth) return null;
             object copy = Create(t);
             foreach (FieldInfo f in Fields(t)) f.SetValue(copy, Copy(f.GetValue(v), f.FieldType, map, depth + 1));
@@ -249,7 +230,7 @@ namespace UnityEngine
                 return list;
             }
             if (typeof(Object).IsAssignableFrom(t)) return ReferenceEquals(v, null) ? MakeReference(t, name, owner, w) : v;
-            if (typeof(UnityEventBase).IsAssignableFrom(t)) return v ?? Create(t);
+            if (typeof(UnityEvent).IsAssignableFrom(t)) return v ?? Create(t);
             if (IsPlain(t) && depth < MaxDepth)
             {
                 if (v == null) v = Create(t);

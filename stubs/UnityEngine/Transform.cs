@@ -28,7 +28,6 @@ namespace UnityEngine
             set { m_LocalRotation = ReferenceEquals(m_Parent, null) ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
@@ -124,15 +123,6 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         [SerializeField] Vector2 m_SizeDelta;
-
-        // Anchors are taken as centred, so the anchored position is the local position.
-        public Vector2 anchoredPosition
-        {
-            get { return m_LocalPosition; }
-            set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
-        }
-
-        public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
 
         public Rect rect { get { return new Rect(-m_SizeDelta.x / 2f, -m_SizeDelta.y / 2f, m_SizeDelta.x, m_SizeDelta.y); } }
     }

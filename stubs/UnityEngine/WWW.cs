@@ -22,8 +22,6 @@ namespace UnityEngine
 
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
 
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
-
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             m_Url = url;
@@ -31,13 +29,10 @@ namespace UnityEngine
             ThreadPool.QueueUserWorkItem(_ => Send(postData, headers));
         }
 
-        public string url { get { return m_Url; } }
-        public bool isDone { get { return m_Done; } }
         public override bool keepWaiting { get { return !m_Done; } }
         public string error { get { return m_Done ? m_Error : null; } }
-        public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
         public string text { get { return m_Done ? Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF') : ""; } }
-        public Texture2D texture { get { return new Texture2D(2, 2); } }
+        public Texture2D texture { get { return new Texture2D(); } }
 
         public void Dispose() { }
 
