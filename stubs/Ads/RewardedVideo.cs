@@ -7,7 +7,7 @@ namespace Ads
 {
 	public static class RewardedVideo
 	{
-		public static float Duration = 5f;
+		const float Duration = 5f;
 
 		static VideoPlayer s_Player;
 

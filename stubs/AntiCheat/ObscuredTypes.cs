@@ -15,8 +15,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator int(ObscuredInt value) { return value.hiddenValue; }
 
 		public override string ToString() { return hiddenValue.ToString(); }
-		public override bool Equals(object obj) { return obj is ObscuredInt && ((ObscuredInt)obj).hiddenValue == hiddenValue; }
-		public override int GetHashCode() { return hiddenValue.GetHashCode(); }
 	}
 
 	[Serializable]
@@ -28,8 +26,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator long(ObscuredLong value) { return value.hiddenValue; }
 
 		public override string ToString() { return hiddenValue.ToString(); }
-		public override bool Equals(object obj) { return obj is ObscuredLong && ((ObscuredLong)obj).hiddenValue == hiddenValue; }
-		public override int GetHashCode() { return hiddenValue.GetHashCode(); }
 	}
 
 	[Serializable]
@@ -41,8 +37,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator float(ObscuredFloat value) { return value.hiddenValue; }
 
 		public override string ToString() { return hiddenValue.ToString(); }
-		public override bool Equals(object obj) { return obj is ObscuredFloat && ((ObscuredFloat)obj).hiddenValue.Equals(hiddenValue); }
-		public override int GetHashCode() { return hiddenValue.GetHashCode(); }
 	}
 
 	[Serializable]
@@ -54,8 +48,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator bool(ObscuredBool value) { return value.hiddenValue; }
 
 		public override string ToString() { return hiddenValue.ToString(); }
-		public override bool Equals(object obj) { return obj is ObscuredBool && ((ObscuredBool)obj).hiddenValue == hiddenValue; }
-		public override int GetHashCode() { return hiddenValue.GetHashCode(); }
 	}
 
 	/// <summary>
@@ -70,7 +62,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator string(ObscuredString value) { return value.hiddenValue; }
 
 		public override string ToString() { return hiddenValue; }
-		public override bool Equals(object obj) { return obj is ObscuredString && ((ObscuredString)obj).hiddenValue == hiddenValue; }
-		public override int GetHashCode() { return hiddenValue == null ? 0 : hiddenValue.GetHashCode(); }
 	}
 }

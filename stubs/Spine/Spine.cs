@@ -21,7 +21,7 @@ namespace Spine
 
 	public class SkeletonData
 	{
-		public static float DefaultDuration = 1f;
+		const float DefaultDuration = 1f;
 
 		private readonly Dictionary<string, Animation> animations = new Dictionary<string, Animation>();
 

@@ -20,11 +20,11 @@ namespace Billing
 
         static bool s_PayNext;
 
-        public static bool IsInitialized { get; private set; }
+        static bool s_Initialized;
 
         public static void Initialize(Action<bool> onInitialized)
         {
-            IsInitialized = true;
+            s_Initialized = true;
             onInitialized(true);
         }
 
@@ -32,7 +32,7 @@ namespace Billing
         public static string GetPrice(string productId)
         {
             string price;
-            return IsInitialized && s_Prices.TryGetValue(productId, out price) ? price : null;
+            return s_Initialized && s_Prices.TryGetValue(productId, out price) ? price : null;
         }
 
         /// <summary>Answers with the product id and whether it was paid.</summary>
