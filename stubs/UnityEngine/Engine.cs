@@ -33,7 +33,7 @@ namespace UnityEngine
         static readonly List<Component> s_Updatable = new List<Component>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<Invocation> s_Invokes = new List<Invocation>();
-        static readonly List<KeyValuePair<Object, double>> s_Destroys = new List<KeyValuePair<Object, double>>();
+        static readonly List<Object> s_Destroys = new List<Object>();
         static bool s_InFrame, s_InEndOfFrame;
 
         internal static double s_Time;
@@ -312,7 +312,7 @@ namespace UnityEngine
 
         // ---- Destroy ----
 
-        internal static void ScheduleDestroy(Object obj, float t)
+        internal static void ScheduleDestroy(Object obj)
         {
             if (Object.IsNull(obj)) return;
             GameObject go = obj as GameObject;
@@ -322,18 +322,13 @@ namespace UnityEngine
                 Debug.LogError("Destroying assets is not permitted to avoid data loss.");
                 return;
             }
-            s_Destroys.Add(new KeyValuePair<Object, double>(obj, s_Time + t));
+            s_Destroys.Add(obj);
         }
 
         internal static void RunDestroys()
         {
-            List<Object> due = new List<Object>();
-            s_Destroys.RemoveAll(d =>
-            {
-                if (s_Time + 1e-6 < d.Value) return false;
-                due.Add(d.Key);
-                return true;
-            });
+            Object[] due = s_Destroys.ToArray();
+            s_Destroys.Clear();
             foreach (Object o in due) DestroyNow(o);
         }
 

@@ -53,9 +53,8 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Serialization.Instantiate(original, position, rotation); }
 
-        // Destroy happens at the end of the frame (after t seconds of game time when given).
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { Engine.ScheduleDestroy(obj, t); }
+        // Destroy happens at the end of the frame.
+        public static void Destroy(Object obj) { Engine.ScheduleDestroy(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
