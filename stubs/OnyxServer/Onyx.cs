@@ -116,7 +116,6 @@ namespace OnyxStandIn
                 { "login/googlelogin", GoogleLogin },
                 { "login/fblogin", FbLogin },
                 { "login/gettoken", GetToken },
-                { "login/checksession", CheckSession },
                 { "login/getselfprofile", GetSelfProfile },
                 { "login/getuserprofile", GetUserProfile },
                 { "achievement/getachievement", GetAchievement },
@@ -124,13 +123,9 @@ namespace OnyxStandIn
                 { "leaderboard/getdata", GetLeaderboardData },
                 { "leaderboard/getpage", GetPage },
                 { "leaderboard/submitscore", SubmitScore },
-                { "leaderboard/getuserhighestscore", GetUserHighestScore },
                 { "regularshop/getregularpack", GetRegularPack },
-                { "shop/getregularpack", GetRegularPack },
-                { "regularshop/buyregularpack", BuyRegularPack },
                 { "shop/buyregularpack", BuyRegularPack },
                 { "regularshop/getuserinventory", GetUserInventory },
-                { "shop/getuserinventory", GetUserInventory },
                 { "quest/getnewquest", GetNewQuest },
                 { "quest/sendevent", SendEvent },
             };
@@ -204,12 +199,6 @@ namespace OnyxStandIn
                     Signature = token.Id
                 }
             });
-        }
-
-        private JObject CheckSession(JObject m)
-        {
-            Session session = LiveSession(Str(m, "SessionId"));
-            return J(new { SingleData = new { SessionId = session.Id, UserId = session.UserId, ExpiredDt = session.ExpiredDt } });
         }
 
         private JObject GetSelfProfile(JObject m)
@@ -301,16 +290,6 @@ namespace OnyxStandIn
             string period = PeriodIndex().ToString();
             Score best = RecordScore(board, period, user.Id, score);
             return J(new { PeriodId = period, HighScore = best.Value, Rank = RankOf(Ranked(board, period), user.Id) });
-        }
-
-        private JObject GetUserHighestScore(JObject m)
-        {
-            User user = Auth(m, true);
-            string board = Board(m, out string name);
-            string period = PeriodIndex().ToString();
-            List<Score> ranked = Ranked(board, period);
-            int rank = RankOf(ranked, user.Id);
-            return J(new { YourRank = rank, YourScore = rank > 0 ? ranked[rank - 1].Value : 0, PeriodId = period });
         }
 
         // ---- market ----

@@ -81,8 +81,6 @@ namespace OnyxStandIn
         private static readonly byte[] BlankPng = Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAYAAADED76LAAAADUlEQVR42mNgGAUgAAABCAABXbcZDQAAAABJRU5ErkJggg==");
 
-        public OnyxServer(int port) : this(new OnyxServerSettings { Port = port }) { }
-
         public OnyxServer(OnyxServerSettings settings)
         {
             Settings = settings;

@@ -115,7 +115,7 @@ public class OnyxServicesTest
             // The SDK's own purchase cannot name a pack (onyx.md 5.5), so the server is asked directly.
             using (var web = new WebClient()) {
                 web.Headers[HttpRequestHeader.ContentType] = "application/json";
-                web.UploadString(s.Server.BaseUrl + "/market/v1/api/RegularShop/BuyRegularPack", JsonConvert.SerializeObject(new {
+                web.UploadString(s.Server.BaseUrl + "/market/v1/api/shop/BuyRegularPack", JsonConvert.SerializeObject(new {
                     UserId = long.Parse(s.Onyx.User.Profile.UserId), SessionId = s.Onyx.SessionId,
                     Token = PlayerPrefs.GetString("onyx-token"), ItemPackId = "starter", PriceIndex = 0 }));
             }
