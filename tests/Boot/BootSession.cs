@@ -15,18 +15,39 @@ sealed class BootSession : IDisposable
 {
     public readonly OnyxServer Server;
 
-    public BootSession()
+    public BootSession(OnyxServerSettings settings = null)
     {
-        Engine.PrefsFolder = Path.Combine(Path.GetTempPath(), "renvetra-boot-" + Guid.NewGuid().ToString("N"));
+        Clean();
+        Server = StartServer(settings ?? new OnyxServerSettings());
+        Host.Scenes.Define();
+    }
+
+    // A new launch: the engine's objects and the SDK's singleton go, PlayerPrefs stays on disk.
+    public static void Relaunch()
+    {
+        Engine.Reset();
+        typeof(OnyxManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    // A new launch on a PlayerPrefs folder of its own.
+    public static void Clean()
+    {
+        Relaunch();
+        Engine.PrefsFolder = Path.Combine(Path.GetTempPath(), "renvetra-" + Guid.NewGuid().ToString("N"));
+    }
+
+    // The stand-in server on a free loopback port, the game's server settings pointed at it.
+    public static OnyxServer StartServer(OnyxServerSettings settings)
+    {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        settings.Port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        Server = new OnyxServer(new OnyxServerSettings { Port = port });
-        Server.Start();
-        Host.Settings.ServerUrl = Server.BaseUrl;
+        var server = new OnyxServer(settings);
+        server.Start();
+        Host.Settings.ServerUrl = server.BaseUrl;
         Host.Settings.Apply();
-        Host.Scenes.Define();
+        return server;
     }
 
     public string Scene { get { return SceneManager.GetActiveScene().name; } }
@@ -43,8 +64,7 @@ sealed class BootSession : IDisposable
     // or for 10 s when it does not.
     public void Start()
     {
-        Engine.Reset();
-        typeof(OnyxManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Relaunch();
         AnalyticsService.Events.Clear();
         SceneManager.LoadScene("Boot");
         Engine.RunUntil(() => Scene != string.Empty && Scene != "Boot", 10f);

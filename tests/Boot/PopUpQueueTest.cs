@@ -6,8 +6,7 @@ public class PopUpQueueTest
     [Fact]
     public void PopUpsShowOneAtATimeInTheOrderAskedFor()
     {
-        Engine.Reset();
-        Engine.PrefsFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "renvetra-popup-" + System.Guid.NewGuid().ToString("N"));
+        BootSession.Clean();
         var queue = new GameObject("Pop Ups").AddComponent<PopUpQueue>();
         queue.PopUps = new GameObject[4];
         for (int i = 0; i < queue.PopUps.Length; i++)

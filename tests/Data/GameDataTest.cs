@@ -7,12 +7,6 @@ using Xunit;
 
 public class GameDataTest
 {
-    static void StartClean()
-    {
-        Engine.Reset();
-        Engine.PrefsFolder = Path.Combine(Path.GetTempPath(), "renvetra-data-" + Guid.NewGuid().ToString("N"));
-    }
-
     static bool HasKey(string name)
     {
         return Enum.IsDefined(typeof(LocalizeKey), name);
@@ -21,7 +15,7 @@ public class GameDataTest
     [Fact]
     public void BootLoadsEveryTableWithTheIdsTheCodeAssumes()
     {
-        StartClean();
+        BootSession.Clean();
         new GameObject("Game Data").AddComponent<GameDataInitiator>();
         var repos = new GameObject("Repositories");
         var achievements = repos.AddComponent<AchievementRepo>();
@@ -97,7 +91,7 @@ public class GameDataTest
     [Fact]
     public void LoaderGivenABufferReadsItInsteadOfResources()
     {
-        StartClean();
+        BootSession.Clean();
         string resources = Engine.ResourcesFolder;
         byte[] levels = File.ReadAllBytes(Path.Combine(resources, "Data", "levels.bytes"));
         Engine.ResourcesFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "renvetra-empty-" + Guid.NewGuid().ToString("N"))).FullName;
@@ -117,7 +111,7 @@ public class GameDataTest
     [Fact]
     public void LanguageSwitchRelabelsLabelsAndIsKeptForTheNextStart()
     {
-        StartClean();
+        BootSession.Clean();
         try
         {
             new GameObject("Localization").AddComponent<LocalizationController>();

@@ -3,16 +3,10 @@ using OnyxStandIn;
 using Renvetra.Onyx.Core.Messages.Responses;
 using Renvetra.Onyx.Unity;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class EventPageTest
 {
-    static string TextOf(Component c, string child)
-    {
-        return c.transform.Find(child).GetComponent<Text>().text;
-    }
-
     // Job 39: signed out, the page answers with the sign-in error; after signing in, Retry checks both
     // periods and opens the page.
     [Fact]

@@ -1,39 +1,20 @@
 using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
-using OnyxStandIn;
-using Renvetra.Onyx.Unity;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using OnyxStandIn;
 using Xunit;
 
 // The host's game on a clean engine and PlayerPrefs folder, against the stand-in server on a free port:
 // booted past the start, then driven as the host's commands drive it.
 sealed class EventSession : IDisposable
 {
-    public readonly OnyxServer Server;
+    readonly BootSession _boot;
 
     public EventSession(OnyxServerSettings settings = null)
     {
-        Engine.PrefsFolder = Path.Combine(Path.GetTempPath(), "renvetra-events-" + Guid.NewGuid().ToString("N"));
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        settings = settings ?? new OnyxServerSettings();
-        settings.Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        Server = new OnyxServer(settings);
-        Server.Start();
-        Host.Settings.ServerUrl = Server.BaseUrl;
-        Host.Settings.Apply();
-
-        Engine.Reset();
-        typeof(OnyxManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        Host.Scenes.Define();
-        SceneManager.LoadScene(0);
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Comic", 15f), "boot");
+        _boot = new BootSession(settings);
+        _boot.Start();
+        Assert.Equal("Comic", _boot.Scene);
     }
 
     public static PlayerDataController Player { get { return PlayerDataController.Instance; } }
@@ -70,6 +51,6 @@ sealed class EventSession : IDisposable
 
     public void Dispose()
     {
-        Server.Dispose();
+        _boot.Dispose();
     }
 }

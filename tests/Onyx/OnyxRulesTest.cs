@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Renvetra.Onyx.Core.Messages;
 using UnityEngine;
 using Xunit;
@@ -22,8 +20,7 @@ public class OnyxRulesTest
     [Fact]
     public void LocalStorageStringsAreEncryptedAndReadBack()
     {
-        Engine.Reset();
-        Engine.PrefsFolder = Path.Combine(Path.GetTempPath(), "renvetra-onyx-" + Guid.NewGuid().ToString("N"));
+        BootSession.Clean();
         const string plain = "{\"name\":\"Zoë\",\"coins\":1200}";
 
         LocalStorageRepository.SetString("save", plain);

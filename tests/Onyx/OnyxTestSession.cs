@@ -1,12 +1,7 @@
 using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using OnyxStandIn;
 using Renvetra.Onyx.Core.Messages.Responses;
 using Renvetra.Onyx.Unity;
-using Renvetra.Onyx.Unity.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -20,21 +15,8 @@ sealed class OnyxTestSession : IDisposable
 
     public OnyxTestSession(OnyxServerSettings settings = null)
     {
-        Engine.PrefsFolder = Path.Combine(Path.GetTempPath(), "renvetra-onyx-" + Guid.NewGuid().ToString("N"));
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        settings = settings ?? new OnyxServerSettings();
-        settings.Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        Server = new OnyxServer(settings);
-        Server.Start();
-
-        ServerApiUrl urls = ServerApiUrl.Instance;
-        urls.ServerUrl = Server.BaseUrl + "/central";
-        urls.ServerLeaderboardUrl = Server.BaseUrl + "/leaderboard";
-        urls.ServerAchievementUrl = Server.BaseUrl + "/achievement";
-        urls.ServerVoucherUrl = Server.BaseUrl + "/voucher";
-        urls.ServerMarketUrl = Server.BaseUrl + "/market";
+        BootSession.Clean();
+        Server = BootSession.StartServer(settings ?? new OnyxServerSettings());
         Restart();
     }
 
@@ -43,8 +25,7 @@ sealed class OnyxTestSession : IDisposable
     // A new launch: the engine's objects and the SDK's singleton go, PlayerPrefs stays on disk.
     public void Restart()
     {
-        Engine.Reset();
-        typeof(OnyxManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        BootSession.Relaunch();
         OnyxManager.Instance.Init(GameId, "TEST_API_KEY");
     }
 

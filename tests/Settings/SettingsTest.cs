@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Notifications;
 using UnityEngine;
@@ -12,8 +11,7 @@ public class SettingsTest
     // A test scene opened as the host opens it (load <scene>), without the boot before it.
     static void Open(string scene)
     {
-        Engine.Reset();
-        Engine.PrefsFolder = Path.Combine(Path.GetTempPath(), "renvetra-settings-" + Guid.NewGuid().ToString("N"));
+        BootSession.Clean();
         Host.Scenes.Define();
         Host.Program.Run("load " + scene);
     }
