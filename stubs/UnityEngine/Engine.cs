@@ -3,7 +3,7 @@
 // Engine is a stand-in-only API (Unity has no such class); the host and the tests drive the simulated loop with it:
 //   Engine.Step()                     one frame of 1/30 s: WWW requests in flight complete, Start, Update, Invoke, coroutines,
 //                                     end of frame, Destroy, scene load
-//   Engine.Run(seconds)               frames until the unscaled clock advanced that much
+//   Engine.Run(seconds)               frames until the clock advanced that much
 //   Engine.RunUntil(cond, maxSeconds) frames until cond() holds; false if maxSeconds passed first
 //   Engine.Reset()                    destroys every object (DontDestroyOnLoad ones too), clears coroutines, invokes,
 //                                     input and loaded assets, resets the clock and Random; definitions are kept
