@@ -20,8 +20,6 @@ namespace OnyxStandIn
             public string FirstName;
             public string LastName;
             public readonly Dictionary<int, long> Achievements = new Dictionary<int, long>();
-            public readonly Dictionary<string, int> Inventory = new Dictionary<string, int>();
-            public readonly Dictionary<string, int> PacksBought = new Dictionary<string, int>();
         }
 
         // A login session, or (keyed by its signature) a token handed out by GetToken.
@@ -124,7 +122,6 @@ namespace OnyxStandIn
                 { "leaderboard/getpage", GetPage },
                 { "leaderboard/submitscore", SubmitScore },
                 { "regularshop/getregularpack", GetRegularPack },
-                { "shop/buyregularpack", BuyRegularPack },
                 { "regularshop/getuserinventory", GetUserInventory },
                 { "quest/getnewquest", GetNewQuest },
                 { "quest/sendevent", SendEvent },
@@ -310,37 +307,11 @@ namespace OnyxStandIn
             });
         }
 
-        // The price is not charged here: the game keeps its currencies itself.
-        private JObject BuyRegularPack(JObject m)
-        {
-            User user = Auth(m, true);
-            string packId = Str(m, "ItemPackId");
-            Pack pack = Packs.FirstOrDefault(p => p.Id == packId);
-            long priceIndex = Long(m, "PriceIndex");
-            if (pack == null || priceIndex < 0 || priceIndex >= pack.Prices.Length) throw new OnyxError(OnyxErrors.UnknownPack);
-
-            int bought;
-            user.PacksBought.TryGetValue(pack.Id, out bought);
-            if (pack.QtyLimit > 0 && bought >= pack.QtyLimit) throw new OnyxError(OnyxErrors.PackLimitReached);
-            user.PacksBought[pack.Id] = bought + 1;
-
-            JArray items = JArray.FromObject(pack.Items), currency = JArray.FromObject(pack.Currency);
-            foreach (JObject item in items) {
-                string itemId = (string)item["GameItemId"];
-                int qty;
-                user.Inventory.TryGetValue(itemId, out qty);
-                user.Inventory[itemId] = qty + (int)item["Qty"];
-            }
-            return J(new {
-                ItemBought = items.Select(i => new { ItemId = (string)i["GameItemId"], Qty = (int)i["Qty"] }),
-                CurrencyBought = currency.Select(c => new { CurrencyId = (string)c["GameCurrencyId"], Value = (long)c["Value"] + (long)c["Bonus"] })
-            });
-        }
-
+        // Nothing the game calls puts items in a user's inventory.
         private JObject GetUserInventory(JObject m)
         {
-            User user = Auth(m, true);
-            return J(new { UserInventories = user.Inventory.Select(kv => new { ItemId = kv.Key, Qty = kv.Value }) });
+            Auth(m, true);
+            return J(new { UserInventories = new object[0] });
         }
 
         // ---- quests: daily (UTC), progress kept per user, day and event ----

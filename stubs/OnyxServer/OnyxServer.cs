@@ -58,8 +58,6 @@ namespace OnyxStandIn
         public const int BadRequest = 106;
         public const int UnknownLeaderboard = 107;
         public const int UnknownAchievement = 108;
-        public const int UnknownPack = 109;
-        public const int PackLimitReached = 110;
     }
 
     sealed class OnyxError : Exception

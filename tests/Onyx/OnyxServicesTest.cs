@@ -1,7 +1,5 @@
 using System.Linq;
-using System.Net;
 using System.Reflection;
-using Newtonsoft.Json;
 using OnyxStandIn;
 using Renvetra.Onyx.Quest.Core.Messages;
 using Renvetra.Onyx.Quest.Core.Responses;
@@ -112,18 +110,9 @@ public class OnyxServicesTest
             Assert.Equal(new[] { "Starter Pack", "Bag of Gems", "Hunter Supplies" }, shop.ItemPacks.Select(p => p.Name));
             Assert.Equal("ingredient_common", shop.ItemPacks[0].ContainedItem.Single().GameItemId);
 
-            // The SDK's own purchase cannot name a pack (onyx.md 5.5), so the server is asked directly.
-            using (var web = new WebClient()) {
-                web.Headers[HttpRequestHeader.ContentType] = "application/json";
-                web.UploadString(s.Server.BaseUrl + "/market/v1/api/shop/BuyRegularPack", JsonConvert.SerializeObject(new {
-                    UserId = long.Parse(s.Onyx.User.Profile.UserId), SessionId = s.Onyx.SessionId,
-                    Token = PlayerPrefs.GetString("onyx-token"), ItemPackId = "starter", PriceIndex = 0 }));
-            }
             var inventory = new UserInventoryCollection();
             Assert.Equal(0, OnyxTestSession.Call(inventory.LoadData).ErrorCode);
-            var line = inventory.UserInventories.Single();
-            Assert.Equal("ingredient_common", line.ItemId);
-            Assert.Equal(10, line.Qty);
+            Assert.Empty(inventory.UserInventories);
         }
     }
 }
