@@ -30,6 +30,7 @@ namespace Host
             MarketScene.Define();
             TestScenes.Define();   // host/Scenes/TestScenes.cs
             KitchenScene.Define();   // host/Scenes/Kitchen.cs
+            OnyxExampleScene.Define();   // host/Scenes/OnyxExample.cs
         }
     }
 }
