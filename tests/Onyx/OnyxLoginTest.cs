@@ -1,18 +1,19 @@
 using System;
 using OnyxStandIn;
 using Renvetra.Onyx.Core.Messages;
+using Renvetra.Onyx.Unity;
 using Renvetra.Onyx.Unity.Utils;
 using UnityEngine;
 using Xunit;
 
 public class OnyxLoginTest
 {
+    // The SDK's sign-in panel, opened as a game opens it.
     static AuthUi AuthPanel()
     {
-        var ui = new GameObject("Auth Panel").AddComponent<AuthUi>();
-        Engine.FillSerializedFields(ui.gameObject);
+        OnyxManager.Instance.User.ShowAuthUI();
         Engine.Step();
-        return ui;
+        return UnityEngine.Object.FindObjectOfType<AuthUi>();
     }
 
     // Rewrites the stored token's expiry, as if it had been stored that long ago.
@@ -37,10 +38,10 @@ public class OnyxLoginTest
     {
         using (var s = new OnyxTestSession()) {
             var ui = AuthPanel();
-            ui.ShowSignUp();
+            Host.Program.Run("tap Sign Up");
             ui.RegisterEmailInput.text = "jane.doe@example.com";
             ui.RegisterPasswordInput.text = "secret";
-            ui.OnRegisterClicked();
+            Host.Program.Run("tap Register");
             Assert.True(Engine.RunUntil(() => ui.PanelProfile.activeSelf, 5f));
             Assert.Equal("jane.doe@example.com", ui.ProfileName.text);
             string userId = s.Onyx.User.Profile.UserId;
@@ -49,11 +50,12 @@ public class OnyxLoginTest
             Assert.Equal(userId, PlayerPrefs.GetString("onyx-userid"));
 
             s.Onyx.User.Logout();
-            ui.PanelProfile.SetActive(false);
-            ui.ShowLogin();
+            Host.Program.Run("tap Close");
+            Assert.True(ui == null);
+            ui = AuthPanel();
             ui.LoginEmailInput.text = "jane.doe@example.com";
             ui.LoginPasswordInput.text = "secret";
-            ui.OnLoginEmailClicked();
+            Host.Program.Run("tap Log In");
             Assert.True(Engine.RunUntil(() => ui.PanelProfile.activeSelf, 5f));
             Assert.Equal(userId, s.Onyx.User.Profile.UserId);
 
@@ -74,7 +76,7 @@ public class OnyxLoginTest
             var ui = AuthPanel();
             ui.LoginEmailInput.text = "kim@example.com";
             ui.LoginPasswordInput.text = "wrong";
-            ui.OnLoginEmailClicked();
+            Host.Program.Run("tap Log In");
             Assert.True(Engine.RunUntil(() => ui.LoginErrorText.text.Length > 0, 5f));
             Assert.Equal("Login failed [" + OnyxErrors.WrongPassword + "]", ui.LoginErrorText.text);
             Assert.False(s.Onyx.User.IsAuthenticated);

@@ -15,9 +15,8 @@ public class OnyxServicesTest
     {
         using (var s = new OnyxTestSession()) {
             s.SignUp("ana@example.com");
-            var ui = new GameObject("Achievement Panel UI").AddComponent<AchievementUI>();
-            ui.PrefabAchievementItem = OnyxTestSession.Prefab<AchievementItem>("Achievement Item", "Title", "Description", "Progress");
-            Engine.FillSerializedFields(ui.gameObject);
+            s.Onyx.Achievement.ShowAchievementUI();
+            var ui = Object.FindObjectOfType<AchievementUI>();
 
             Assert.True(Engine.RunUntil(() => ui.AchievementCollection.childCount == 4, 5f));
             Transform first = ui.AchievementCollection.GetChild(0);
@@ -39,18 +38,16 @@ public class OnyxServicesTest
                 var board = s.Onyx.Leaderboard.CreateLeaderboard("0");
                 Assert.Equal(0, OnyxTestSession.Call(cb => board.SendScore(scores[i], cb)).ErrorCode);
             }
-            var prefab = new GameObject("LB Item", typeof(LeaderboardItem));
-            Engine.FillSerializedFields(prefab);
-            var ui = new GameObject("Leaderboard Panel UI").AddComponent<LeaderboardUI>();
-            ui.PrefabLBItem = prefab;
-            ui.LBTop3 = new LeaderboardItem[3];
-            for (int i = 0; i < 3; i++) {
-                ui.LBTop3[i] = new GameObject("Top " + i, typeof(LeaderboardItem)).GetComponent<LeaderboardItem>();
-                ui.LBTop3[i].transform.SetParent(ui.transform);
-            }
-            Engine.FillSerializedFields(ui.gameObject);
+            Host.Program.Run("load Onyx Example");
+            Host.Program.Run("tap Leaderboard");
+            var ui = Object.FindObjectOfType<LeaderboardUI>();
 
-            // Two rows per page: the top slots take page 0, the list page 1; the empty page 2 ends the list.
+            // Two rows per page: the top slots take page 0; scrolled down, the list takes page 1 and the empty
+            // page 2 ends it.
+            Assert.True(Engine.RunUntil(() => ui.LBTop3[1].Rank.text.Length > 0, 5f));
+            Engine.Run(1f);
+            Assert.Equal(0, ui.ParentLBItem.childCount);
+            ui.MyScrollBar.value = 0;
             Assert.True(Engine.RunUntil(() => ui.ParentLBItem.childCount == 1, 5f));
             Engine.Run(1f);
             Assert.Equal(new[] { "1", "2", "" }, ui.LBTop3.Select(t => t.Rank.text));
@@ -74,14 +71,8 @@ public class OnyxServicesTest
     {
         using (var s = new OnyxTestSession()) {
             s.SignUp("quinn@example.com");
-            var item = OnyxTestSession.Prefab<QuestItem>("Quest Item", "Title", "Description", "Date");
-            var questItem = item.GetComponent<QuestItem>();
-            questItem.ParentEvents = new GameObject("Events").transform;
-            questItem.ParentEvents.SetParent(item.transform);
-            questItem.PrefabTextEvent = new GameObject("Event", typeof(Text));
-            var ui = new GameObject("Quest UI").AddComponent<QuestUi>();
-            ui.PrefabQuestItem = item;
-            Engine.FillSerializedFields(ui.gameObject);
+            s.Onyx.Quest.ShowQuestUI();
+            var ui = Object.FindObjectOfType<QuestUi>();
 
             Assert.True(Engine.RunUntil(() => ui.ParentEvents.childCount == 4, 5f));
             Transform first = ui.ParentEvents.GetChild(0);

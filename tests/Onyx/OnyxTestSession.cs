@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// A clean engine and PlayerPrefs folder, the stand-in server on a free loopback port with the SDK's base
-// URLs pointed at it, and a fresh OnyxManager initialised as the game's OnyxController does.
+// A clean engine and PlayerPrefs folder, the host's scenes and panels, the stand-in server on a free loopback
+// port with the SDK's base URLs pointed at it, and a fresh OnyxManager initialised as the game's OnyxController does.
 sealed class OnyxTestSession : IDisposable
 {
     public const string GameId = "7";
@@ -17,6 +17,7 @@ sealed class OnyxTestSession : IDisposable
     {
         BootSession.Clean();
         Server = BootSession.StartServer(settings ?? new OnyxServerSettings());
+        Host.Scenes.Define();
         Restart();
     }
 
@@ -47,18 +48,6 @@ sealed class OnyxTestSession : IDisposable
     public void SignUp(string email, string password = "secret")
     {
         Assert.Equal(0, Call(cb => Onyx.User.RegisterByEmail(email, password, cb)).ErrorCode);
-    }
-
-    // A list-row prefab as the game's would be: text children, an Icon, and the row component.
-    public static GameObject Prefab<T>(string name, params string[] texts) where T : Component
-    {
-        var root = new GameObject(name);
-        foreach (string text in texts) {
-            new GameObject(text, typeof(Text)).transform.SetParent(root.transform);
-        }
-        new GameObject("Icon", typeof(RawImage)).transform.SetParent(root.transform);
-        root.AddComponent<T>();
-        return root;
     }
 
     public static string TextOf(Transform row, string child)
