@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -34,15 +35,28 @@ namespace Host
         }
 
         /// <summary>
-        /// A button whose onClick calls target's method, bound as the inspector binds it; label
-        /// adds a Text child named "Label".
+        /// A button whose onClick calls target's method (none if method is null), bound as the
+        /// inspector binds it; label adds a Text child named "Label".
         /// </summary>
         public static Button Button(string name, GameObject parent, Component target, string method, string label = null)
         {
             Button button = Add<Button>(name, parent);
-            button.onClick.AddPersistentListener(target, method);
+            if (method != null) button.onClick.AddPersistentListener(target, method);
             if (label != null) Text("Label", button.gameObject, label);
             return button;
+        }
+
+        /// <summary>
+        /// Binds target's method to a pointer event on go through its EventTrigger, as the
+        /// inspector binds it.
+        /// </summary>
+        public static void Trigger(GameObject go, EventTriggerType type, Component target, string method)
+        {
+            EventTrigger trigger = go.GetComponent<EventTrigger>();
+            if (trigger == null) trigger = go.AddComponent<EventTrigger>();
+            EventTrigger.Entry entry = new EventTrigger.Entry { eventID = type };
+            entry.callback.AddPersistentListener(target, method);
+            trigger.triggers.Add(entry);
         }
 
         /// <summary>

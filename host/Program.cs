@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -21,6 +22,7 @@ namespace Host
         const string Help =
             "call <Component>.<Method> [args]   call a public method on the active instance, as a button bound in the inspector\n" +
             "tap <path or name>                 tap a Button\n" +
+            "hold <path or name> <seconds>      hold a finger on a Button for that much game time, then let go\n" +
             "touch <object>[, <object>...]      a finger down for a frame over UI objects, the topmost first;\n" +
             "                                   a Button among them is pressed in that frame\n" +
             "wait <seconds>                     let game time pass\n" +
@@ -86,7 +88,13 @@ namespace Host
                         Advance(Settle);
                         break;
                     case "tap":
-                        Tap(rest);
+                        Click(Find(rest), 0f);
+                        Advance(Settle);
+                        break;
+                    case "hold":
+                        int space = rest.LastIndexOf(' ');
+                        if (space < 0) throw new ArgumentException("hold <path or name> <seconds>");
+                        Click(Find(rest.Substring(0, space).Trim()), float.Parse(rest.Substring(space + 1), CultureInfo.InvariantCulture));
                         Advance(Settle);
                         break;
                     case "touch":
@@ -181,7 +189,7 @@ namespace Host
             throw new ArgumentException("Can't pass \"" + s + "\" as " + type.Name);
         }
 
-        static void Tap(string name)
+        static Button Find(string name)
         {
             // "#N" at the end picks the Nth of several buttons of the same path (cloned rows).
             int nth = 0;
@@ -194,7 +202,21 @@ namespace Host
             if (nth > 0 && nth <= found.Count) found = new List<Button> { found[nth - 1] };
             if (found.Count > 1) throw new ArgumentException("Which one? " + string.Join(", ", found.Select(b => PathOf(b.transform))) + " (add #1 to #" + found.Count + ")");
             if (!found[0].IsInteractable()) Console.WriteLine("(not interactable)");
-            found[0].OnPointerClick(null);
+            return found[0];
+        }
+
+        /// <summary>
+        /// A finger on a button: down, held for that much game time, up and, lifted over the same
+        /// button, a click; the object's pointer handlers get them as the event system sends them.
+        /// </summary>
+        static void Click(Button button, float hold)
+        {
+            IPointerDownHandler down = button.GetComponent<IPointerDownHandler>();
+            if (down != null) down.OnPointerDown(null);
+            Advance(hold);
+            IPointerUpHandler up = button.GetComponent<IPointerUpHandler>();
+            if (up != null && button.isActiveAndEnabled) up.OnPointerUp(null);
+            button.OnPointerClick(null);
         }
 
         /// <summary>
@@ -219,7 +241,7 @@ namespace Host
         static IEnumerator Press(Button button)
         {
             yield return null;
-            button.OnPointerClick(null);
+            Click(button, 0f);
         }
 
         static void Show()
