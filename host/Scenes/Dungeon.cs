@@ -2,6 +2,7 @@ using Renvetra.Localize;
 using Spine.Unity;
 using Stores;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static Host.Build;
@@ -101,8 +102,13 @@ namespace Host
         {
             BattleUIController ui = Add<BattleUIController>("Battle UI", canvas);
             // Shown once the fight starts (after the tutorial or the rare monster's warning).
-            ui.AttackButton = Button("Attack", ui.gameObject, battle, "AttackEnemy", "Attack").gameObject;
-            ui.DefendButton = Button("Defend", ui.gameObject, battle, "HeroDefend", "Defend").gameObject;
+            // A finger held on Attack charges and attacks when it lifts; one held on Defend blocks until it lifts.
+            ui.AttackButton = Button("Attack", ui.gameObject, null, null, "Attack").gameObject;
+            Trigger(ui.AttackButton, EventTriggerType.PointerDown, battle, "Charge");
+            Trigger(ui.AttackButton, EventTriggerType.PointerUp, battle, "AttackEnemy");
+            ui.DefendButton = Button("Defend", ui.gameObject, null, null, "Defend").gameObject;
+            Trigger(ui.DefendButton, EventTriggerType.PointerDown, battle, "HeroDefend");
+            Trigger(ui.DefendButton, EventTriggerType.PointerUp, battle, "HeroReleaseDefend");
             ui.ActivateActionButtons(false);
             ui.DangerBlock = Object("Danger Block", ui.gameObject, false);
             ui.VignetteObject = Object("Hit Flash", ui.gameObject, false);

@@ -1,6 +1,7 @@
 using System.Linq;
 using Analytics;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class BattleTest
@@ -18,11 +19,11 @@ public class BattleTest
             Assert.Equal(energy - 1, (int)s.Player.PlayerEnergy.Energy);
             Assert.True(s.UI.WinningPanel.activeSelf == false && BattleUIController.Instance.AttackButton.activeSelf);
 
-            // Defend just before the blow: a super block, no damage, and the monster is stunned.
+            // Defend held from just before the blow: a super block, no damage, and the monster is stunned;
+            // letting go lowers the shield.
             s.UntilBlowIn(0.15f);
-            s.Type("tap Defend");
-            Engine.Run(0.3f);
-            s.Battle.HeroReleaseDefend();
+            s.Type("hold Defend 0.3");
+            Assert.False(s.Battle.Hero.Data.IsDefend);
             Assert.Equal(100, (int)s.Battle.Hero.Data.Health);
             Assert.Equal("stun", s.Enemy.MonsterAnimator.Animation.AnimationName);
 
@@ -30,12 +31,13 @@ public class BattleTest
             s.Type("tap Attack");
             Assert.True(s.Enemy.Data.Health <= 60 - 20);
 
-            // A full charge, then a strike just before the next blow: a counter that takes the blow.
-            s.Battle.Charge();
-            Engine.Run(2.2f);
+            // Attack held from before the warning (a full charge), let go just before the next blow: a counter
+            // that takes the blow.
+            EventTrigger attack = BattleUIController.Instance.AttackButton.GetComponent<EventTrigger>();
+            attack.OnPointerDown(null);
             int before = s.Enemy.Data.Health;
             s.UntilBlowIn(0.15f);
-            s.Type("tap Attack");
+            attack.OnPointerUp(null);
             Assert.True(before - s.Enemy.Data.Health >= 20);
             Engine.Run(0.5f);
             Assert.Equal(100, (int)s.Battle.Hero.Data.Health);
