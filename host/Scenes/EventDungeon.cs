@@ -2,6 +2,7 @@ using Renvetra.Localize;
 using Spine.Unity;
 using Stores;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Host.Build;
 
@@ -58,9 +59,14 @@ namespace Host
 
             GameObject battle = Object("Battle UI", canvas);
             EventBattleUIController ui = battle.AddComponent<EventBattleUIController>();
-            ui.AttackButton = Button("Attack", battle, dungeon, "AttackEnemy", "Attack").gameObject;
-            ui.DefendButton = Button("Defend", battle, dungeon, "HeroDefend", "Defend").gameObject;
-            ui.DefendButton.GetComponent<Button>().onClick.AddPersistentListener(dungeon, "HeroReleaseDefend");
+            // A finger held on Attack charges (the hero's own; the dungeon has no Charge) and attacks when it
+            // lifts; one held on Defend blocks until it lifts.
+            ui.AttackButton = Button("Attack", battle, null, null, "Attack").gameObject;
+            Trigger(ui.AttackButton, EventTriggerType.PointerDown, hero, "ChargeAttack");
+            Trigger(ui.AttackButton, EventTriggerType.PointerUp, dungeon, "AttackEnemy");
+            ui.DefendButton = Button("Defend", battle, null, null, "Defend").gameObject;
+            Trigger(ui.DefendButton, EventTriggerType.PointerDown, dungeon, "HeroDefend");
+            Trigger(ui.DefendButton, EventTriggerType.PointerUp, dungeon, "HeroReleaseDefend");
             ui.AttackButton.SetActive(false);
             ui.DefendButton.SetActive(false);
             ui.DangerBlock = Object("Danger", battle, false);

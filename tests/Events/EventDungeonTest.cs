@@ -1,12 +1,13 @@
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 public class EventDungeonTest
 {
-    // Job 42: a tower floor fought to the end; the score goes to the board and the rank comes back.
+    // Job 42: a tower floor fought to the end (Defend held and let go, Attack pressed and released); the score
+    // goes to the board and the rank comes back.
     [Fact]
     public void TowerFloorWonSendsTheScoreAndTheRankComesBack()
     {
@@ -18,12 +19,24 @@ public class EventDungeonTest
             EventSession.Tap(ui.NextFloorPanel, "Go");
             Assert.True(EventSession.Run(() => SceneManager.GetActiveScene().name == "EventDungeon"));
 
-            EventDungeonUIController panels = null;
+            Assert.True(EventSession.Run(() => EventBattleUIController.Instance != null && EventBattleUIController.Instance.DefendButton.activeSelf));
+            EventBattleUIController buttons = EventBattleUIController.Instance;
+            EventTrigger defend = buttons.DefendButton.GetComponent<EventTrigger>();
+            defend.OnPointerDown(null);
+            Engine.Run(0.5f);
+            Assert.True(EventDungeonController.Instance.Hero.Data.IsDefend);
+            defend.OnPointerUp(null);
+            Assert.False(EventDungeonController.Instance.Hero.Data.IsDefend);
+
+            EventTrigger attack = buttons.AttackButton.GetComponent<EventTrigger>();
+            EventDungeonUIController panels = EventDungeonUIController.Instance;
             Assert.True(EventSession.Run(() => {
-                panels = EventDungeonUIController.Instance;
-                var buttons = EventBattleUIController.Instance;
-                if (buttons != null && buttons.AttackButton.activeSelf) buttons.AttackButton.GetComponent<Button>().OnPointerClick(null);
-                return panels != null && (panels.WinningPanel.activeSelf || panels.LosePanel.activeSelf);
+                if (buttons.AttackButton.activeSelf)
+                {
+                    attack.OnPointerDown(null);
+                    attack.OnPointerUp(null);
+                }
+                return panels.WinningPanel.activeSelf || panels.LosePanel.activeSelf;
             }, 120f));
             Assert.True(panels.WinningPanel.activeSelf);
             PlayerEndlessTower tower = EventSession.Player.EndlessTower;
