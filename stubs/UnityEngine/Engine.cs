@@ -2,7 +2,7 @@
 //
 // Engine is a stand-in-only API (Unity has no such class); the host and the tests drive the simulated loop with it:
 //   Engine.Step()                     one frame of 1/30 s: WWW requests in flight complete, Start, Update, Invoke, coroutines,
-//                                     end of frame, Destroy, scene load
+//                                     OnGUI, end of frame, Destroy, scene load
 //   Engine.Run(seconds)               frames until the clock advanced that much
 //   Engine.RunUntil(cond, maxSeconds) frames until cond() holds; false if maxSeconds passed first
 //   Engine.Reset()                    destroys every object (DontDestroyOnLoad ones too), clears coroutines, invokes,
@@ -12,7 +12,7 @@
 //   Engine.PrefsFolder                where PlayerPrefs keeps its file (RENVETRA_PREFS, else ~/.renvetra)
 //   Engine.ResourcesFolder            what Resources.Load reads (RENVETRA_RESOURCES, else 001_Renvetra/Resources
 //                                     found upwards from the program's folder)
-// Messages (Awake, OnEnable, Start, Update, OnDisable, OnDestroy, OnApplicationPause/Quit) are found by reflection at
+// Messages (Awake, OnEnable, Start, Update, OnGUI, OnDisable, OnDestroy, OnApplicationPause/Quit) are found by reflection at
 // any access level, base classes included. Exceptions they throw are logged and the loop goes on, as in Unity.
 using System;
 using System.Collections;
@@ -63,6 +63,8 @@ namespace UnityEngine
 
                 RunInvokes();
                 ResumeCoroutines(false);
+                foreach (Component c in s_Updatable.ToArray())
+                    if (c.m_Started && c.m_EnabledCalled && !c.m_Destroyed) Call(c, MessagesOf(c.GetType()).OnGUI);
                 ResumeCoroutines(true);
                 Input.EndFrame();
                 RunDestroys();
@@ -159,7 +161,7 @@ namespace UnityEngine
 
         internal sealed class Messages
         {
-            public MethodInfo Awake, OnEnable, Start, Update, OnDisable, OnDestroy, Pause, Quit;
+            public MethodInfo Awake, OnEnable, Start, Update, OnGUI, OnDisable, OnDestroy, Pause, Quit;
         }
 
         static readonly Dictionary<Type, Messages> s_Messages = new Dictionary<Type, Messages>();
@@ -175,6 +177,7 @@ namespace UnityEngine
                     OnEnable = FindMethod(t, "OnEnable", Type.EmptyTypes),
                     Start = FindMethod(t, "Start", Type.EmptyTypes),
                     Update = FindMethod(t, "Update", Type.EmptyTypes),
+                    OnGUI = FindMethod(t, "OnGUI", Type.EmptyTypes),
                     OnDisable = FindMethod(t, "OnDisable", Type.EmptyTypes),
                     OnDestroy = FindMethod(t, "OnDestroy", Type.EmptyTypes),
                     Pause = FindMethod(t, "OnApplicationPause", new[] { typeof(bool) }),
@@ -221,7 +224,7 @@ namespace UnityEngine
         {
             if (!c.m_GameObject.m_Live) return;
             Messages m = MessagesOf(c.GetType());
-            if (m.Start != null || m.Update != null) s_Updatable.Add(c);
+            if (m.Start != null || m.Update != null || m.OnGUI != null) s_Updatable.Add(c);
             if (s_Deserializing == 0 && c.m_GameObject.activeInHierarchy) AwakeComponent(c);
         }
 

@@ -73,6 +73,12 @@ public class SettingsTest
         Assert.Empty(LocalNotifications.Pending);
     }
 
+    [Fact]
+    public void Job80_TheLogConsoleSceneDrawsTheReporterInTheGuiPass()
+    {
+        Assert.Contains("[Reporter] log console shown", Logs(() => Open("Log Console")));
+    }
+
     // The lines a dialogue player shows, each read once its Next button is up, until it stops playing.
     static List<string> Read(BootSession s, Func<bool> playing, GameObject next, Func<string> line, string tapNext)
     {
