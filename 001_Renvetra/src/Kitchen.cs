@@ -483,7 +483,7 @@ public class Kitchen
 	/// <summary>
 	/// Despite the name, nothing is returned. It stores the seconds left until the last busy stove
 	/// finishes and sets mr_is_cooking to 1. Example: latest finish 5000 at now 4800 stores 200.
-	/// When everything has already finished, nothing is written.
+	/// When everything has already finished, mr_is_cooking goes back to 0.
 	/// </summary>
 	public void GetLongestCookingTime() {
 		int time = 0;
@@ -562,6 +562,8 @@ public class Kitchen
 			if(waktu > 0) {
 				LocalStorageRepository.SetInt("mr_is_cooking",1);
 				LocalStorageRepository.SetInt("mr_cooking_longest",waktu);
+			} else {
+				LocalStorageRepository.SetInt("mr_is_cooking",0);
 			}
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Notifications;
+using Renvetra.Localize;
 using UnityEngine;
 
 /// <summary>
@@ -12,7 +13,8 @@ public class PushNotifController : MonoBehaviour
     public enum NotifType
     {
         Energy,
-        H24
+        H24,
+        Cooking
     }
 
     private static PushNotifController _instance;
@@ -42,6 +44,36 @@ public class PushNotifController : MonoBehaviour
         {
             _instance = null;
         }
+    }
+
+    void OnApplicationPause(bool isPaused)
+    {
+        if (isPaused)
+            PostGameNotifs();
+    }
+
+    void OnApplicationQuit()
+    {
+        PostGameNotifs();
+    }
+
+    void PostGameNotifs()
+    {
+        if (!PlayerDataController.Instance.IsLoaded)
+            return;
+
+        float energyTime = PlayerDataController.Instance.PlayerEnergy.GetTotalTime();
+        if (energyTime >= 0)
+            PostNotif(NotifType.Energy, TimeSpan.FromSeconds(energyTime), Localize.Get(LocalizeKey.NOTIF_ENERGY_TITLE), Localize.Get(LocalizeKey.NOTIF_ENERGY_BODY));
+
+        // The kitchen's stoves as last saved, so the stored cooking time is the one left now.
+        Kitchen kitchen = new Kitchen();
+        kitchen.Init();
+        kitchen.CheckRemainingCooking();
+        if (LocalStorageRepository.GetInt("mr_is_cooking") == 1)
+            PostNotif(NotifType.Cooking, TimeSpan.FromSeconds(LocalStorageRepository.GetInt("mr_cooking_longest")), Localize.Get(LocalizeKey.NOTIF_COOKING_TITLE), Localize.Get(LocalizeKey.NOTIF_COOKING_BODY));
+
+        PostNotif(NotifType.H24, TimeSpan.FromHours(24), Localize.Get(LocalizeKey.NOTIF_H24_TITLE), Localize.Get(LocalizeKey.NOTIF_H24_BODY));
     }
 
     public void PostNotif(NotifType type, TimeSpan delay, string title, string body)

@@ -22,6 +22,7 @@ namespace Host
             Add<SoundManager>("Sound Manager");
             Add<MyAnalytics>("Analytics");
             Add<MyAds>("Ads");
+            Add<PushNotifController>("Push Notif Controller");
             Add<OnyxController>("Onyx Controller").GameId = Settings.GameId;
             EventPageScene.BuildServices();
 

@@ -4,8 +4,8 @@ using static Host.Build;
 namespace Host
 {
     /// <summary>
-    /// Test scene: buttons that schedule local notifications through PushNotifController (kept here,
-    /// as only this scene posts them; a second copy destroys itself).
+    /// Test scene: buttons that schedule local notifications through PushNotifController (its own copy,
+    /// for when the scene is opened without the boot; after the boot this second copy destroys itself).
     /// </summary>
     public static class TestNotifScene
     {

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Notifications;
 using UnityEngine;
 using Xunit;
 
@@ -363,6 +364,45 @@ public class KitchenJobsTest
                 Assert.Equal(1, (int)LocalStorageRepository.GetInt(key));
             s.Type("tap Orders/Close");
             Assert.True(Kitchen.BoilStoves[2].gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void Job64_PausingSchedulesTheEnergyCookingAndDailyNotificationsFromTheGameState()
+    {
+        using (var s = Start())
+        {
+            s.Type("call PlayerEnergyViewer.Decrease");
+            s.Type("call PlayerEnergyViewer.Decrease");
+            ToKitchen(s);
+            s.Player.Inventory.AddIngredient(0, 2);
+            s.Type("tap Boil Stove 0");
+            s.Type("tap Cook");
+
+            Engine.Pause(true);
+            var delays = LocalNotifications.Pending.ToDictionary(n => n.Title, n => n.FireTime - Time.unscaledTime);
+            Assert.Equal(new[] { "Energy full", "Dishes ready", "The tavern misses you" }, delays.Keys);
+            Assert.InRange(delays["Energy full"], 590f, 600f); // two points at 300 s each
+            Assert.InRange(delays["Dishes ready"], 3f, 5f); // the Jelly Soup's 5 s
+            Assert.InRange(delays["The tavern misses you"], 86399f, 86401f);
+            Engine.Run(5f);
+            Assert.Equal(new[] { "Dishes ready" }, LocalNotifications.Delivered.Select(n => n.Title));
+        }
+    }
+
+    [Fact]
+    public void QuittingAtFullEnergyWithTheDishDoneButNotCollectedPostsOnlyTheDailyReminder()
+    {
+        using (var s = Enter())
+        {
+            s.Player.Inventory.AddIngredient(0, 2);
+            s.Type("tap Boil Stove 0");
+            s.Type("tap Cook");
+            s.Type("tap Finish");
+            s.Type("tap Finish Cook/Finish");
+
+            Engine.Quit();
+            Assert.Equal(new[] { "The tavern misses you" }, LocalNotifications.Pending.Select(n => n.Title));
         }
     }
 }
