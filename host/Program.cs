@@ -24,6 +24,7 @@ namespace Host
             "touch <object>[, <object>...]      a finger down for a frame over UI objects, the topmost first;\n" +
             "                                   a Button among them is pressed in that frame\n" +
             "wait <seconds>                     let game time pass\n" +
+            "pause <seconds>                    the game in the background that long (OnApplicationPause)\n" +
             "show                               the visible texts, with their object paths\n" +
             "scene                              the scene on screen\n" +
             "load <scene>                       open a scene as the editor does (the test scenes)\n" +
@@ -95,6 +96,12 @@ namespace Host
                         break;
                     case "wait":
                         Advance(float.Parse(rest, CultureInfo.InvariantCulture));
+                        break;
+                    case "pause":
+                        float away = float.Parse(rest, CultureInfo.InvariantCulture);
+                        Engine.Pause(true);
+                        Advance(away);
+                        Engine.Pause(false);
                         break;
                     case "show":
                         Show();
