@@ -32,13 +32,13 @@ public class CharacterMover : MonoBehaviour
             return;
         // As the tavern's other scene objects, a character ignores taps under an open panel or
         // during a story scene.
-        if (MainOrderEventController.Instance != null && MainOrderEventController.Instance.IsEventPlaying)
+        if (MainOrderEventController.Instance.IsEventPlaying)
             return;
-        if (TavernUIController.Instance != null && TavernUIController.Instance.IsUIOpened)
+        if (TavernUIController.Instance.IsUIOpened)
             return;
-        if (PlayerUIController.Instance != null && PlayerUIController.Instance.IsUIOpened)
+        if (PlayerUIController.Instance.IsUIOpened)
             return;
-        if (GeneralUIController.Instance != null && GeneralUIController.Instance.IsUIOpened)
+        if (GeneralUIController.Instance.IsUIOpened)
             return;
 
         OnCharacterClicked();

@@ -175,7 +175,7 @@ public class KitchenController : MonoBehaviour
         MyKitchen.InstantFinish(index, type);
 
         StoveVisualController[] stoves = GetStoves(type);
-        if (index < stoves.Length && stoves[index].TimerViewer != null)
+        if (stoves[index].TimerViewer != null)
         {
             stoves[index].TimerViewer.UpdateStartTime(1);
         }
@@ -397,9 +397,6 @@ public class KitchenController : MonoBehaviour
         }
 
         StoveVisualController[] stoves = GetStoves(type);
-        if (index >= stoves.Length)
-            return;
-
         TimerViewer timer = TimerPool.GetPooledObject().GetComponent<TimerViewer>();
         timer.OnTimerFinished += TimerFinished;
         stoves[index].StartCounting(timer, time, stove.RecipeId, stove.StartTime, stove.AdsAvailable);
