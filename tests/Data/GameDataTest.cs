@@ -130,7 +130,7 @@ public class GameDataTest
             Engine.Reset();
             Localize.SetLanguage(LanguageType.en);
             new GameObject("Localization").AddComponent<LocalizationController>();
-            Assert.Equal(LanguageType.jp, Localize.Language);
+            Assert.Equal("ニンジン", Localize.Get(LocalizeKey.ING_NAME_4));
         }
         finally
         {

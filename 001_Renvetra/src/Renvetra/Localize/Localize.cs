@@ -30,11 +30,6 @@ namespace Renvetra.Localize
         static LanguageType _language = LanguageType.en;
         static Dictionary<LocalizeKey, Entry> _texts;
 
-        public static LanguageType Language
-        {
-            get { return _language; }
-        }
-
         public static void SetLanguage(LanguageType language)
         {
             _language = language;
