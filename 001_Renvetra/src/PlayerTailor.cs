@@ -1,6 +1,6 @@
-using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
+using UnityEngine.Events;
 
 /// <summary>
 /// Owned costumes by tailor id and the one being worn, stored under "mr_player_tailor". Only the
@@ -10,7 +10,7 @@ public class PlayerTailor
 {
     public ObscuredInt EquippedArmor = -1;
     public ObscuredBool[] ArmorList;
-    public Action<int> OnArmorChanged = a => { };
+    public UnityAction<int> OnArmorChanged = a => { };
 
     public void Init()
     {

@@ -32,7 +32,10 @@ public class Recipe
     public ObscuredInt MinLevel;
 
     // Stove types, compared with Type (an ObscuredInt, so int constants rather than an enum).
-    public static class RecipeType { public const int Boil = 0, Cook = 1, Process = 2, Other = 3; }
+    public static class RecipeType
+    {
+        public const int Boil = 0, Cook = 1, Process = 2, Other = 3;
+    }
 }
 
 /// <summary>
