@@ -56,19 +56,7 @@ public class MyIAP
     {
         OfferGiftType[] types;
         ObscuredInt[] qty;
-
-        if (isMaxOffer)
-        {
-            SpecialOfferMax offer = GameDataInitiator.Instance.OfferMaxList.OffersLevel[id];
-            types = offer.GiftType;
-            qty = offer.GiftQty;
-        }
-        else
-        {
-            SpecialOfferLevel offer = GameDataInitiator.Instance.OfferByLevelList.OffersLevel[id];
-            types = offer.GiftType;
-            qty = offer.GiftQty;
-        }
+        PlayerSpecialOffer.GetGifts(isMaxOffer, id, out types, out qty);
 
         Buy(OfferProduct(isMaxOffer, id), () =>
         {

@@ -86,22 +86,30 @@ public class PlayerSpecialOffer
         SetOffer(LastMaxOfferId, true);
     }
 
-    private bool HasOwnedCostume()
+    /// <summary>
+    /// The gifts of a level offer or, with isMaxOffer, of a max-level pack.
+    /// </summary>
+    public static void GetGifts(bool isMaxOffer, int id, out SpecialOfferLevelList.OfferGiftType[] giftType, out ObscuredInt[] giftQty)
     {
-        SpecialOfferLevelList.OfferGiftType[] giftType;
-        ObscuredInt[] giftQty;
-        if (IsMaxOffer)
+        if (isMaxOffer)
         {
-            SpecialOfferMax offer = GameDataInitiator.Instance.OfferMaxList.OffersLevel[CurrentOfferId];
+            SpecialOfferMax offer = GameDataInitiator.Instance.OfferMaxList.OffersLevel[id];
             giftType = offer.GiftType;
             giftQty = offer.GiftQty;
         }
         else
         {
-            SpecialOfferLevel offer = GameDataInitiator.Instance.OfferByLevelList.OffersLevel[CurrentOfferId];
+            SpecialOfferLevel offer = GameDataInitiator.Instance.OfferByLevelList.OffersLevel[id];
             giftType = offer.GiftType;
             giftQty = offer.GiftQty;
         }
+    }
+
+    private bool HasOwnedCostume()
+    {
+        SpecialOfferLevelList.OfferGiftType[] giftType;
+        ObscuredInt[] giftQty;
+        GetGifts(IsMaxOffer, CurrentOfferId, out giftType, out giftQty);
 
         // For a costume the quantity holds the tailor id.
         for (int i = 0; i < giftType.Length; i++)
