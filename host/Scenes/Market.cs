@@ -328,19 +328,8 @@ namespace Host
         {
             BlacksmithItem row = Add<BlacksmithItem>("BS Item");
             row.Name = Add<LocalizeLabel>("Name", row.gameObject);
-            row.BuyButton = Button("Buy", row.gameObject, row, "ClickBuy");
-            row.BuyButtonObj = row.BuyButton.gameObject;
-            row.BuyText = Add<LocalizeLabel>("Label", row.BuyButtonObj);
-            row.BuyText.text = "Buy";
-            row.PriceHolder = Object("Price", row.gameObject);
-            row.Price = Text("Coins", row.PriceHolder);
-            row.Level = Object("Level", row.gameObject, false);
-            row.LevelText = Text("Value", row.Level);
-            row.MaxLevel = Object("Max Level", row.gameObject, false);
-            Text("Label", row.MaxLevel, "MAX");
-            row.LockPanel = Object("Lock", row.gameObject, false);
-            row.UnlockText = Add<LocalizeLabel>("Unlock", row.LockPanel);
-            Engine.FillSerializedFields(row.gameObject);
+            Levels(row, out row.BuyButton, out row.BuyButtonObj, out row.BuyText, out row.PriceHolder, out row.Price,
+                out row.Level, out row.LevelText, out row.MaxLevel, out row.LockPanel, out row.UnlockText);
             return row.gameObject;
         }
 
@@ -363,20 +352,30 @@ namespace Host
             MapShopItem row = Add<MapShopItem>("Map Item");
             row.Name = Add<LocalizeLabel>("Name", row.gameObject);
             row.Description = Add<LocalizeLabel>("Description", row.gameObject);
-            row.BuyButton = Button("Buy", row.gameObject, row, "ClickBuy");
-            row.BuyButtonObj = row.BuyButton.gameObject;
-            row.BuyText = Add<LocalizeLabel>("Label", row.BuyButtonObj);
-            row.BuyText.text = "Buy";
-            row.PriceHolder = Object("Price", row.gameObject);
-            row.Price = Text("Coins", row.PriceHolder);
-            row.Level = Object("Level", row.gameObject, false);
-            row.LevelText = Text("Value", row.Level);
-            row.MaxLevel = Object("Max Level", row.gameObject, false);
-            Text("Label", row.MaxLevel, "MAX");
-            row.LockPanel = Object("Lock", row.gameObject, false);
-            row.UnlockText = Add<LocalizeLabel>("Unlock", row.LockPanel);
-            Engine.FillSerializedFields(row.gameObject);
+            Levels(row, out row.BuyButton, out row.BuyButtonObj, out row.BuyText, out row.PriceHolder, out row.Price,
+                out row.Level, out row.LevelText, out row.MaxLevel, out row.LockPanel, out row.UnlockText);
             return row.gameObject;
+        }
+
+        // The parts shared by blacksmith and map rows, after their labels: the buy button, the price
+        // in coins, the level, the max-level mark and the lock.
+        static void Levels(Component row, out Button buy, out GameObject buyObject, out LocalizeLabel buyText,
+            out GameObject priceHolder, out Text price, out GameObject level, out Text levelText, out GameObject maxLevel,
+            out GameObject lockPanel, out LocalizeLabel unlockText)
+        {
+            buy = Button("Buy", row.gameObject, row, "ClickBuy");
+            buyObject = buy.gameObject;
+            buyText = Add<LocalizeLabel>("Label", buyObject);
+            buyText.text = "Buy";
+            priceHolder = Object("Price", row.gameObject);
+            price = Text("Coins", priceHolder);
+            level = Object("Level", row.gameObject, false);
+            levelText = Text("Value", level);
+            maxLevel = Object("Max Level", row.gameObject, false);
+            Text("Label", maxLevel, "MAX");
+            lockPanel = Object("Lock", row.gameObject, false);
+            unlockText = Add<LocalizeLabel>("Unlock", lockPanel);
+            Engine.FillSerializedFields(row.gameObject);
         }
 
         static GameObject CostumeRow()
