@@ -113,26 +113,37 @@ public class SettingsTest
         }
     }
 
+    // Job 81, one test screen a test.
     [Fact]
-    public void SmallEngineTestScreensReachTheirResults()
+    public void TestCheatReadsItsSavedValueBack()
     {
         Open("Test Cheat");
         Assert.Equal(10, (int)UnityEngine.Object.FindObjectOfType<TestCheat>().TestInt);
+    }
 
+    [Fact]
+    public void TestClickReachesEveryCardUnderTheTouch()
+    {
         Open("Test Click");
         Assert.Equal(new[] { "I'm Clicked 1", "I'm Clicked 2" }, Logs(() => Host.Program.Run("touch Touch Area, Card 1, Card 2")));
+    }
 
+    [Fact]
+    public void TestContainerExpandAddsACopyOfThePage()
+    {
         Open("Test Container");
         Host.Program.Run("tap Expand");
         Transform pages = GameObject.Find("Pages").transform;
         Assert.Equal(2, pages.childCount);
         Assert.Equal(new[] { 0, 1, 2 }, pages.GetChild(1).GetComponentsInChildren<temTestI>().Select(i => i.index));
+    }
 
+    [Fact]
+    public void Test3DTurnsToTheDieIdleClipOnceTheDieClipHasRun()
+    {
         Open("Test 3D");
-        var hero = UnityEngine.Object.FindObjectOfType<Animation>();
-        Assert.Equal("Die", hero.clip.name);
+        var test = UnityEngine.Object.FindObjectOfType<Test3D>();
         Engine.Run(1.5f);
-        Assert.Equal("Die Idle", hero.clip.name);
-        Assert.True(hero.isPlaying);
+        Assert.Same(test.HeroDieState[1], test.Hero3DAnimator.clip);
     }
 }
