@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The kitchen jobs (gaps/jobs.md 22-32, 74), each from the tap or button that starts it.
+// The kitchen jobs (22-32, 74), each from the tap or button that starts it.
 public class KitchenJobsTest
 {
     static readonly string[] TutorialsSeen =

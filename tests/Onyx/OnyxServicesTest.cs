@@ -112,7 +112,7 @@ public class OnyxServicesTest
             Assert.Equal(new[] { "Starter Pack", "Bag of Gems", "Hunter Supplies" }, shop.ItemPacks.Select(p => p.Name));
             Assert.Equal("ingredient_common", shop.ItemPacks[0].ContainedItem.Single().GameItemId);
 
-            // The SDK's own purchase cannot name a pack (onyx.md 5.5), so the server is asked directly.
+            // The SDK's own purchase cannot name a pack, so the server is asked directly.
             using (var web = new WebClient()) {
                 web.Headers[HttpRequestHeader.ContentType] = "application/json";
                 web.UploadString(s.Server.BaseUrl + "/market/v1/api/shop/BuyRegularPack", JsonConvert.SerializeObject(new {

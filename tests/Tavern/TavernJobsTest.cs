@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5-16, 20, 21, 58, 72, 73 and 75 (gaps/jobs.md), each from its entry point in the tavern the host builds.
+// Jobs 5-16, 20, 21, 58, 72, 73 and 75, each from its entry point in the tavern the host builds.
 public class TavernJobsTest
 {
     static PlayerDataController Player { get { return PlayerDataController.Instance; } }
