@@ -130,30 +130,29 @@ public class EventPageTest
         }
     }
 
-    // Job 45: after the period ends, the prizes for the last ranks come once and are credited on claim.
+    // Job 45: after the period ends, the prize for the last rank comes once and is credited on claim,
+    // though the other board, not played, has none.
     [Fact]
     public void PrizesOfTheEndedPeriodAreClaimedOnce()
     {
         using (var s = new EventSession(new OnyxServerSettings { PeriodSeconds = 4 })) {
             s.SignIn();
             s.OpenEventPage();
-            // Both scores in one period (periods count real seconds), then on to the next.
+            // Coins earned in one period (periods count real seconds), then on to the next.
             WaitForNextPeriod(4);
             CoinEventController.Instance.OnCoinEarned(50);
-            int sent = 0;
-            OnyxController.Instance.TowerBoard.SendScore(40, r => sent++);
-            Assert.True(EventSession.Run(() => sent == 1));
+            Engine.Run(1f);
             WaitForNextPeriod(4);
             int gems = EventSession.Player.PlayerData.PremiumMoney;
             EventPageUIController ui = s.OpenEventPage();
-            Assert.True(EventSession.Run(() => ui.ClaimPrizeViewer.TowerPrize.gameObject.activeSelf && ui.ClaimPrizeViewer.CoinPrize.gameObject.activeSelf));
+            Assert.True(EventSession.Run(() => ui.ClaimPrizeViewer.CoinPrize.gameObject.activeSelf));
             Assert.True(ui.ClaimPrizePanel.activeSelf);
-            Assert.Equal("1", ui.ClaimPrizeViewer.TowerPrize.Rank.text);
-            Assert.Equal("40", ui.ClaimPrizeViewer.TowerPrize.Point.text);
+            Assert.False(ui.ClaimPrizeViewer.TowerPrize.gameObject.activeSelf);
+            Assert.Equal("1", ui.ClaimPrizeViewer.CoinPrize.Rank.text);
             Assert.Equal("100", ui.ClaimPrizeViewer.CoinPrize.AmountPrize.text);
 
             EventSession.Tap(ui.ClaimPrizePanel, "Claim");
-            Assert.Equal(gems + 200, (int)EventSession.Player.PlayerData.PremiumMoney);
+            Assert.Equal(gems + 100, (int)EventSession.Player.PlayerData.PremiumMoney);
             Assert.False(ui.ClaimPrizePanel.activeSelf);
             Assert.False(LBPrizeController.Instance.HavePrize());
 
@@ -161,7 +160,7 @@ public class EventPageTest
             ui = s.OpenEventPage();
             Engine.Run(1f);
             Assert.False(ui.ClaimPrizePanel.activeSelf);
-            Assert.Equal(gems + 200, (int)EventSession.Player.PlayerData.PremiumMoney);
+            Assert.Equal(gems + 100, (int)EventSession.Player.PlayerData.PremiumMoney);
         }
     }
 

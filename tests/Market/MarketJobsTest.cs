@@ -136,7 +136,7 @@ public class MarketJobsTest
     [Fact]
     public void BlackMarketSellsElixirsAndCoinsForDiamonds()
     {
-        using (var s = Market(0, 60))
+        using (var s = Market(0, 210))
         {
             s.Type("tap Black Market Tab");
             MarketUIController ui = MarketUIController.Instance;
@@ -146,13 +146,14 @@ public class MarketJobsTest
             Assert.True(ui.ConfirmPanel.activeSelf);
             ui.ConfirmViewer.Buy();
             Assert.Equal(elixir + 1, (int)s.Player.PlayerEnergy.Elixir);
-            Assert.Equal(50, (int)Data.PremiumMoney);
+            Assert.Equal(200, (int)Data.PremiumMoney);
 
-            ui.CoinViewer.Items[0].ClickBuy();
+            // The second pack gives 15000 * 4.2 coins, to the coin.
+            ui.CoinViewer.Items[1].ClickBuy();
             ui.ConfirmViewer.Buy();
-            Assert.Equal(15000, (int)Data.Money);
+            Assert.Equal(63000, (int)Data.Money);
             Assert.Equal(0, (int)Data.PremiumMoney);
-            Assert.False(ui.CoinViewer.Items[0].BuyButton.interactable);
+            Assert.False(ui.CoinViewer.Items[1].BuyButton.interactable);
         }
     }
 
