@@ -194,7 +194,8 @@ namespace Host
             if (nth > 0 && nth <= found.Count) found = new List<Button> { found[nth - 1] };
             if (found.Count > 1) throw new ArgumentException("Which one? " + string.Join(", ", found.Select(b => PathOf(b.transform))) + " (add #1 to #" + found.Count + ")");
             if (!found[0].IsInteractable()) Console.WriteLine("(not interactable)");
-            found[0].OnPointerClick(null);
+            if (Covered(found[0].transform)) Console.WriteLine("(covered by its Lock panel)");
+            else found[0].OnPointerClick(null);
         }
 
         /// <summary>
@@ -213,7 +214,16 @@ namespace Host
             }
             Input.SimulateTouch(Vector2.zero, TouchPhase.Began, hits.ToArray());
             Button button = hits.Select(h => h.GetComponent<Button>()).FirstOrDefault(b => b != null);
-            if (button != null) button.StartCoroutine(Press(button));
+            if (button != null && !Covered(button.transform)) button.StartCoroutine(Press(button));
+        }
+
+        /// <summary>
+        /// An active "Lock" panel beside the object or one of its parents (a locked row's) lies over
+        /// it and takes the finger.
+        /// </summary>
+        static bool Covered(Transform t)
+        {
+            return t.parent != null && (t.parent.Cast<Transform>().Any(s => s != t && s.name == "Lock" && s.gameObject.activeSelf) || Covered(t.parent));
         }
 
         static IEnumerator Press(Button button)

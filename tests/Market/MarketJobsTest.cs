@@ -55,8 +55,13 @@ public class MarketJobsTest
             Assert.Equal(2, Data.GetEquipLevel(0));
             Assert.Equal(1000 - price, (int)Data.Money);
 
-            Data.AddExp(100);
+            // Below its level the pike's row is under its Lock panel, which takes the tap.
             BlacksmithItem pike = Row<BlacksmithItem>(r => r.EquipId == 1);
+            Assert.True(pike.BuyButton.interactable && pike.LockPanel.activeSelf);
+            s.Type("tap BS Item(Clone)/Buy #2");
+            Assert.Equal(0, Data.GetEquipLevel(1));
+
+            Data.AddExp(100);
             pike.ClickBuy();
             Assert.Equal(1, Data.GetEquipLevel(1));
             Assert.True(Data.UnlockEquips[1]);
