@@ -20,6 +20,7 @@ namespace Host
         const string Usage = "Host.exe [--server URL] [--game-id N] [--prefs FOLDER]";
         const string Help =
             "call <Component>.<Method> [args]   call a public method on the active instance, as a button bound in the inspector\n" +
+            "                                   (or of a public member: call PlayerDataController.Achievement.ClaimAchievement 3)\n" +
             "tap <path or name>                 tap a Button\n" +
             "touch <object>[, <object>...]      a finger down for a frame over UI objects, the topmost first;\n" +
             "                                   a Button among them is pressed in that frame\n" +
@@ -147,22 +148,30 @@ namespace Host
 
         static void Call(string target, string[] args)
         {
-            int dot = target.LastIndexOf('.');
-            if (dot <= 0) throw new ArgumentException("call <Component>.<Method> [args]");
-            string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+            // <Component>[.<member>...].<Method>: the members are the component's public fields and properties on the way.
             Type type = typeof(PlayerDataController).Assembly.GetTypes().Concat(typeof(Object).Assembly.GetTypes())
-                .FirstOrDefault(t => typeof(Component).IsAssignableFrom(t) && (t.Name == typeName || t.FullName == typeName));
-            if (type == null) throw new ArgumentException("No component type " + typeName);
+                .FirstOrDefault(t => typeof(Component).IsAssignableFrom(t) && (target.StartsWith(t.Name + ".") || target.StartsWith(t.FullName + ".")));
+            if (type == null) throw new ArgumentException("call <Component>.<Method> [args]: no component type in " + target);
             Object target0 = Object.FindObjectOfType(type);
-            if (target0 == null) throw new ArgumentException("No active " + typeName);
-            MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            if (target0 == null) throw new ArgumentException("No active " + type.Name);
+            string[] path = target.Substring((target.StartsWith(type.FullName + ".") ? type.FullName : type.Name).Length + 1).Split('.');
+            object owner = target0;
+            string typeName = type.Name, methodName = path.Last();
+            foreach (string name in path.Take(path.Length - 1))
+            {
+                MemberInfo member = owner.GetType().GetMember(name, BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(m => m is FieldInfo || m is PropertyInfo);
+                if (member == null) throw new ArgumentException("No public " + typeName + "." + name);
+                owner = member is FieldInfo ? ((FieldInfo)member).GetValue(owner) : ((PropertyInfo)member).GetValue(owner, null);
+                typeName += "." + name;
+            }
+            MethodInfo method = owner.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                 .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
             if (method == null) throw new ArgumentException("No public " + typeName + "." + methodName + " taking " + args.Length + " argument(s)");
             ParameterInfo[] parameters = method.GetParameters();
             object[] values = new object[args.Length];
             for (int i = 0; i < args.Length; i++) values[i] = Parse(args[i], parameters[i].ParameterType);
 
-            object result = method.Invoke(target0, values);
+            object result = method.Invoke(owner, values);
             if (result is IEnumerator) ((MonoBehaviour)target0).StartCoroutine((IEnumerator)result);
             else if (method.ReturnType != typeof(void)) Console.WriteLine("= " + result);
         }

@@ -307,6 +307,7 @@ namespace Host
         {
             Button("Settings", hud, playerUI, "DisplaySetting", "Settings");
             Button("Wardrobe", hud, playerUI, "DisplayCostume", "Wardrobe");
+            Add<AchievementNotif>("Achievement Notif", hud);
 
             EnergyNotifController notif = Add<EnergyNotifController>("Energy Notif", hud);
             notif.FullNotif = Object("Full", notif.gameObject, false);

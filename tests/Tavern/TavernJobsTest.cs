@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5-16, 20, 21, 58, 72, 73 and 75 (gaps/jobs.md), each from its entry point in the tavern the host builds.
+// Jobs 5-16, 20, 21, 57, 58, 72, 73 and 75 (gaps/jobs.md), each from its entry point in the tavern the host builds.
 public class TavernJobsTest
 {
     static PlayerDataController Player { get { return PlayerDataController.Instance; } }
@@ -380,6 +380,27 @@ public class TavernJobsTest
 
             s.Type("tap Fairy Tutorial(Clone)/Panel/Close", 1f);
             Assert.False(tutorial.FairyTutorial.FairyPanel.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void AReachedAchievementIsBadgedAndItsClaimPaysItsTier()
+    {
+        using (var s = Tavern.Settled())
+        {
+            s.Start();
+            AchievementNotif notif = UnityEngine.Object.FindObjectOfType<AchievementNotif>();
+            int recipes = (int)PlayerAchievement.AchievementType.RecipeLearnt;
+            Player.Achievement.AddAchievement(PlayerAchievement.AchievementType.RecipeLearnt, 3 - Player.Achievement.GetCurrentPoint(recipes));
+            s.Type("call AchievementNotif.CheckNotif");
+            Assert.True(notif.HasAchievement);
+
+            int money = Player.PlayerData.Money;
+            s.Type("call PlayerDataController.Achievement.ClaimAchievement " + recipes);
+            Assert.Equal(money + 100, (int)Player.PlayerData.Money);
+            Assert.Equal(1, Player.Achievement.GetLevel(recipes));
+            s.Type("call AchievementNotif.CheckNotif");
+            Assert.False(notif.HasAchievement);
         }
     }
 }
