@@ -224,7 +224,8 @@ namespace Host
             viewer.ConfirmDiamondGift = Object("Diamond", ui.AdsConfirmPanel, false);
             viewer.ConfirmDiamondQty = Text("Quantity", viewer.ConfirmDiamondGift);
             Button("Watch", ui.AdsConfirmPanel, ads, "ClickAds", "Watch");
-            Button("Close", ui.AdsConfirmPanel, ui, "DisplayAdsConfirm", "Close");
+            // Closing lets the offered reward rotate again (the setter flips the pause that showing set).
+            Button("Close", ui.AdsConfirmPanel, ui, "DisplayAdsConfirm", "Close").onClick.AddPersistentListener(ads, "set_isAdsShownToggle", true);
 
             ui.AdsGiftPanel = Object("Gift", viewer.gameObject, false);
             Text("Title", ui.AdsGiftPanel, "Thanks for watching!");

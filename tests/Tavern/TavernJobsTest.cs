@@ -133,20 +133,23 @@ public class TavernJobsTest
     }
 
     [Fact]
-    public void AdvertWatchedAtTheBoardPaysCoinsByLevelAndStartsTheCooldown()
+    public void AdvertAtTheBoardOffersCoinsByLevelMovesOnWhenClosedAndStartsTheCooldownWhenWatched()
     {
         using (var s = Tavern.Settled())
         {
             PlayerPrefs.SetInt("mr_reward_index", 0);
             LocalStorageRepository.SetString("mr_last_ads_timer", DateTime.UtcNow.ToString());
             s.Start();
-            int money = Player.PlayerData.Money;
             s.Type("tap Ads/Tap", 0.5f);
             Assert.Equal("x" + 500 * Player.PlayerData.Level, TavernUIController.Instance.AdsGiftViewer.ConfirmCoinQty.text);
 
+            // Closed unwatched, the offer moves on to the golden fairy after its 3 minutes.
+            s.Type("tap Confirm/Close", 181f);
+            s.Type("tap Ads/Tap", 0.5f);
+            Assert.True(TavernUIController.Instance.AdsGiftViewer.ConfirmGoldenGift.activeSelf);
+
             s.Type("tap Watch", 6f);
-            Assert.Equal(money + 500 * Player.PlayerData.Level, (int)Player.PlayerData.Money);
-            Assert.True(TavernUIController.Instance.AdsGiftViewer.CoinGift.activeSelf);
+            Assert.True(TavernUIController.Instance.AdsGiftViewer.GoldenGift.activeSelf);
             Assert.False(UnityEngine.Object.FindObjectOfType<TavernAdsController>().AdsVisual.gameObject.activeSelf);
             var cooldown = new TavernAds();
             cooldown.Init();
