@@ -141,8 +141,14 @@ namespace Host
             ui.RecipeGiftViewer.RecipeName = Add<LocalizeLabel>("Name", ui.RecipeGiftPanel);
             Button("OK", ui.RecipeGiftPanel, ui, "DisplayRecipeGift", "OK");
 
-            // The mission card of the main order (two dishes at most).
-            MissionViewer mission = Add<MissionViewer>("Mission", canvas);
+            // The mission card of the main order (two dishes at most), drawn again each time its button opens it.
+            MissionViewer mission = Add<MissionViewer>("Mission", canvas, false);
+            Button open = Button("Mission", story.NaviButton, mission, "RefreshView", "Mission");
+            open.onClick.AddPersistentListener(mission, "RefreshIngredient");
+            open.onClick.AddPersistentListener(mission.gameObject, "SetActive", true);
+            Button close = Add<Button>("Close", mission.gameObject);
+            close.onClick.AddPersistentListener(mission.gameObject, "SetActive", false);
+            Text("Label", close.gameObject, "Close");
             mission.MonsterIcon = Add<Image>("Monster", mission.gameObject);
             mission.DungeonBG = Add<Image>("Dungeon", mission.gameObject);
             mission.MonsterRepo = Icons(mission.gameObject, "Monster", 4);
@@ -154,6 +160,7 @@ namespace Host
             {
                 mission.DishIcons[i] = Add<Image>("Dish Icon " + (i + 1), mission.gameObject);
                 mission.NeededDishes[i] = OfferSlot("Dish " + (i + 1), mission.gameObject);
+                Text("Text", mission.NeededDishes[i].DetailContainer, "Ready");
             }
         }
 

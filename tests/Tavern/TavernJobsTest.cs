@@ -59,15 +59,22 @@ public class TavernJobsTest
         using (var s = Tavern.Settled(2))
         {
             s.Start();
+            s.Type("tap Mission");
             MissionViewer card = UnityEngine.Object.FindObjectOfType<MissionViewer>();
             Order order = GameDataInitiator.Instance.OrderList.MainOrders[2];
             Assert.Equal(2, order.IngredientIds.Length);
             Assert.Equal("x " + order.IngredientQty[1], card.NeededDishes[1].GiftyQty.text);
             Assert.False(card.NeededDishes[1].DetailContainer.activeSelf);
 
+            // Opened again, the card shows the order of the moment and what is ready for it.
+            s.Type("tap Mission/Close");
             Player.Inventory.AddIngredient(order.IngredientIds[1], order.IngredientQty[1]);
-            card.RefreshIngredient();
+            s.Type("tap Mission");
             Assert.True(card.NeededDishes[1].DetailContainer.activeSelf);
+            Restaurant.MainOrderId = 3;
+            s.Type("tap Mission/Close");
+            s.Type("tap Mission");
+            Assert.False(card.NeededDishes[1].gameObject.activeSelf);   // order 3 needs one dish
         }
     }
 
