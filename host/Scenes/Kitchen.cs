@@ -48,6 +48,7 @@ namespace Host
         {
             KitchenController kitchen = Add<KitchenController>("Kitchen");
             Add<OrderController>("Orders");
+            Add<MarketNotifController>("Market Notif");   // a level-up from an order flags the market's new items
             InventoryShopListener shop = Add<InventoryShopListener>("Inventory Shop");
             shop.InventoryShop = new InventoryShop { InventorySlotPrice = 10, StoveSlotPrice = 20, BaseFinishDiamond = 2 };
 

@@ -123,7 +123,11 @@ namespace Host
             story.NextIndicator = new[] { Object("Next Indicator", panel, false) };
             // The way out of the tavern, hidden while a story scene plays.
             story.NaviButton = Object("Navigation", panel);
-            Button("Market", story.NaviButton, SceneController(), "MoveToMarket", "Market");
+            // The market button's badge of new items, which a level-up here flags.
+            world.AddComponent<MarketNotifController>();
+            MarketNotifViewer badge = Button("Market", story.NaviButton, SceneController(), "MoveToMarket", "Market").gameObject.AddComponent<MarketNotifViewer>();
+            badge.Notif = Object("New", badge.gameObject, false);
+            Text("Label", badge.Notif, "New!");
             Button("Events", story.NaviButton, SceneController(), "MoveToEventPage", "Events");
             // The floor selection: one scene, in tutorial mode only while the saved flags say so.
             Button("Dungeon", story.NaviButton, SceneController(), "MoveToTutorialFloorSelection", "Dungeon");

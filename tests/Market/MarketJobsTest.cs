@@ -162,15 +162,19 @@ public class MarketJobsTest
     }
 
     [Fact]
-    public void ALevelUpBadgesTheBlacksmithAndOpeningTheTabClearsIt()
+    public void ALevelUpInTheTavernBadgesTheMarketAndItsBlacksmithAndOpeningTheTabClearsIt()
     {
-        using (var s = Market(0, 0))
+        using (var s = Tavern.Settled())
         {
-            var badges = Object.FindObjectOfType<MarketShopsNotifViewer>();
-            Assert.False(badges.BSNotif.activeSelf);
+            s.Start();
+            var market = Object.FindObjectOfType<MarketNotifViewer>();
+            Assert.False(market.Notif.activeSelf);
 
             // Level 2 opens the pike, the next weapon after the owned sword.
             Data.AddExp(100);
+            Assert.True(market.Notif.activeSelf);
+            s.Type("call SceneController.MoveToMarket");
+            var badges = Object.FindObjectOfType<MarketShopsNotifViewer>();
             Assert.True(badges.BSNotif.activeSelf);
             s.Type("tap Blacksmith Tab");
             Assert.False(badges.BSNotif.activeSelf);
