@@ -36,6 +36,8 @@ namespace Host
             market.AddComponent<MarketShopController>();
             market.AddComponent<HunterMarketController>();
             MarketNotifController notif = market.AddComponent<MarketNotifController>();
+            // On the market, so its rows are made at the start; the tab then checks them when shown.
+            RecipeShopViewer recipes = market.AddComponent<RecipeShopViewer>();
             Button("Back", market, ui, "BackToTavern", "Back");
 
             GameObject bar = Object("Tabs", canvas);
@@ -46,6 +48,7 @@ namespace Host
                 Text("Label", tab.gameObject, TabNames[i]);
                 tab.onClick.AddPersistentListener(ui, "ShowTab", i);
                 if (TabNotif[i] != null) tab.onClick.AddPersistentListener(notif, TabNotif[i]);
+                if (i == MarketUIController.RECIPE) tab.onClick.AddPersistentListener(recipes, "RefreshData");
                 ui.Tabs[i] = Object(TabNames[i], canvas, false);
             }
             MarketShopsNotifViewer badges = bar.AddComponent<MarketShopsNotifViewer>();
@@ -70,8 +73,7 @@ namespace Host
             Pages(grocery.gameObject, out grocery.ItemParent, out grocery.ItemList, out grocery.PageSelectionParent, out grocery.PageSelection);
             grocery.InventoryTarget = inventory;
 
-            RecipeShopViewer recipes = ui.Tabs[MarketUIController.RECIPE].AddComponent<RecipeShopViewer>();
-            Pages(recipes.gameObject, out recipes.ItemParent, out recipes.ItemList, out recipes.PageSelectionParent, out recipes.PageSelection);
+            Pages(ui.Tabs[MarketUIController.RECIPE], out recipes.ItemParent, out recipes.ItemList, out recipes.PageSelectionParent, out recipes.PageSelection);
 
             MapShopViewer maps = ui.Tabs[MarketUIController.MAP].AddComponent<MapShopViewer>();
             Pages(maps.gameObject, out maps.ItemParent, out maps.ItemList, out maps.PageSelectionParent, out maps.PageSelection);

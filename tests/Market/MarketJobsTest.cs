@@ -81,6 +81,12 @@ public class MarketJobsTest
             Assert.True(s.Player.Inventory.RecipeUnlock[row.RecipeId]);
             Assert.Equal(1000 - price, (int)Data.Money);
             Assert.True(row.LearnedIcon.activeSelf);
+
+            // On the next visit the tab shows it learned, with no Buy.
+            int id = row.RecipeId;
+            s.Type("call SceneController.MoveToMarket");
+            s.Type("tap Recipes Tab");
+            Assert.False(Row<RecipeShopItem>(r => r.RecipeId == id).ButtonObject.activeSelf);
         }
     }
 
