@@ -317,7 +317,8 @@ namespace Host
             row.BuyButton = Button("Buy", row.gameObject, row, "Buy", "Buy");
             row.LockPanel = Object("Lock", row.gameObject, false);
             row.UnlockText = Add<LocalizeLabel>("Unlock", row.LockPanel);
-            row.Mover = new IngredientUIMover[3];
+            // One mover for each 2 of a bundle of 10.
+            row.Mover = new IngredientUIMover[5];
             for (int i = 0; i < row.Mover.Length; i++)
             {
                 row.Mover[i] = Mover(row.gameObject).GetComponent<IngredientUIMover>();

@@ -40,6 +40,8 @@ public class MarketJobsTest
             row.Buy();
             Assert.Equal(5, (int)Data.Money);
             Assert.Equal(10, s.Player.Inventory.GetIngredientQty(row.IngredientId));
+            Engine.Run(2f);
+            Assert.Equal("10", MarketUIController.Instance.InventPopUp.QuantityText.text);
         }
     }
 
