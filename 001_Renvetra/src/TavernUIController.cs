@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The tavern's panels. Each Display* toggles its panel, as the scene's buttons and the panels'
-/// close buttons call them. It also hands the tavern's waiting pop-ups (rate us, the special
-/// offer) to the pop-up queue and fills the daily login panel when the queue opens it.
+/// close buttons call them. It also hands the tavern's waiting pop-ups (rate us, the Facebook
+/// login offer, the special offer) to the pop-up queue and fills the daily login panel when the
+/// queue opens it.
 /// </summary>
 public class TavernUIController : MonoBehaviour
 {
@@ -80,6 +81,12 @@ public class TavernUIController : MonoBehaviour
         {
             RateUsController.Instance.status = WaitingStatus.Disable;
             PopUpQueue.Instance.ShowPopUp(PopUpType.RateUs);
+        }
+
+        if (FBLoginViewer.status == WaitingStatus.Showing)
+        {
+            FBLoginViewer.status = WaitingStatus.Disable;
+            PopUpQueue.Instance.ShowPopUp(PopUpType.FBLogin);
         }
 
         if (PlayerUIController.Instance.OfferStatus == WaitingStatus.Showing)

@@ -11,15 +11,17 @@ public class OnlinePanelsTest
         Engine.Run(0.5f);
     }
 
-    // Job 17: a Facebook login signs in to Onyx and pays its 100 diamonds once.
+    // Job 17: a day after the first login the tavern offers a Facebook login, which signs in to Onyx and pays
+    // its 100 diamonds once.
     [Fact]
     public void FacebookLoginRewardIsGivenOnce()
     {
         using (var s = new EventSession()) {
+            EventSession.Player.PlayerData.FirstLogin = System.DateTime.UtcNow.AddDays(-2).ToString();
             ToTavern();
             FBLoginViewer viewer = Object.FindObjectOfType<FBLoginViewer>();
             int gems = EventSession.Player.PlayerData.PremiumMoney;
-            viewer.DisplayFBLoginView(true);
+            Assert.True(viewer.DescPopUp.activeSelf);
             EventSession.Tap(viewer.DescPopUp, "Continue");
             Assert.True(EventSession.Run(() => viewer.RewardPopUp.activeSelf));
             Assert.True(OnyxController.Instance.IsAuthenticated());
