@@ -21,6 +21,7 @@ namespace Host
         const string Usage = "Host.exe [--server URL] [--game-id N] [--prefs FOLDER]";
         const string Help =
             "call <Component>.<Method> [args]   call a public method on the active instance, as a button bound in the inspector\n" +
+            "                                   (or of a public member: call PlayerDataController.Achievement.ClaimAchievement 3)\n" +
             "tap <path or name>                 tap a Button\n" +
             "hold <path or name> <seconds>      hold a finger on a Button for that much game time, then let go\n" +
             "touch <object>[, <object>...]      a finger down for a frame over UI objects, the topmost first;\n" +
@@ -162,22 +163,30 @@ namespace Host
 
         static void Call(string target, string[] args)
         {
-            int dot = target.LastIndexOf('.');
-            if (dot <= 0) throw new ArgumentException("call <Component>.<Method> [args]");
-            string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+            // <Component>[.<member>...].<Method>: the members are the component's public fields and properties on the way.
             Type type = typeof(PlayerDataController).Assembly.GetTypes().Concat(typeof(Object).Assembly.GetTypes())
-                .FirstOrDefault(t => typeof(Component).IsAssignableFrom(t) && (t.Name == typeName || t.FullName == typeName));
-            if (type == null) throw new ArgumentException("No component type " + typeName);
+                .FirstOrDefault(t => typeof(Component).IsAssignableFrom(t) && (target.StartsWith(t.Name + ".") || target.StartsWith(t.FullName + ".")));
+            if (type == null) throw new ArgumentException("call <Component>.<Method> [args]: no component type in " + target);
             Object target0 = Object.FindObjectOfType(type);
-            if (target0 == null) throw new ArgumentException("No active " + typeName);
-            MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            if (target0 == null) throw new ArgumentException("No active " + type.Name);
+            string[] path = target.Substring((target.StartsWith(type.FullName + ".") ? type.FullName : type.Name).Length + 1).Split('.');
+            object owner = target0;
+            string typeName = type.Name, methodName = path.Last();
+            foreach (string name in path.Take(path.Length - 1))
+            {
+                MemberInfo member = owner.GetType().GetMember(name, BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(m => m is FieldInfo || m is PropertyInfo);
+                if (member == null) throw new ArgumentException("No public " + typeName + "." + name);
+                owner = member is FieldInfo ? ((FieldInfo)member).GetValue(owner) : ((PropertyInfo)member).GetValue(owner, null);
+                typeName += "." + name;
+            }
+            MethodInfo method = owner.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                 .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
             if (method == null) throw new ArgumentException("No public " + typeName + "." + methodName + " taking " + args.Length + " argument(s)");
             ParameterInfo[] parameters = method.GetParameters();
             object[] values = new object[args.Length];
             for (int i = 0; i < args.Length; i++) values[i] = Parse(args[i], parameters[i].ParameterType);
 
-            object result = method.Invoke(target0, values);
+            object result = method.Invoke(owner, values);
             if (result is IEnumerator) ((MonoBehaviour)target0).StartCoroutine((IEnumerator)result);
             else if (method.ReturnType != typeof(void)) Console.WriteLine("= " + result);
         }
@@ -218,6 +227,11 @@ namespace Host
         /// </summary>
         static void Click(Button button, float hold)
         {
+            if (Covered(button.transform))
+            {
+                Console.WriteLine("(covered by its Lock panel)");
+                return;
+            }
             IPointerDownHandler down = button.GetComponent<IPointerDownHandler>();
             if (down != null) down.OnPointerDown(null);
             Advance(hold);
@@ -243,6 +257,15 @@ namespace Host
             Input.SimulateTouch(Vector2.zero, TouchPhase.Began, hits.ToArray());
             Button button = hits.Select(h => h.GetComponent<Button>()).FirstOrDefault(b => b != null);
             if (button != null) button.StartCoroutine(Press(button));
+        }
+
+        /// <summary>
+        /// An active "Lock" panel beside the object or one of its parents (a locked row's) lies over
+        /// it and takes the finger.
+        /// </summary>
+        static bool Covered(Transform t)
+        {
+            return t.parent != null && (t.parent.Cast<Transform>().Any(s => s != t && s.name == "Lock" && s.gameObject.activeSelf) || Covered(t.parent));
         }
 
         static IEnumerator Press(Button button)

@@ -123,7 +123,11 @@ namespace Host
             story.NextIndicator = new[] { Object("Next Indicator", panel, false) };
             // The way out of the tavern, hidden while a story scene plays.
             story.NaviButton = Object("Navigation", panel);
-            Button("Market", story.NaviButton, SceneController(), "MoveToMarket", "Market");
+            // The market button's badge of new items, which a level-up here flags.
+            world.AddComponent<MarketNotifController>();
+            MarketNotifViewer badge = Button("Market", story.NaviButton, SceneController(), "MoveToMarket", "Market").gameObject.AddComponent<MarketNotifViewer>();
+            badge.Notif = Object("New", badge.gameObject, false);
+            Text("Label", badge.Notif, "New!");
             Button("Events", story.NaviButton, SceneController(), "MoveToEventPage", "Events");
             // The floor selection: one scene, in tutorial mode only while the saved flags say so.
             Button("Dungeon", story.NaviButton, SceneController(), "MoveToTutorialFloorSelection", "Dungeon");
@@ -141,8 +145,14 @@ namespace Host
             ui.RecipeGiftViewer.RecipeName = Add<LocalizeLabel>("Name", ui.RecipeGiftPanel);
             Button("OK", ui.RecipeGiftPanel, ui, "DisplayRecipeGift", "OK");
 
-            // The mission card of the main order (two dishes at most).
-            MissionViewer mission = Add<MissionViewer>("Mission", canvas);
+            // The mission card of the main order (two dishes at most), drawn again each time its button opens it.
+            MissionViewer mission = Add<MissionViewer>("Mission", canvas, false);
+            Button open = Button("Mission", story.NaviButton, mission, "RefreshView", "Mission");
+            open.onClick.AddPersistentListener(mission, "RefreshIngredient");
+            open.onClick.AddPersistentListener(mission.gameObject, "SetActive", true);
+            Button close = Add<Button>("Close", mission.gameObject);
+            close.onClick.AddPersistentListener(mission.gameObject, "SetActive", false);
+            Text("Label", close.gameObject, "Close");
             mission.MonsterIcon = Add<Image>("Monster", mission.gameObject);
             mission.DungeonBG = Add<Image>("Dungeon", mission.gameObject);
             mission.MonsterRepo = Icons(mission.gameObject, "Monster", 4);
@@ -154,6 +164,7 @@ namespace Host
             {
                 mission.DishIcons[i] = Add<Image>("Dish Icon " + (i + 1), mission.gameObject);
                 mission.NeededDishes[i] = OfferSlot("Dish " + (i + 1), mission.gameObject);
+                Text("Text", mission.NeededDishes[i].DetailContainer, "Ready");
             }
         }
 
@@ -224,7 +235,8 @@ namespace Host
             viewer.ConfirmDiamondGift = Object("Diamond", ui.AdsConfirmPanel, false);
             viewer.ConfirmDiamondQty = Text("Quantity", viewer.ConfirmDiamondGift);
             Button("Watch", ui.AdsConfirmPanel, ads, "ClickAds", "Watch");
-            Button("Close", ui.AdsConfirmPanel, ui, "DisplayAdsConfirm", "Close");
+            // Closing lets the offered reward rotate again (the setter flips the pause that showing set).
+            Button("Close", ui.AdsConfirmPanel, ui, "DisplayAdsConfirm", "Close").onClick.AddPersistentListener(ads, "set_isAdsShownToggle", true);
 
             ui.AdsGiftPanel = Object("Gift", viewer.gameObject, false);
             Text("Title", ui.AdsGiftPanel, "Thanks for watching!");
@@ -307,6 +319,7 @@ namespace Host
         {
             Button("Settings", hud, playerUI, "DisplaySetting", "Settings");
             Button("Wardrobe", hud, playerUI, "DisplayCostume", "Wardrobe");
+            Add<AchievementNotif>("Achievement Notif", hud);
 
             EnergyNotifController notif = Add<EnergyNotifController>("Energy Notif", hud);
             notif.FullNotif = Object("Full", notif.gameObject, false);

@@ -40,6 +40,8 @@ public class MarketJobsTest
             row.Buy();
             Assert.Equal(5, (int)Data.Money);
             Assert.Equal(10, s.Player.Inventory.GetIngredientQty(row.IngredientId));
+            Engine.Run(2f);
+            Assert.Equal("10", MarketUIController.Instance.InventPopUp.QuantityText.text);
         }
     }
 
@@ -55,8 +57,13 @@ public class MarketJobsTest
             Assert.Equal(2, Data.GetEquipLevel(0));
             Assert.Equal(1000 - price, (int)Data.Money);
 
-            Data.AddExp(100);
+            // Below its level the pike's row is under its Lock panel, which takes the tap.
             BlacksmithItem pike = Row<BlacksmithItem>(r => r.EquipId == 1);
+            Assert.True(pike.BuyButton.interactable && pike.LockPanel.activeSelf);
+            s.Type("tap BS Item(Clone)/Buy #2");
+            Assert.Equal(0, Data.GetEquipLevel(1));
+
+            Data.AddExp(100);
             pike.ClickBuy();
             Assert.Equal(1, Data.GetEquipLevel(1));
             Assert.True(Data.UnlockEquips[1]);
@@ -76,6 +83,12 @@ public class MarketJobsTest
             Assert.True(s.Player.Inventory.RecipeUnlock[row.RecipeId]);
             Assert.Equal(1000 - price, (int)Data.Money);
             Assert.True(row.LearnedIcon.activeSelf);
+
+            // On the next visit the tab shows it learned, with no Buy.
+            int id = row.RecipeId;
+            s.Type("call SceneController.MoveToMarket");
+            s.Type("tap Recipes Tab");
+            Assert.False(Row<RecipeShopItem>(r => r.RecipeId == id).ButtonObject.activeSelf);
         }
     }
 
@@ -158,15 +171,19 @@ public class MarketJobsTest
     }
 
     [Fact]
-    public void ALevelUpBadgesTheBlacksmithAndOpeningTheTabClearsIt()
+    public void ALevelUpInTheTavernBadgesTheMarketAndItsBlacksmithAndOpeningTheTabClearsIt()
     {
-        using (var s = Market(0, 0))
+        using (var s = Tavern.Settled())
         {
-            var badges = Object.FindObjectOfType<MarketShopsNotifViewer>();
-            Assert.False(badges.BSNotif.activeSelf);
+            s.Start();
+            var market = Object.FindObjectOfType<MarketNotifViewer>();
+            Assert.False(market.Notif.activeSelf);
 
             // Level 2 opens the pike, the next weapon after the owned sword.
             Data.AddExp(100);
+            Assert.True(market.Notif.activeSelf);
+            s.Type("call SceneController.MoveToMarket");
+            var badges = Object.FindObjectOfType<MarketShopsNotifViewer>();
             Assert.True(badges.BSNotif.activeSelf);
             s.Type("tap Blacksmith Tab");
             Assert.False(badges.BSNotif.activeSelf);

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5-16, 20, 21, 58, 72, 73 and 75, each from its entry point in the tavern the host builds.
+// Jobs 5-16, 20, 21, 57, 58, 72, 73 and 75, each from its entry point in the tavern the host builds.
 public class TavernJobsTest
 {
     static PlayerDataController Player { get { return PlayerDataController.Instance; } }
@@ -59,15 +59,22 @@ public class TavernJobsTest
         using (var s = Tavern.Settled(2))
         {
             s.Start();
+            s.Type("tap Mission");
             MissionViewer card = UnityEngine.Object.FindObjectOfType<MissionViewer>();
             Order order = GameDataInitiator.Instance.OrderList.MainOrders[2];
             Assert.Equal(2, order.IngredientIds.Length);
             Assert.Equal("x " + order.IngredientQty[1], card.NeededDishes[1].GiftyQty.text);
             Assert.False(card.NeededDishes[1].DetailContainer.activeSelf);
 
+            // Opened again, the card shows the order of the moment and what is ready for it.
+            s.Type("tap Mission/Close");
             Player.Inventory.AddIngredient(order.IngredientIds[1], order.IngredientQty[1]);
-            card.RefreshIngredient();
+            s.Type("tap Mission");
             Assert.True(card.NeededDishes[1].DetailContainer.activeSelf);
+            Restaurant.MainOrderId = 3;
+            s.Type("tap Mission/Close");
+            s.Type("tap Mission");
+            Assert.False(card.NeededDishes[1].gameObject.activeSelf);   // order 3 needs one dish
         }
     }
 
@@ -133,20 +140,23 @@ public class TavernJobsTest
     }
 
     [Fact]
-    public void AdvertWatchedAtTheBoardPaysCoinsByLevelAndStartsTheCooldown()
+    public void AdvertAtTheBoardOffersCoinsByLevelMovesOnWhenClosedAndStartsTheCooldownWhenWatched()
     {
         using (var s = Tavern.Settled())
         {
             PlayerPrefs.SetInt("mr_reward_index", 0);
             LocalStorageRepository.SetString("mr_last_ads_timer", DateTime.UtcNow.ToString());
             s.Start();
-            int money = Player.PlayerData.Money;
             s.Type("tap Ads/Tap", 0.5f);
             Assert.Equal("x" + 500 * Player.PlayerData.Level, TavernUIController.Instance.AdsGiftViewer.ConfirmCoinQty.text);
 
+            // Closed unwatched, the offer moves on to the golden fairy after its 3 minutes.
+            s.Type("tap Confirm/Close", 181f);
+            s.Type("tap Ads/Tap", 0.5f);
+            Assert.True(TavernUIController.Instance.AdsGiftViewer.ConfirmGoldenGift.activeSelf);
+
             s.Type("tap Watch", 6f);
-            Assert.Equal(money + 500 * Player.PlayerData.Level, (int)Player.PlayerData.Money);
-            Assert.True(TavernUIController.Instance.AdsGiftViewer.CoinGift.activeSelf);
+            Assert.True(TavernUIController.Instance.AdsGiftViewer.GoldenGift.activeSelf);
             Assert.False(UnityEngine.Object.FindObjectOfType<TavernAdsController>().AdsVisual.gameObject.activeSelf);
             var cooldown = new TavernAds();
             cooldown.Init();
@@ -380,6 +390,27 @@ public class TavernJobsTest
 
             s.Type("tap Fairy Tutorial(Clone)/Panel/Close", 1f);
             Assert.False(tutorial.FairyTutorial.FairyPanel.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void AReachedAchievementIsBadgedAndItsClaimPaysItsTier()
+    {
+        using (var s = Tavern.Settled())
+        {
+            s.Start();
+            AchievementNotif notif = UnityEngine.Object.FindObjectOfType<AchievementNotif>();
+            int recipes = (int)PlayerAchievement.AchievementType.RecipeLearnt;
+            Player.Achievement.AddAchievement(PlayerAchievement.AchievementType.RecipeLearnt, 3 - Player.Achievement.GetCurrentPoint(recipes));
+            s.Type("call AchievementNotif.CheckNotif");
+            Assert.True(notif.HasAchievement);
+
+            int money = Player.PlayerData.Money;
+            s.Type("call PlayerDataController.Achievement.ClaimAchievement " + recipes);
+            Assert.Equal(money + 100, (int)Player.PlayerData.Money);
+            Assert.Equal(1, Player.Achievement.GetLevel(recipes));
+            s.Type("call AchievementNotif.CheckNotif");
+            Assert.False(notif.HasAchievement);
         }
     }
 }
