@@ -85,8 +85,7 @@ public class FairyController : MonoBehaviour {
         FairyTimer.OnTimerFinished += DisableTimer;
 
         // Skin ids are offset by one so that index 0 of FairySkinSuffix, which has no suffix, is
-        // reachable. EquippedSkin 0 picks "_c1" and 2 picks "_c3". EquippedSkin must stay between
-        // -1 and 2, or every animation lookup throws.
+        // reachable. EquippedSkin 0 picks "_c1" and 2 picks "_c3".
         _currentSkin = PlayerDataController.Instance.Skin.EquippedSkin + 1;
 
         AnimateIdle();

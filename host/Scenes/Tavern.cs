@@ -166,6 +166,8 @@ namespace Host
             body.transform.localPosition = fairy.FairyPosition.transform.localPosition;
             fairy.FairyMover = Tappable(body.AddComponent<CharacterMover>());
             fairy.FairyAnimator = body.AddComponent<SkeletonAnimation>();
+            // One animation suffix a fairy skin of the data (faery.json), after the plain look.
+            fairy.FairySkinSuffix = new[] { string.Empty, "_c1", "_c2", "_c3", "_c4", "_c5" };
 
             fairy.FairyTimer = Add<TimerViewer>("Fairy Timer", canvas);
             fairy.FairyTimer.Timer = Object("Timer", fairy.FairyTimer.gameObject, false);

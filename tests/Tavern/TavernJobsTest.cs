@@ -312,20 +312,20 @@ public class TavernJobsTest
         {
             s.Start();
             Player.Tailor.UnlockArmor(2);
-            Player.Skin.UnlockSkins(1);
+            Player.Skin.UnlockSkins(4);
             s.Type("tap Wardrobe", 0.5f);
             Assert.False(PlayerUIController.Instance.CostumeViewer.CostumeTabViewer.Items[3].EquipButton.interactable);
 
             s.Type("tap Costumes/Item 2/Equip", 0.5f);
-            s.Type("tap Fairy Skins/Item 1/Equip", 0.5f);
+            s.Type("tap Fairy Skins/Item 4/Equip", 0.5f);
             s.Type("tap Costumes/Item 3/Equip", 0.5f);
             Assert.Equal(2, (int)Player.Tailor.EquippedArmor);
-            Assert.Equal(1, (int)Player.Skin.EquippedSkin);
+            Assert.Equal(4, (int)Player.Skin.EquippedSkin);
             Assert.Equal("Equipped", PlayerUIController.Instance.CostumeViewer.CostumeTabViewer.Items[2].EquipLabel.text);
 
             s.Start();
             Assert.Equal(2, (int)Player.Tailor.EquippedArmor);
-            Assert.Equal(1, (int)Player.Skin.EquippedSkin);
+            Assert.Equal(4, (int)Player.Skin.EquippedSkin);
         }
     }
 
