@@ -19,7 +19,7 @@ public class HunterWaitingViewer : MonoBehaviour {
     // Probability of 0.5 gives (0.5 + 0.06) * 100 = 56%.
     int mapLevel = HunterController.Instance.MyHunter.GetMapLevel(id) - 1;
     float percentPerLevel = mapLevel * 3f / 100f;
-    int prob = (int)(((float)hunterDungeon.Probability + percentPerLevel) * 100);
+    int prob = Mathf.RoundToInt(((float)hunterDungeon.Probability + percentPerLevel) * 100);
     Percentage.text = prob.ToString() + "%";
     for (int j = 0; j < Meats.Length; j++) {
       // Meat slots beyond the map's dungeon count are hidden.

@@ -105,8 +105,7 @@ public class MapShopItem : MonoBehaviour
         if (lvl >= _priceList.Length - 1)
         {
             MeatQty.text = "+" + qtyRate;
-            // The cast truncates the percentage toward zero.
-            int gemstoneChance = (int)((temp.Probability + chanceRate) * 100);
+            int gemstoneChance = Mathf.RoundToInt((temp.Probability + chanceRate) * 100);
             Chance.text = gemstoneChance + "%";
         }
         else if (lvl < 0)
@@ -118,7 +117,7 @@ public class MapShopItem : MonoBehaviour
         else
         {
             MeatQty.text = "+" + qtyRate + "  ->  " + "+" + (qtyRate + baseGemstoneQty);
-            int gemstoneChance = (int)((temp.Probability + chanceRate) * 100);
+            int gemstoneChance = Mathf.RoundToInt((temp.Probability + chanceRate) * 100);
             Chance.text = gemstoneChance + "%  ->  " + (gemstoneChance + 3) + "%";
         }
     }

@@ -93,6 +93,7 @@ public class MarketJobsTest
             Assert.Equal(2, hunter.GetMapLevel(0));
             Assert.Equal(1000 - 100 - 150, (int)Data.Money);
             Assert.Equal("1", row.LevelText.text);
+            Assert.Equal("53%  ->  56%", row.Chance.text);
         }
     }
 

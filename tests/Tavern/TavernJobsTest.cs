@@ -197,6 +197,11 @@ public class TavernJobsTest
             saved.Init();
             Assert.Equal(0, saved.CurrentMapId);
             Assert.True(saved.GetNearestCheckPoint() > DateTime.UtcNow);
+
+            // While he is out, a tap shows the same chance.
+            s.Type("tap Map Selected/OK", 0.5f);
+            s.Type("tap Hunter/Tap", 0.5f);
+            Assert.Equal("53%", HunterController.Instance.WaitingViewer.Percentage.text);
         }
     }
 
