@@ -95,8 +95,8 @@ public class PlayerData
         // The starting diamonds are granted once; the flag is saved with the data.
         if (!HasInitDiamond)
         {
-            AddPremiumMoney(Constant.INIT_DIAMOND);
             HasInitDiamond = true;
+            AddPremiumMoney(Constant.INIT_DIAMOND);
         }
 
         // Arrays are grown before the level is worked out so later indexing by id is in range.

@@ -21,8 +21,10 @@ public class BootJobsTest
             Assert.True(s.Player.Inventory.RecipeUnlock[0]);
             Assert.Equal(1, data.Level);
 
-            // The next start reads the save back: the coins stay and the diamonds are not given twice.
-            data.AddMoney(120);
+            // The next starts read the save back: the diamonds are not given twice, and the coins stay.
+            s.Start();
+            Assert.Equal(Constant.INIT_DIAMOND, (int)s.Player.PlayerData.PremiumMoney);
+            s.Player.PlayerData.AddMoney(120);
             s.Start();
             Assert.Equal(120, (int)s.Player.PlayerData.Money);
             Assert.Equal(Constant.INIT_DIAMOND, (int)s.Player.PlayerData.PremiumMoney);
