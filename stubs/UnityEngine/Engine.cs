@@ -106,7 +106,7 @@ namespace UnityEngine
             s_Time = 0;
             s_FrameCount = 0;
             s_DeltaTime = 0f;
-            Random.InitState(Random.DefaultSeed);
+            Random.InitState(Environment.TickCount);
             Input.Clear();
             EventSystems.EventSystem.current = null;
             SceneManager.ResetScenes();

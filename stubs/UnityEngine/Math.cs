@@ -1,4 +1,4 @@
-// Stand-in for Unity's math types: Vector2, Vector3, Quaternion (Unity's Z-X-Y Euler order), Color, Rect, Mathf and a seeded Random.
+// Stand-in for Unity's math types: Vector2, Vector3, Quaternion (Unity's Z-X-Y Euler order), Color, Rect, Mathf and a Random seeded anew at each start.
 using System;
 using System.Globalization;
 
@@ -150,8 +150,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        internal const int DefaultSeed = 1;
-        static System.Random s_Random = new System.Random(DefaultSeed);
+        static System.Random s_Random = new System.Random();
 
         public static void InitState(int seed) { s_Random = new System.Random(seed); }
 

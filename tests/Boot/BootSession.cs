@@ -65,6 +65,8 @@ sealed class BootSession : IDisposable
     public void Start()
     {
         Relaunch();
+        // The engine seeds Random anew at each start; the fights, drops and gifts of a test roll from a fixed seed.
+        UnityEngine.Random.InitState(1);
         AnalyticsService.Events.Clear();
         SceneManager.LoadScene("Boot");
         Engine.RunUntil(() => Scene != string.Empty && Scene != "Boot", 10f);
