@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net.NetworkInformation;
 
 namespace UnityEngine
 {
@@ -41,7 +42,18 @@ namespace UnityEngine
             if (handler != null) handler(condition, stackTrace, type);
         }
 
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+        // From this machine's network state, as a device tells it: a local network while an interface other than the
+        // loopback is up, whether or not it leads outside.
+        public static NetworkReachability internetReachability
+        {
+            get
+            {
+                foreach (NetworkInterface adapter in NetworkInterface.GetAllNetworkInterfaces())
+                    if (adapter.NetworkInterfaceType != NetworkInterfaceType.Loopback && adapter.OperationalStatus == OperationalStatus.Up)
+                        return NetworkReachability.ReachableViaLocalAreaNetwork;
+                return NetworkReachability.NotReachable;
+            }
+        }
 
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
     }
