@@ -56,7 +56,7 @@ public class KitchenJobsTest
             Assert.False(stove.IsAvailable);
             Assert.Equal(0, (int)stove.RecipeId);
             Assert.Equal(0, inventory.GetIngredientQty(0));
-            Assert.Equal("00:00:05", Kitchen.BoilStoves[0].TimerViewer.TimerText.text);
+            Assert.Matches("^00:00:0[45]$", Kitchen.BoilStoves[0].TimerViewer.TimerText.text); // the device clock runs on meanwhile
             Assert.Equal(1, (int)LocalStorageRepository.GetInt("mr_is_cooking"));
 
             s.Type("tap Cook Tab");
