@@ -132,11 +132,12 @@ namespace Host
             // The floor selection: one scene, in tutorial mode only while the saved flags say so.
             Button("Dungeon", story.NaviButton, SceneController(), "MoveToTutorialFloorSelection", "Dungeon");
 
-            // The kitchen door and the shortcuts into the kitchen.
+            // The kitchen door and the shortcuts into the kitchen, hidden together while a story scene plays.
             ShortcutManager shortcut = Add<ShortcutManager>("Shortcuts", canvas);
-            story.KitchenButton = Button("Kitchen", shortcut.gameObject, SceneController(), "MoveToKitchen", "Kitchen").gameObject;
-            Button("Inventory", shortcut.gameObject, shortcut, "OpenInventory", "Inventory");
-            Button("Orders", shortcut.gameObject, shortcut, "OpenOrder", "Orders");
+            story.KitchenButton = Object("Kitchen Door", shortcut.gameObject);
+            Button("Kitchen", story.KitchenButton, SceneController(), "MoveToKitchen", "Kitchen");
+            Button("Inventory", story.KitchenButton, shortcut, "OpenInventory", "Inventory");
+            Button("Orders", story.KitchenButton, shortcut, "OpenOrder", "Orders");
 
             ui.RecipeGiftPanel = Object("Recipe Gift", canvas, false);
             Text("Title", ui.RecipeGiftPanel, "A recipe for you!");

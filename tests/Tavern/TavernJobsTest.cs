@@ -20,6 +20,8 @@ public class TavernJobsTest
             Assert.Equal("Aunt Mira", story.NameText.text);
             Assert.StartsWith("Oh, a new tavern!", story.MainText.text);
             Assert.False(Restaurant.IsMainTriggered);
+            // No way into the kitchen while she tells it.
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>(), b => b.name == "Orders");
 
             s.ReadStory();
             Assert.True(Restaurant.IsMainTriggered);
@@ -292,7 +294,7 @@ public class TavernJobsTest
         using (var s = Tavern.Settled())
         {
             s.Start();
-            s.Type("tap Shortcuts/Inventory", 0.5f);
+            s.Type("tap Shortcuts/Kitchen Door/Inventory", 0.5f);
             Assert.Equal("Kitchen", s.Scene);
             Assert.True(KitchenUIController.Instance.InventoryPanel.activeSelf);
             Assert.Equal(0, (int)LocalStorageRepository.GetInt("mr_sc_invent"));
