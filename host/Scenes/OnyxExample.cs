@@ -66,7 +66,8 @@ namespace Host
             AchievementUI ui = Add<AchievementUI>("Achievement Panel UI");
             ui.AchievementCollection = Add<RectTransform>("List", ui.gameObject);
             ui.PrefabAchievementItem = Row<AchievementItem>("Achievement Item", "Title", "Description", "Progress").gameObject;
-            ui.BtnClose = Close(ui.gameObject);
+            // The panels bind their close button themselves.
+            ui.BtnClose = Button("Close", ui.gameObject, null, null, "Close");
             Engine.FillSerializedFields(ui.gameObject);
             return ui.gameObject;
         }
@@ -79,7 +80,7 @@ namespace Host
             item.ParentEvents = Object("Events", item.gameObject).transform;
             item.PrefabTextEvent = Text("Event", null).gameObject;
             ui.PrefabQuestItem = item.gameObject;
-            ui.BtnClose = Close(ui.gameObject);
+            ui.BtnClose = Button("Close", ui.gameObject, null, null, "Close");
             Engine.FillSerializedFields(ui.gameObject);
             return ui.gameObject;
         }
@@ -96,7 +97,7 @@ namespace Host
             ui.MyScrollBar.value = 1;
             ui.MyScore = Text("Your Score", ui.gameObject);
             ui.MyRank = Text("Your Rank", ui.gameObject);
-            ui.BtnClose = Close(ui.gameObject);
+            ui.BtnClose = Button("Close", ui.gameObject, null, null, "Close");
             Engine.FillSerializedFields(ui.gameObject);
             return ui.gameObject;
         }
@@ -119,14 +120,6 @@ namespace Host
             row.Name = Text("Name", row.gameObject);
             row.Score = Text("Score", row.gameObject);
             return row;
-        }
-
-        // The panels bind their close button themselves.
-        static Button Close(GameObject panel)
-        {
-            Button close = Add<Button>("Close", panel);
-            Text("Label", close.gameObject, "Close");
-            return close;
         }
     }
 
