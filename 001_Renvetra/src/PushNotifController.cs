@@ -6,7 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// Persistent singleton that schedules the device's local notifications. One notification is kept per
-/// NotifType: posting a type again replaces the one still waiting.
+/// NotifType: posting a type again replaces the one still waiting. Back in the foreground, it takes back
+/// what it scheduled on leaving.
 /// </summary>
 public class PushNotifController : MonoBehaviour
 {
@@ -50,6 +51,15 @@ public class PushNotifController : MonoBehaviour
     {
         if (isPaused)
             PostGameNotifs();
+        else
+            CancelGameNotifs();
+    }
+
+    void CancelGameNotifs()
+    {
+        foreach (int id in _scheduled.Values)
+            LocalNotifications.Cancel(id);
+        _scheduled.Clear();
     }
 
     void OnApplicationQuit()

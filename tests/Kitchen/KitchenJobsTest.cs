@@ -387,6 +387,11 @@ public class KitchenJobsTest
             Assert.InRange(delays["The tavern misses you"], 86399f, 86401f);
             Engine.Run(5f);
             Assert.Equal(new[] { "Dishes ready" }, LocalNotifications.Delivered.Select(n => n.Title));
+
+            // back in the game, the reminders of that pause are taken back
+            Engine.Pause(false);
+            Engine.Run(600f);
+            Assert.Equal(new[] { "Dishes ready" }, LocalNotifications.Delivered.Select(n => n.Title));
         }
     }
 
