@@ -61,14 +61,14 @@ namespace OnyxStandIn
         private const int SessionDays = 30;
         private static readonly DateTime Epoch = new DateTime(2018, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-        private readonly Dictionary<long, User> _users = new Dictionary<long, User>();
-        private readonly Dictionary<string, Session> _sessions = new Dictionary<string, Session>();
-        private readonly Dictionary<string, Session> _tokens = new Dictionary<string, Session>();
+        [JsonProperty] private readonly Dictionary<long, User> _users = new Dictionary<long, User>();
+        [JsonProperty] private readonly Dictionary<string, Session> _sessions = new Dictionary<string, Session>();
+        [JsonProperty] private readonly Dictionary<string, Session> _tokens = new Dictionary<string, Session>();
         // board id + "/" + period id -> user id -> best score
-        private readonly Dictionary<string, Dictionary<long, Score>> _scores = new Dictionary<string, Dictionary<long, Score>>();
+        [JsonProperty] private readonly Dictionary<string, Dictionary<long, Score>> _scores = new Dictionary<string, Dictionary<long, Score>>();
         // user id + "/" + quest day + "/" + event id -> count
-        private readonly Dictionary<string, int> _questEvents = new Dictionary<string, int>();
-        private long _nextUserId = 1001;
+        [JsonProperty] private readonly Dictionary<string, int> _questEvents = new Dictionary<string, int>();
+        [JsonProperty] private long _nextUserId = 1001;
 
         private static readonly Achievement[] Achievements = {
             new Achievement { Name = "First Floor", Description = "Clear your first dungeon floor", Target = 1 },

@@ -1,6 +1,6 @@
 // Part of the stand-in for the game's servers: settings, the HttpListener on 127.0.0.1, routing, the
 // version-check XML and the icon PNG. Onyx handlers are in Onyx.cs, the voucher endpoint in Voucher.cs,
-// the leaderboard-prize endpoints in Prize.cs.
+// the leaderboard-prize endpoints in Prize.cs, the state file in State.cs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +19,9 @@ namespace OnyxStandIn
     {
         public int Port = 18080;
         public string VoucherFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "vouchers.json");
+        // Where the state (users, sessions, scores, redeemed vouchers, prizes given) is kept between starts;
+        // empty keeps it in memory only.
+        public string StateFile = string.Empty;
 
         // Secrets shared with VoucherConn.cs; the defaults are its placeholders.
         public string VoucherKey = "PLACEHOLDER_32_BYTE_SECRET_KEY__";
@@ -66,6 +69,7 @@ namespace OnyxStandIn
         public OnyxError(int code) { Code = code; }
     }
 
+    [JsonObject(MemberSerialization.OptIn)]
     public sealed partial class OnyxServer : IDisposable
     {
         public readonly OnyxServerSettings Settings;
@@ -84,6 +88,7 @@ namespace OnyxStandIn
             Settings = settings;
             _onyxRoutes = OnyxRoutes();
             LoadVouchers();
+            LoadState();
         }
 
         /// <summary>http://127.0.0.1:port, without a trailing slash.</summary>
@@ -134,6 +139,7 @@ namespace OnyxStandIn
                     body = reader.ReadToEnd();
                 }
                 reply = Route(req.HttpMethod, req.Url.AbsolutePath.TrimEnd('/').ToLowerInvariant(), body);
+                SaveState();
             }
             catch (Exception e) {
                 reply = new Reply(500, "text/plain", e.ToString(), "500 " + e.GetType().Name);

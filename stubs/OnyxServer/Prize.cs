@@ -26,7 +26,7 @@ namespace OnyxStandIn
         };
 
         // user id + "/" + board + "/" + period of every prize given
-        private readonly HashSet<string> _prizesGiven = new HashSet<string>();
+        [JsonProperty] private readonly HashSet<string> _prizesGiven = new HashSet<string>();
 
         private Reply PrizeList()
         {

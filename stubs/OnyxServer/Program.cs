@@ -1,5 +1,5 @@
 // Part of the stand-in for the game's servers: the command line.
-//   mono OnyxServer.exe [--port 18080] [--voucher-file PATH] [--period-seconds N] [--min-bundle N] ...
+//   mono OnyxServer.exe [--port 18080] [--voucher-file PATH] [--state-file PATH] [--period-seconds N] [--min-bundle N] ...
 // Any OnyxServerSettings field can be given as --kebab-case-name VALUE.
 using System;
 using System.Globalization;

@@ -21,7 +21,7 @@ namespace OnyxStandIn
 
         private Dictionary<string, VoucherInfo> _vouchers;
         // code -> devices that redeemed it
-        private readonly Dictionary<string, HashSet<string>> _redeemed = new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase);
+        [JsonProperty] private readonly Dictionary<string, HashSet<string>> _redeemed = new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase);
 
         private void LoadVouchers()
         {
