@@ -17,8 +17,8 @@ public class ChargeBarViewer : MonoBehaviour {
         // divides by zero.
         ChargeBar.value = current / totalTime;
 
-        // Runs the full totalTime from that fraction, not the remaining time.
-        ChargeBar.DOValue(1, totalTime).SetEase(Ease.Linear);
+        // Runs the remaining time from that fraction.
+        ChargeBar.DOValue(1, totalTime - current).SetEase(Ease.Linear);
     }
 
     public void DisplayBar(bool value)

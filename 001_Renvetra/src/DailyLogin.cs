@@ -2,6 +2,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using System;
 using UnityEngine;
 using UnityEngine.Events;
+using System.Globalization;
 
 /// <summary>
 /// Day is the index of the last reward claimed in the cycle; -1 means no reward has been claimed
@@ -35,7 +36,7 @@ public class DailyLogin
         Load();
         if (LastLogin == string.Empty)
         {
-            LastLogin = DateTime.Now.AddDays(-1).ToShortDateString();
+            LastLogin = DateTime.Now.AddDays(-1).ToString("d", CultureInfo.InvariantCulture);
         }
     }
 
@@ -49,10 +50,10 @@ public class DailyLogin
 
         if (Day == -1)
         {
-            StartDay = DateTime.Now.ToShortDateString();
+            StartDay = DateTime.Now.ToString("d", CultureInfo.InvariantCulture);
         }
-        DateTime start = Convert.ToDateTime(StartDay);
-        DateTime lastLogin = Convert.ToDateTime(LastLogin);
+        DateTime start = Convert.ToDateTime(StartDay, CultureInfo.InvariantCulture);
+        DateTime lastLogin = Convert.ToDateTime(LastLogin, CultureInfo.InvariantCulture);
         DateTime current = Convert.ToDateTime(DateTime.Now.ToShortDateString());
 
 
@@ -63,7 +64,7 @@ public class DailyLogin
         if (diff.TotalDays >= LoginRepo.Instance.LoginItems.Length)
         {
             Day = -1;
-            StartDay = DateTime.Now.ToShortDateString();
+            StartDay = DateTime.Now.ToString("d", CultureInfo.InvariantCulture);
         }
 
         TimeSpan diffCurr = current - lastLogin;
@@ -72,7 +73,7 @@ public class DailyLogin
         if (diffCurr.TotalDays >= 1)
         {
             Day++;
-            LastLogin = current.ToShortDateString();
+            LastLogin = current.ToString("d", CultureInfo.InvariantCulture);
             GetPrize(Day);
             Save();
             PlayerDataController.Instance.Achievement.AddAchievement(PlayerAchievement.AchievementType.Login, 1);
@@ -122,7 +123,7 @@ public class DailyLogin
     /// </summary>
     public int GetDaysLeft()
     {
-        DateTime start = Convert.ToDateTime(StartDay);
+        DateTime start = Convert.ToDateTime(StartDay, CultureInfo.InvariantCulture);
         DateTime current = Convert.ToDateTime(DateTime.Now.ToShortDateString());
 
         TimeSpan diff = current - start;

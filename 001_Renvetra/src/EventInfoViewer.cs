@@ -41,6 +41,12 @@ public class EventInfoViewer : MonoBehaviour
 
                 UpdateTime();
             }
+            else if (_timeLimit > 0)
+            {
+                // The event ended while the app was away.
+                _timeLimit = 0;
+                Period.text = "Event Ended";
+            }
         }
     }
 

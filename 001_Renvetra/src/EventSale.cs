@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
 using Renvetra.Localize;
+using System.Globalization;
 
 /// <summary>
 /// Sale event data kept as JSON in local storage. EndPeriod travels through _endPeriodString
@@ -58,7 +59,7 @@ public class EventSale
 
         if (!string.IsNullOrEmpty(_endPeriodString))
         {
-            EndPeriod = System.Convert.ToDateTime(_endPeriodString);
+            EndPeriod = System.Convert.ToDateTime(_endPeriodString, CultureInfo.InvariantCulture);
         }
 
         else
@@ -108,7 +109,7 @@ public class EventSale
         // Overwrites the serialized fields in place, including _saveKey, the bought and seen keys,
         // and _endPeriodString. EndPeriod is rebuilt from that string just below.
         JsonUtility.FromJsonOverwrite(json, this);
-        EndPeriod = System.Convert.ToDateTime(_endPeriodString);
+        EndPeriod = System.Convert.ToDateTime(_endPeriodString, CultureInfo.InvariantCulture);
         HasInitialized = true;
         // Every successful parse is written straight back, so loading also rewrites storage under
         // the loaded _saveKey.
@@ -122,10 +123,9 @@ public class EventSale
     /// <returns></returns>
     public string ToJson()
     {
-        // ToShortDateString keeps only the date and follows the current culture.
-        // Convert.ToDateTime also parses with the current culture, so the stored string reads back
-        // correctly only under the same culture settings.
-        _endPeriodString = EndPeriod.ToShortDateString();
+        // Only the date is kept, in the invariant culture that Convert.ToDateTime reads it back
+        // with, whatever the device's culture settings.
+        _endPeriodString = EndPeriod.ToString("d", CultureInfo.InvariantCulture);
         return JsonUtility.ToJson(this);
     }
 
@@ -135,7 +135,7 @@ public class EventSale
     public void Save()
     {
 
-        _endPeriodString = EndPeriod.ToShortDateString();
+        _endPeriodString = EndPeriod.ToString("d", CultureInfo.InvariantCulture);
 
         string json = ToJson();
         // The pointer is written first. "mr_event_sale" holds only the key, and the JSON itself is
@@ -150,9 +150,9 @@ public class EventSale
     /// <returns></returns>
     public bool Load()
     {
-        string loadKey = string.Empty;
+        string loadKey = _saveKey;
 
-        // The pointer is read only when no _saveKey is set yet. Otherwise loadKey stays empty.
+        // The pointer is read only when no _saveKey is set yet. Otherwise the set one is read.
         if (string.IsNullOrEmpty(_saveKey))
         {
             loadKey = LocalStorageRepository.GetString("mr_event_sale", string.Empty);
@@ -173,7 +173,7 @@ public class EventSale
                 _endPeriodString = "11/12/2017";
             }
 
-            EndPeriod = System.Convert.ToDateTime(_endPeriodString);
+            EndPeriod = System.Convert.ToDateTime(_endPeriodString, CultureInfo.InvariantCulture);
 
             return (loadKey == _saveKey);
         }
@@ -196,7 +196,7 @@ public class EventSale
             date = _endPeriodString;
         }
 
-        EndPeriod = System.Convert.ToDateTime(date);
+        EndPeriod = System.Convert.ToDateTime(date, CultureInfo.InvariantCulture);
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using System.Globalization;
 
 // Facebook Login.
 public class FBLoginViewer : MonoBehaviour
@@ -57,9 +58,9 @@ public class FBLoginViewer : MonoBehaviour
       {
         string firstLogin = PlayerDataController.Instance.PlayerData.FirstLogin;
         Debug.Log("[FIRST LOGIN]: " + firstLogin);
-        // FirstLogin is parsed with the current culture's rules. A string it cannot parse throws
-        // FormatException.
-        System.DateTime result = System.Convert.ToDateTime(firstLogin);
+        // FirstLogin is written and parsed with the invariant culture. A string it cannot parse
+        // throws FormatException.
+        System.DateTime result = System.Convert.ToDateTime(firstLogin, CultureInfo.InvariantCulture);
         System.TimeSpan diff = System.DateTime.UtcNow - result;
         Debug.Log("[Login FB checker]: \nFirst Login: " + result.ToLongDateString()
         + "\n total days: " + diff.TotalDays);

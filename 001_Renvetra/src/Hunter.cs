@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// A hunting map the player owns, at its bought level (1 when just bought).
@@ -75,13 +76,13 @@ public class Hunter
     public void SetUpMap(int id)
     {
         CurrentMapId = id;
-        LastCheck = DateTime.UtcNow.ToString();
+        LastCheck = DateTime.UtcNow.ToString(CultureInfo.InvariantCulture);
         Save();
     }
 
     public DateTime GetNearestCheckPoint()
     {
-        return Convert.ToDateTime(LastCheck).AddHours(CheckPointHours);
+        return Convert.ToDateTime(LastCheck, CultureInfo.InvariantCulture).AddHours(CheckPointHours);
     }
 
     public bool IsCatchReady()
@@ -96,7 +97,7 @@ public class Hunter
     /// </summary>
     public Ingredient CheckCatch()
     {
-        LastCheck = DateTime.UtcNow.ToString();
+        LastCheck = DateTime.UtcNow.ToString(CultureInfo.InvariantCulture);
         Save();
 
         if (UnityEngine.Random.Range(0, 100) >= GetMapProbability(CurrentMapId))

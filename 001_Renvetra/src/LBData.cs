@@ -5,6 +5,7 @@ using UnityEngine;
 /// Parsed from the prize response's LastWin JSON string; ToString puts the type and amount on
 /// separate lines.
 /// </summary>
+[System.Serializable]
 public class EventLastReward
 {
     #region Data Member
@@ -48,6 +49,8 @@ public class LBData
         // The default is this object's own JSON, so a missing save leaves every field unchanged.
         string loadJson = LocalStorageRepository.GetString(_saveName, JsonUtility.ToJson(this));
         JsonUtility.FromJsonOverwrite(loadJson, this);
+        // No reward is written as an empty one, which reads back as no reward.
+        if (LastReward != null && string.IsNullOrEmpty(LastReward.RewardType)) LastReward = null;
     }
 
     private void Save()

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Renvetra.Localize;
 using CodeStage.AntiCheat.ObscuredTypes;
+using System.Globalization;
 
 /// <summary>
 /// Offer button, countdown, price and gift slots for the player's current special offer.
@@ -93,7 +94,7 @@ public class OfferItemViewer : MonoBehaviour {
                 PlayerDataController.Instance.Offer.StartOffer();
             }
 
-            System.DateTime start = System.Convert.ToDateTime(PlayerDataController.Instance.Offer.OfferStartTime);
+            System.DateTime start = System.Convert.ToDateTime(PlayerDataController.Instance.Offer.OfferStartTime, CultureInfo.InvariantCulture);
             // An offer lasts one day from its start. If it started 6 hours ago, 18 hours remain,
             // which is 64800 seconds.
             System.DateTime end = start.AddDays(1);
@@ -259,6 +260,11 @@ public class OfferItemViewer : MonoBehaviour {
     void OnApplicationPause (bool isPause) {
         if (!isPause) 
         {
+            // Frames do not run while away, so the countdown is read again from the start time.
+            if (_isInit && !string.IsNullOrEmpty(PlayerDataController.Instance.Offer.OfferStartTime))
+            {
+                _remainingTime = (float)(System.Convert.ToDateTime(PlayerDataController.Instance.Offer.OfferStartTime, CultureInfo.InvariantCulture).AddDays(1) - System.DateTime.UtcNow).TotalSeconds;
+            }
             SetTime();
         }
     }

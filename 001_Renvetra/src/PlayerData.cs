@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.Events;
+using System.Globalization;
 
 /// <summary>
 /// Core saved player state: experience, currencies, equipment, dungeon stars and unlocks. Level and
@@ -89,7 +90,7 @@ public class PlayerData
 
         if (FirstLogin == null || FirstLogin == string.Empty)
         {
-            FirstLogin = DateTime.UtcNow.ToString();
+            FirstLogin = DateTime.UtcNow.ToString(CultureInfo.InvariantCulture);
         }
 
         // The starting diamonds are granted once; the flag is saved with the data.

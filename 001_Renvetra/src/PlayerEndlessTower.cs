@@ -1,6 +1,7 @@
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Endless tower progress for one player, stored as JSON under "mr_player_tower"; most mutators
@@ -51,7 +52,7 @@ public class PlayerEndlessTower
         }
         else
         {
-            var chanceLastAdded = Convert.ToDateTime(ChanceLastAdded);
+            var chanceLastAdded = Convert.ToDateTime(ChanceLastAdded, CultureInfo.InvariantCulture);
             // ChanceLastAdded holds only a short date, so it parses as midnight of that day; the
             // refill comes 24 hours after that midnight, not after the moment of the refill.
             var isUpdate = (DateTime.UtcNow - chanceLastAdded).TotalHours >= 24d;
@@ -67,7 +68,7 @@ public class PlayerEndlessTower
         // Chances are reset to the maximum, not added on top, so unused chances never stack past
         // MaxChance.
         Chance = _maxChance;
-        ChanceLastAdded = DateTime.UtcNow.ToShortDateString();
+        ChanceLastAdded = DateTime.UtcNow.ToString("d", CultureInfo.InvariantCulture);
         Save();
     }
 

@@ -2,6 +2,7 @@ using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.Events;
+using System.Globalization;
 
 /// <summary>
 /// Energy that refills one point every _recoveryTime seconds up to _maxEnergy, plus a count of
@@ -28,8 +29,8 @@ public class PlayerEnergy
         // These defaults are serialized as the fallback in Load, so a first run starts full with
         // timestamps of now.
         Energy = _maxEnergy;
-        LastUsed = DateTime.UtcNow.ToString();
-        LastEnergyAdded = DateTime.UtcNow.ToString();
+        LastUsed = DateTime.UtcNow.ToString(CultureInfo.InvariantCulture);
+        LastEnergyAdded = DateTime.UtcNow.ToString(CultureInfo.InvariantCulture);
         Load();
     }
 
@@ -46,11 +47,11 @@ public class PlayerEnergy
     {
         RecoverEnergy();
         if (Energy >= _maxEnergy) return -1f;
-        var time = Convert.ToDateTime(LastUsed);
+        var time = Convert.ToDateTime(LastUsed, CultureInfo.InvariantCulture);
         var maxCurrent = _maxEnergy - Energy;
         var maxTimer = maxCurrent * _recoveryTime;
         var timer = DateTime.UtcNow - time;
-        var timerEnergyAdded = Convert.ToDateTime(LastEnergyAdded);
+        var timerEnergyAdded = Convert.ToDateTime(LastEnergyAdded, CultureInfo.InvariantCulture);
         var timerEnergy = new TimeSpan();
         if (timerEnergyAdded > DateTime.UtcNow)
         {
@@ -68,7 +69,7 @@ public class PlayerEnergy
         // The recovery clock starts only when the first point is spent from full; later uses keep
         // the running clock.
         if (Energy == _maxEnergy)
-            LastUsed = DateTime.UtcNow.ToString();
+            LastUsed = DateTime.UtcNow.ToString(CultureInfo.InvariantCulture);
         Energy--;
         OnEnergyUsed();
         Save();
@@ -93,12 +94,12 @@ public class PlayerEnergy
     public void RecoverEnergy()
     {
         if (Energy == _maxEnergy) return;
-        var time = Convert.ToDateTime(LastUsed);
+        var time = Convert.ToDateTime(LastUsed, CultureInfo.InvariantCulture);
         // A LastUsed or LastEnergyAdded in the future, e.g. after the device clock was moved back,
         // stops recovery until real time passes it.
         if (DateTime.UtcNow < time) return;
 
-        var timeEnergyAdded = Convert.ToDateTime(LastEnergyAdded);
+        var timeEnergyAdded = Convert.ToDateTime(LastEnergyAdded, CultureInfo.InvariantCulture);
         if (DateTime.UtcNow < timeEnergyAdded) return;
         var timer = DateTime.UtcNow - time;
         if (timer.TotalSeconds > _recoveryTime)
@@ -114,8 +115,8 @@ public class PlayerEnergy
 
             Energy += added;
             time = time.AddSeconds(added * _recoveryTime);
-            LastUsed = time.ToString();
-            LastEnergyAdded = DateTime.UtcNow.ToString();
+            LastUsed = time.ToString(CultureInfo.InvariantCulture);
+            LastEnergyAdded = DateTime.UtcNow.ToString(CultureInfo.InvariantCulture);
             OnEnergyAdded();
         }
     }
@@ -147,10 +148,10 @@ public class PlayerEnergy
     {
         RecoverEnergy();
         if (Energy >= _maxEnergy) return -1f;
-        var time = Convert.ToDateTime(LastUsed);
+        var time = Convert.ToDateTime(LastUsed, CultureInfo.InvariantCulture);
         var maxCurrent = _maxEnergy - Energy;
         var maxTimer = maxCurrent * _recoveryTime;
-        var timeEnergyAdded = Convert.ToDateTime(LastEnergyAdded);
+        var timeEnergyAdded = Convert.ToDateTime(LastEnergyAdded, CultureInfo.InvariantCulture);
         var timerEnergy = new TimeSpan();
         if (timeEnergyAdded > DateTime.UtcNow)
         {

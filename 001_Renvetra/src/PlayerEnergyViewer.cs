@@ -138,6 +138,8 @@ public class PlayerEnergyViewer : MonoBehaviour
 
 	public void SetTimer(float time)
 	{
+		// At full energy there is no next recovery (-1), which shows as 00:00.
+		if (time < 0) time = 0;
 		string min;
 		// Pads minutes and seconds to two digits, e.g. 125.7 seconds truncates to 125 and shows
 		// "02:05".

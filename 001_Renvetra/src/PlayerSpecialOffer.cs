@@ -1,6 +1,7 @@
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// The special offer in play, stored under "mr_player_offer". Reaching a level listed in
@@ -26,7 +27,7 @@ public class PlayerSpecialOffer
     /// </summary>
     public void StartOffer()
     {
-        OfferStartTime = DateTime.UtcNow.ToString();
+        OfferStartTime = DateTime.UtcNow.ToString(CultureInfo.InvariantCulture);
         Save();
     }
 
@@ -57,7 +58,7 @@ public class PlayerSpecialOffer
     {
         if (CurrentOfferId == -1) return;
 
-        bool isOver = !string.IsNullOrEmpty(OfferStartTime) && DateTime.UtcNow >= Convert.ToDateTime(OfferStartTime).AddDays(1);
+        bool isOver = !string.IsNullOrEmpty(OfferStartTime) && DateTime.UtcNow >= Convert.ToDateTime(OfferStartTime, CultureInfo.InvariantCulture).AddDays(1);
         if (isOver || HasOwnedCostume())
         {
             EndOffer();

@@ -18,6 +18,7 @@ public class Prize
 /// Fields are obscured in memory; LBData serializes this type with JsonUtility along with the rest
 /// of its save.
 /// </summary>
+[Serializable]
 public class PrizeData
 {
     #region DataMember

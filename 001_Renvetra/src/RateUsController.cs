@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class RateUsController : MonoBehaviour {
 	private static RateUsController _instance;
@@ -35,11 +36,11 @@ public class RateUsController : MonoBehaviour {
 				lastCancelRate = PlayerDataController.Instance.PlayerData.FirstLogin;
 				// With no "later" saved, the reminder base is first login plus one day, so the
 				// prompt needs two days after first login.
-				lastRemindRate = System.Convert.ToDateTime (lastCancelRate) + new System.TimeSpan (24,0,0);
+				lastRemindRate = System.Convert.ToDateTime (lastCancelRate, CultureInfo.InvariantCulture) + new System.TimeSpan (24,0,0);
 			} else {
 				// A stored "later" time is compared as is, so the prompt returns one day after the
 				// cancel.
-				lastRemindRate = System.Convert.ToDateTime (lastCancelRate);
+				lastRemindRate = System.Convert.ToDateTime (lastCancelRate, CultureInfo.InvariantCulture);
 			}
 
 			var timeBetween = System.DateTime.UtcNow - lastRemindRate;
@@ -82,7 +83,7 @@ public class RateUsController : MonoBehaviour {
 	public void CancelRate()
 	{
 		// Saved as UTC text; Start parses it back and compares it with UtcNow.
-		LocalStorageRepository.SetString ("mr_last_cancel_rate", System.DateTime.UtcNow.ToString ());
+		LocalStorageRepository.SetString ("mr_last_cancel_rate", System.DateTime.UtcNow.ToString (CultureInfo.InvariantCulture));
 	}
 
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Cooldown of the tavern's reward advert: it is available CoolDown seconds after the last one was
@@ -13,13 +14,13 @@ public class TavernAds
     public void Init()
     {
         string lastShown = LocalStorageRepository.GetString("mr_tavern_ads", string.Empty);
-        _lastShown = string.IsNullOrEmpty(lastShown) ? DateTime.MinValue : Convert.ToDateTime(lastShown);
+        _lastShown = string.IsNullOrEmpty(lastShown) ? DateTime.MinValue : Convert.ToDateTime(lastShown, CultureInfo.InvariantCulture);
     }
 
     public void AdShown()
     {
         _lastShown = DateTime.UtcNow;
-        LocalStorageRepository.SetString("mr_tavern_ads", _lastShown.ToString());
+        LocalStorageRepository.SetString("mr_tavern_ads", _lastShown.ToString(CultureInfo.InvariantCulture));
     }
 
     public float GetRemainingTime()

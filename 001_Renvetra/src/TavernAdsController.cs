@@ -5,6 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Audio;
+using System.Globalization;
 
 /// <summary>
 /// Drives the tavern reward advert: waits out the cooldown, shows the advert object, rotates the
@@ -78,7 +79,7 @@ public class TavernAdsController : MonoBehaviour
             // Saved together with the timestamp below; InitRefreshTime adds the real time elapsed
             // since then to this timer.
             LocalStorageRepository.SetFloat("mr_refresh_ads", _refreshTimer);
-            LocalStorageRepository.SetString("mr_last_ads_timer", DateTime.UtcNow.ToString());
+            LocalStorageRepository.SetString("mr_last_ads_timer", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture));
         }
     }
 
@@ -121,8 +122,8 @@ public class TavernAdsController : MonoBehaviour
     {
         // With no saved timestamp the 2010 default makes the elapsed time huge, so the first
         // launch always advances the reward once.
-        var lastAds = LocalStorageRepository.GetString("mr_last_ads_timer", new DateTime(2010, 1, 1).ToString());
-        var lastAdsTimer = Convert.ToDateTime((string)lastAds);
+        var lastAds = LocalStorageRepository.GetString("mr_last_ads_timer", new DateTime(2010, 1, 1).ToString(CultureInfo.InvariantCulture));
+        var lastAdsTimer = Convert.ToDateTime((string)lastAds, CultureInfo.InvariantCulture);
         var tsLastAds = (DateTime.UtcNow - lastAdsTimer).TotalSeconds;
         float lastRefreshAds = LocalStorageRepository.GetFloat("mr_refresh_ads", 0f);
 
@@ -134,7 +135,7 @@ public class TavernAdsController : MonoBehaviour
             {
                 _reward_id = (_reward_id + 1) % 3;
                 LocalStorageRepository.SetInt("mr_reward_index", _reward_id);
-                tsLastAds = 0;
+                _refreshTimer = 0;
                 Debug.Log($"Time out.Ads has been refreshed...");
             }
             else
@@ -157,12 +158,17 @@ public class TavernAdsController : MonoBehaviour
         if (pauseStatus)
         {
             LocalStorageRepository.SetFloat("mr_refresh_ads", _refreshTimer);
-            LocalStorageRepository.SetString("mr_last_ads_timer", DateTime.UtcNow.ToString());
+            LocalStorageRepository.SetString("mr_last_ads_timer", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture));
             Debug.Log($"Game is paused...");
         }
         else
         {
             Debug.Log($"Game continued");
+            // The cooldown went on while away, so what is left of it is read again.
+            if (_isWaiting)
+            {
+                _remainingTime = TavernAds.GetRemainingTime();
+            }
             if (!_isAdsShownToggle)
             {
                 InitRefreshTime();

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using Analytics;
 using Renvetra.Onyx.Core.Messages.Responses;
 using UnityEngine;
@@ -166,6 +168,7 @@ public class BootJobsTest
             s.Start();
             var viewer = UnityEngine.Object.FindObjectOfType<PlayerEnergyViewer>();
             Assert.Equal("5", viewer.EnergyText.text);
+            Assert.Equal("00:00", viewer.Timer.text);
 
             s.Type("call PlayerEnergyViewer.Decrease");
             Assert.Equal("4", viewer.EnergyText.text);
@@ -179,6 +182,23 @@ public class BootJobsTest
             Engine.Pause(true);
             Engine.Pause(false);
             Assert.Equal("5", viewer.EnergyText.text);
+
+            // The same after the device's culture changed: one of two points has come back.
+            s.Type("call PlayerEnergyViewer.Decrease");
+            s.Type("call PlayerEnergyViewer.Decrease");
+            energy.LastUsed = DateTime.UtcNow.AddMinutes(-5).AddSeconds(-1).ToString(CultureInfo.InvariantCulture);
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("th-TH");
+            try
+            {
+                Engine.Pause(true);
+                Engine.Pause(false);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal("4", viewer.EnergyText.text);
         }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using OnyxStandIn;
 using Renvetra.Onyx.Core.Messages.Responses;
 using Renvetra.Onyx.Unity;
@@ -27,6 +29,12 @@ public class EventPageTest
             Assert.Equal(period, (string)EventSession.Player.EndlessTower.TowerPeriodId);
             Assert.Equal(period, (string)EventSession.Player.EndlessTower.CoinPeriodId);
             Assert.Equal(3, (int)EventSession.Player.EndlessTower.Chance);
+
+            // Away past the period's end (the end moved up as much): back in the game, the period has ended.
+            Engine.Pause(true);
+            OnyxController.Instance.TowerBoard.ResetDate = DateTime.Now.AddSeconds(-1);
+            Engine.Pause(false);
+            Assert.Equal("Event Ended", ui.EventInfoViewer.Period.text);
         }
     }
 
@@ -45,6 +53,19 @@ public class EventPageTest
             Assert.True(ui.NextFloorPanel.activeSelf);
             Assert.False(ui.BattlePanel.activeSelf);
             Assert.Equal("100%", ui.NextFloorViewer.Health.text);
+
+            // Back on the page after the device's culture changed: today's refill is not given again.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("th-TH");
+            try
+            {
+                ui = s.OpenEventPage();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal(2, (int)tower.Chance);
 
             // Back on the page with no chances left: the warning, then an elixir for a new run.
             tower.Chance = 0;
@@ -149,6 +170,12 @@ public class EventPageTest
             Assert.True(ui.ClaimPrizePanel.activeSelf);
             Assert.False(ui.ClaimPrizeViewer.TowerPrize.gameObject.activeSelf);
             Assert.Equal("1", ui.ClaimPrizeViewer.CoinPrize.Rank.text);
+            Assert.Equal("100", ui.ClaimPrizeViewer.CoinPrize.AmountPrize.text);
+
+            // The game restarted before the claim: the prize is still held.
+            s.Restart();
+            ui = s.OpenEventPage();
+            Assert.True(ui.ClaimPrizePanel.activeSelf);
             Assert.Equal("100", ui.ClaimPrizeViewer.CoinPrize.AmountPrize.text);
 
             EventSession.Tap(ui.ClaimPrizePanel, "Claim");

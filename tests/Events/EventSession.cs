@@ -24,6 +24,11 @@ sealed class EventSession : IDisposable
         return Engine.RunUntil(done, seconds);
     }
 
+    public void Restart()
+    {
+        _boot.Start();
+    }
+
     public void SignIn()
     {
         bool done = false;

@@ -43,6 +43,11 @@ public class PurchaseTest
             PlayerUIController ui = PlayerUIController.Instance;
             Assert.True(Engine.RunUntil(() => ui.OfferItemViewer.IsInit && ui.OfferPanel.activeSelf, 10f));
             Assert.Equal("$0.99", ui.OfferItemViewer.Price.text);
+            // Six hours away (its start moved back as much): on return the countdown shows what is left of the day.
+            Engine.Pause(true);
+            s.Player.Offer.OfferStartTime = DateTime.UtcNow.AddHours(-6).ToString(System.Globalization.CultureInfo.InvariantCulture);
+            Engine.Pause(false);
+            Assert.Equal("17:59", ui.OfferItemViewer.RemainingTime.text);
             int diamonds = data.PremiumMoney, coins = data.Money;
 
             s.Type("tap Offer/Buy");

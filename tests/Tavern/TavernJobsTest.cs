@@ -163,6 +163,15 @@ public class TavernJobsTest
             var cooldown = new TavernAds();
             cooldown.Init();
             Assert.False(cooldown.IsAdsAvailable());
+
+            // Away for the whole cooldown (its start moved back as much): back in the game, the advert is there.
+            var ads = UnityEngine.Object.FindObjectOfType<TavernAdsController>();
+            Engine.Pause(true);
+            LocalStorageRepository.SetString("mr_tavern_ads", DateTime.UtcNow.AddSeconds(-TavernAds.CoolDown).ToString(System.Globalization.CultureInfo.InvariantCulture));
+            ads.TavernAds.Init();
+            Engine.Pause(false);
+            Engine.Run(1f);
+            Assert.True(ads.AdsVisual.gameObject.activeSelf);
         }
     }
 
