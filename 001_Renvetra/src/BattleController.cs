@@ -381,7 +381,7 @@ public class BattleController : MonoBehaviour
 
         // The loop ends only once time has passed fillDuration and the fill is above 0.95.
         while (time <= fillDuration || fillAmount <= 0.95f) {
-            time += Time.deltaTime / fillDuration;
+            time += Time.deltaTime;
             fillAmount = time / fillDuration;
             ExclamationImage.fillAmount = fillAmount;
             yield return new WaitForEndOfFrame();

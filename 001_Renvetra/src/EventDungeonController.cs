@@ -493,7 +493,7 @@ public class EventDungeonController : MonoBehaviour
         // The loop ends only when time has passed fillDuration and the fill is above 0.95.
         while (time <= fillDuration || fillAmount <= .95f)
         {
-            time += Time.deltaTime / fillDuration;
+            time += Time.deltaTime;
             fillAmount = (time / fillDuration);
             ExclamationImage.fillAmount = fillAmount;
 

@@ -19,9 +19,14 @@ public class BattleTest
             Assert.Equal(energy - 1, (int)s.Player.PlayerEnergy.Energy);
             Assert.True(s.UI.WinningPanel.activeSelf == false && BattleUIController.Instance.AttackButton.activeSelf);
 
+            // The warning fills over the 0.7 s before the blow's tolerance plus its 0.075 s overlap: about half
+            // full (a frame or two more) 0.4 s into the 1 s attack.
+            s.UntilBlowIn(0.6f);
+            Assert.InRange(s.Battle.ExclamationImage.fillAmount, 0.5f, 0.7f);
+
             // Defend held from just before the blow: a super block, no damage, and the monster is stunned;
             // letting go lowers the shield.
-            s.UntilBlowIn(0.15f);
+            Engine.Run(0.45f);
             s.Type("hold Defend 0.3");
             Assert.False(s.Battle.Hero.Data.IsDefend);
             Assert.Equal(100, (int)s.Battle.Hero.Data.Health);
@@ -59,6 +64,7 @@ public class BattleTest
             Engine.Run(1f);
             Assert.True(s.UI.PrizePanel.activeSelf && s.UI.RecipeReceived.activeSelf);
             Assert.Equal("Slime Pudding", s.UI.RecipeName.text);
+
         }
     }
 }

@@ -28,6 +28,13 @@ public class EventDungeonTest
             defend.OnPointerUp(null);
             Assert.False(EventDungeonController.Instance.Hero.Data.IsDefend);
 
+            // The warning fills over the 0.7 s before the blow's tolerance plus its 0.075 s overlap: about half
+            // full (a frame or two more) 0.4 s into the 1 s attack.
+            MonsterAnimator enemy = EventDungeonController.Instance.EnemyController.MonsterAnimator;
+            Assert.True(EventSession.Run(() => enemy.Animation.AnimationName == enemy.AttackName));
+            Engine.Run(0.4f);
+            Assert.InRange(EventDungeonController.Instance.ExclamationImage.fillAmount, 0.5f, 0.7f);
+
             EventTrigger attack = buttons.AttackButton.GetComponent<EventTrigger>();
             EventDungeonUIController panels = EventDungeonUIController.Instance;
             Assert.True(EventSession.Run(() => {
