@@ -43,8 +43,7 @@ public class PointController : MonoBehaviour
     {
         PointGO.SetActive(true);
         PointGO.transform.position = new Vector3(Screen.width / 2, Screen.height / 2 + 200);
-        // The font size grows by 10 on every call and is never restored here, so repeated special
-        // hits keep getting larger.
+        // The font size grows by 10 for this hit; Move restores it, with the faded alpha, at the end.
         HitPoint.fontSize += 10;
         HitPoint.text = damage + "";
 
@@ -104,7 +103,12 @@ public class PointController : MonoBehaviour
         // The rise is a fraction of screen height, so YPercentage 0.1 on a 1080-pixel screen moves
         // the text up 108 pixels.
         PointGO.transform.DOMove(PointGO.transform.position + Vector3.up * Screen.height * YPercentage, TextDuration);
-        HitPoint.DOFade(0f, TextDuration).SetEase(Ease.InCirc).OnComplete(Inactivate);
+        HitPoint.DOFade(0f, TextDuration).SetEase(Ease.InCirc).OnComplete(() =>
+        {
+            HitPoint.fontSize -= 10;
+            HitPoint.color = new Color(HitPoint.color.r, HitPoint.color.g, HitPoint.color.b, 1f);
+            Inactivate();
+        });
     }
 
 

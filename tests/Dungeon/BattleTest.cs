@@ -65,6 +65,14 @@ public class BattleTest
             Assert.True(s.UI.PrizePanel.activeSelf && s.UI.RecipeReceived.activeSelf);
             Assert.Equal("Slime Pudding", s.UI.RecipeName.text);
 
+            // A special hit's number shows 10 points larger and fades out; the next one is as large again, and seen.
+            PointController point = BattleUIController.Instance.EnemyPointPool.GetPooledObject().GetComponent<PointController>();
+            int size = point.HitPoint.fontSize;
+            point.MoveSpecialPoint(50);
+            Engine.Run(1f);
+            point.MoveSpecialPoint(50);
+            Assert.Equal(size + 10, point.HitPoint.fontSize);
+            Assert.Equal(1f, point.HitPoint.color.a);
         }
     }
 }
