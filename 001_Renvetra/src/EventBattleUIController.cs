@@ -119,7 +119,7 @@ public class EventBattleUIController : MonoBehaviour
     {
         DangerAnimator.AnimationState.SetAnimation(0, (BattleFontPrefix + DangerSuffix), false);
         DangerAnimator.AnimationState.AddAnimation(0, (BattleFontPrefix + EmptySuffix), false,
-            DangerAnimator.SkeletonData.FindAnimation(BattleFontPrefix + BlockSuffix).Duration);
+            DangerAnimator.SkeletonData.FindAnimation(BattleFontPrefix + DangerSuffix).Duration);
 
         // DangerBlock stays active until DeactivateBlockUI switches it off.
         StartCoroutine(DeactivateBlockUI());
@@ -127,8 +127,8 @@ public class EventBattleUIController : MonoBehaviour
 
     private IEnumerator DeactivateBlockUI()
     {
-        // This waits the length of the block animation plus 0.1 seconds before hiding DangerBlock.
-        yield return new WaitForSeconds(DangerAnimator.SkeletonData.FindAnimation(BattleFontPrefix + BlockSuffix).Duration + 0.1f);
+        // This waits the length of the danger animation plus 0.1 seconds before hiding DangerBlock.
+        yield return new WaitForSeconds(DangerAnimator.SkeletonData.FindAnimation(BattleFontPrefix + DangerSuffix).Duration + 0.1f);
         DangerBlock.SetActive(false);
     }
 
