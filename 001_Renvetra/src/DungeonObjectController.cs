@@ -49,6 +49,7 @@ public class DungeonObjectController : MonoBehaviour
     }
 
     public void FinishEvent() {
+        KillEventController.OnEventFinished -= FinishEvent;
         MainBattle.SetActive(true);
         KillEvent.SetActive(false);
         DungeonUIController.Instance.DisplayWinningPanel();

@@ -51,6 +51,7 @@ public class KillEventController : MonoBehaviour
 
     public void FinishEvent()
     {
+        TextAnimator.OnTextFinished -= EnableNext;
         OnEventFinished.Invoke();
     }
 

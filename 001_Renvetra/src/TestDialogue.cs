@@ -90,8 +90,7 @@ public class TestDialogue : MonoBehaviour
         _tapDialogue = tapChat;
         _index = 0;
         _isEventPlaying = true;
-        // This subscribes again on every StartEvent call and is never removed, so EnableNext can
-        // fire more than once.
+        // FinishEvent removes it again when the bars have slid out.
         TextAnimator.Instance.OnTextFinished += EnableNext;
 
         AnimateIn();
@@ -168,6 +167,7 @@ public class TestDialogue : MonoBehaviour
 
     private void FinishEvent()
     {
+        TextAnimator.Instance.OnTextFinished -= EnableNext;
         _isEventPlaying = false;
         SkipButton.SetActive(false);
         ButtonContainer.SetActive(true);
