@@ -41,17 +41,12 @@ public class OnyxCron : MonoBehaviour {
             }
         }
 
-        if (repeatCount != 0) {
+        // A negative count is never decremented, so it never reaches zero.
+        while (repeatCount != 0) {
             yield return new WaitForSeconds (secondDelay);
             function ();
             if (repeatCount > 0) {
                 repeatCount--;
-            }
-
-            if (repeatCount != 0) {
-                // Recurses for the remaining count. A negative count is never decremented, so it
-                // never reaches zero.
-                yield return CronRunner (function, secondDelay, repeatCount, false);
             }
         }
     }
