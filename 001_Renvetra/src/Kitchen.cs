@@ -290,9 +290,9 @@ public class Kitchen
 		// the id to match the list position.
 		Recipe recipe = GameDataInitiator.Instance.RecipesList.Recipes[stove.RecipeId];
 		int t = (int)(DateTime.UtcNow - new DateTime(2000,1,1)).TotalSeconds;
-		// A StartTime of 0 means the stove was never started, so nothing is collected and -1 is
-		// returned.
-		if(stove.StartTime != 0) {
+		// A StartTime of 0 means the stove was never started, and an available stove's dish was
+		// already collected, so nothing is collected and -1 is returned.
+		if(stove.StartTime != 0 && !stove.IsAvailable) {
 			int waktuMasak = recipe.CookingTime;
 			if(stove.CookingTime > 0) {
 				waktuMasak = stove.CookingTime;

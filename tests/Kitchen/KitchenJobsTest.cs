@@ -90,6 +90,10 @@ public class KitchenJobsTest
             Assert.Equal(1, s.Player.Inventory.GetIngredientQty(10));
             Assert.Null(Kitchen.BoilStoves[0].CookedFood.sprite);
             Assert.Equal(0, (int)LocalStorageRepository.GetInt("mr_is_cooking"));
+
+            // The dish is collected once.
+            s.Type("call KitchenController.MyKitchen.GetFood 0 0");
+            Assert.Equal(1, s.Player.Inventory.GetIngredientQty(10));
         }
     }
 
