@@ -31,9 +31,9 @@ public class IngredientUIMover : MonoBehaviour {
     public void AnimateOut(int quantity)
     {
         _ingredientCurrentQty = quantity;
-        // Finishing running tweens first stops a reused mover from carrying its old motion past
-        // the reset below.
-        IconObject.transform.DOComplete();
+        // Killing running tweens first stops a reused mover from carrying its old motion past
+        // the reset below, without running the old claim's callbacks.
+        IconObject.transform.DOKill();
         IconObject.transform.localScale = _normalScale;
         IconObject.transform.localPosition = _normalPosition;
         IconObject.transform.localRotation = _normalRotation;

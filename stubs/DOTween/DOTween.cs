@@ -120,6 +120,18 @@ namespace DG.Tweening
 			return count;
 		}
 
+		/// <summary>
+		/// Stops every running tween of the target where it is, without calling its OnComplete.
+		/// </summary>
+		public static int Kill(object targetOrId, bool complete = false)
+		{
+			if (complete)
+			{
+				return Complete(targetOrId);
+			}
+			return tweens.RemoveAll(tween => (object)tween.target == targetOrId);
+		}
+
 		internal static Tweener Add(Tweener tween)
 		{
 			if (updater == null)

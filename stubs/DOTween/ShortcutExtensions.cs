@@ -110,6 +110,11 @@ namespace DG.Tweening
 			return DOTween.Complete(target, withCallbacks);
 		}
 
+		public static int DOKill(this Component target, bool complete = false)
+		{
+			return DOTween.Kill(target, complete);
+		}
+
 		private static Tweener Tween(Component target, float duration, Func<Action<float>> startup)
 		{
 			return DOTween.Add(new Tweener(target, duration, startup));

@@ -46,6 +46,23 @@ public class MarketJobsTest
     }
 
     [Fact]
+    public void GroceryBundleBoughtAgainWhileTheIconsOfTheFirstFlyShowsItsOwnIcons()
+    {
+        using (var s = Market(0, 0))
+        {
+            GroceryItemViewer row = Row<GroceryItemViewer>(r => r.IngredientId >= 0 && !r.LockPanel.activeSelf);
+            Data.AddMoney(2 * int.Parse(row.Price.text));
+            row.Buy();
+            Engine.Run(0.4f);
+            row.Buy();
+            Engine.Run(0.3f);
+            Assert.All(row.Mover, mover => Assert.True(mover.gameObject.activeSelf));
+            Engine.Run(1f);
+            Assert.Equal("20", MarketUIController.Instance.InventPopUp.QuantityText.text);
+        }
+    }
+
+    [Fact]
     public void BlacksmithUpgradesTheSwordAndSellsTheNextWeaponOnceUnlocked()
     {
         using (var s = Market(1000, 0))
