@@ -41,6 +41,18 @@ public class Restaurant {
 		string savedData = LocalStorageRepository.GetString("mr_resto", JsonUtility.ToJson(this));
 		JsonUtility.FromJsonOverwrite(savedData, this);
 
+		// MainOrderId indexes MainOrders as a dictionary key, so ids are taken to run 0..Count-1;
+		// past the end, play switches to random repeat main orders. Done before the side orders,
+		// whose customers are checked against the main order's.
+		if(MainOrderId >= GameDataInitiator.Instance.OrderList.MainOrders.Count){
+			IsMainFinished2 = true;
+			MainOrderId = Random.Range(0, GameDataInitiator.Instance.OrderList.MainOrders.Count);
+		}
+		else if(MainOrderId < GameDataInitiator.Instance.OrderList.MainOrders.Count && IsMainFinished && !IsMainFinished2){
+			IsMainFinished = false;
+			IsMainTriggered = false;
+		}
+
 		// One slot is kept for the main customer, so six customers give five side orders.
 		if(SideOrderId == null || SideOrderId.Length != CustomerQuantity - 1){
 			SideOrderId = new ObscuredInt[CustomerQuantity - 1];
@@ -56,17 +68,6 @@ public class Restaurant {
 			if(!GameDataInitiator.Instance.OrderList.SideOrders.ContainsKey(SideOrderId[i])){
 				GenerateSideQuest(i);
 			}
-		}
-
-		// MainOrderId indexes MainOrders as a dictionary key, so ids are taken to run 0..Count-1;
-		// past the end, play switches to random repeat main orders.
-		if(MainOrderId >= GameDataInitiator.Instance.OrderList.MainOrders.Count){
-			IsMainFinished2 = true;
-			MainOrderId = Random.Range(0, GameDataInitiator.Instance.OrderList.MainOrders.Count);
-		}
-		else if(MainOrderId < GameDataInitiator.Instance.OrderList.MainOrders.Count && IsMainFinished && !IsMainFinished2){
-			IsMainFinished = false;
-			IsMainTriggered = false;
 		}
 
 		if(MainOrderId > 0 || IsMainFinished || IsMainFinished2){

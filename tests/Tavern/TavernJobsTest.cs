@@ -56,6 +56,19 @@ public class TavernJobsTest
     }
 
     [Fact]
+    public void SaveBeyondTheLastStoryOrderLoadsWithARepeatOrderAndNewSideOrders()
+    {
+        using (var s = Tavern.Settled(99))
+        {
+            s.Start();
+            Assert.True(Restaurant.IsLoaded);
+            Assert.True(Restaurant.IsMainFinished2);
+            Assert.True(GameDataInitiator.Instance.OrderList.MainOrders.ContainsKey(Restaurant.MainOrderId));
+            Assert.Equal(5, Restaurant.SideOrderId.Length);
+        }
+    }
+
+    [Fact]
     public void MissionCardShowsTheDishesTheStoryOrderNeeds()
     {
         using (var s = Tavern.Settled(2))
