@@ -4,6 +4,7 @@ using UnityEngine.Events;
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Serialized to JSON under "mr_fairy"; public fields are the saved state, private settings are not
@@ -38,7 +39,7 @@ public class Fairy
         {
             GiftIds[i] = -1;
         }
-        LastGoldenTime = DateTime.UtcNow.ToString();
+        LastGoldenTime = DateTime.UtcNow.ToString(CultureInfo.InvariantCulture);
 
         // Saved JSON overwrites the defaults just set; with no save, the defaults themselves are
         // serialized and reloaded.
@@ -50,14 +51,17 @@ public class Fairy
         // delay, so IsGolden is true at once.
         if (!isTutorial)
         {
-            LastGoldenTime = DateTime.UtcNow.AddSeconds(-(_goldenDelay + 0.5f)).ToString();
+            LastGoldenTime = DateTime.UtcNow.AddSeconds(-(_goldenDelay + 0.5f)).ToString(CultureInfo.InvariantCulture);
         }
 
-        // An older save with fewer slots is padded to 100; the new tail holds 0, not -1, so those
-        // slots read as filled until cleared.
+        // An older save with fewer slots is padded to 100; the new tail holds -1, free slots.
         if (GiftIds.Length < _maxGifts) 
         {
             int[] newGiftIds = new int[_maxGifts];
+            for (int i = GiftIds.Length; i < _maxGifts; ++i)
+            {
+                newGiftIds[i] = -1;
+            }
             GiftIds.CopyTo(newGiftIds, 0);
             GiftIds = newGiftIds;
         }
@@ -138,7 +142,7 @@ public class Fairy
     {
         // Stamped before the gifts are added, so the next golden batch is an hour from now
         // regardless of how many fit.
-        LastGoldenTime = DateTime.UtcNow.ToString();
+        LastGoldenTime = DateTime.UtcNow.ToString(CultureInfo.InvariantCulture);
         int[] ingredientIds = GetGoldenIngredients();
         for (int i = 0; i < ingredientIds.Length; ++i)
         {
@@ -247,9 +251,9 @@ public class Fairy
     {
         bool rVal = false;
         DateTime now = DateTime.UtcNow;
-        // Parsed with the current culture, matching ToString; a save made under a different
-        // culture may fail to parse.
-        DateTime lastGold = Convert.ToDateTime(LastGoldenTime);
+        // Written and parsed with the invariant culture, so a change of the device's culture
+        // still reads it.
+        DateTime lastGold = Convert.ToDateTime(LastGoldenTime, CultureInfo.InvariantCulture);
         if ((float)(now - lastGold).TotalSeconds >= _goldenDelay)
         {
             rVal = true;
@@ -261,7 +265,7 @@ public class Fairy
     public float GetGoldWaitingTime()
     {
         DateTime now = DateTime.UtcNow;
-        DateTime lastGold = Convert.ToDateTime(LastGoldenTime);
+        DateTime lastGold = Convert.ToDateTime(LastGoldenTime, CultureInfo.InvariantCulture);
         DateTime expiredGold = lastGold.AddSeconds(_goldenDelay);
         float waitTime = (float)(expiredGold - now).TotalSeconds;
         return waitTime;
@@ -272,7 +276,7 @@ public class Fairy
         DateTime now = DateTime.UtcNow;
         // Ten seconds past the delay and one cooldown back, so both golden and non-resting checks
         // pass right away.
-        LastGoldenTime = now.AddSeconds(-(_goldenDelay + 10)).ToString();
+        LastGoldenTime = now.AddSeconds(-(_goldenDelay + 10)).ToString(CultureInfo.InvariantCulture);
         TimeSpan timeDiff = DateTime.UtcNow.AddSeconds(-_coolDown) - new DateTime(2000, 1, 1);
         StartTime = (int)timeDiff.TotalSeconds;
         Save();

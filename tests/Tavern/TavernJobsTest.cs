@@ -114,6 +114,42 @@ public class TavernJobsTest
     }
 
     [Fact]
+    public void FairySaveOfAnOlderVersionWithFewerGiftSlotsLoadsTheNewSlotsEmpty()
+    {
+        using (var s = Tavern.Settled())
+        {
+            LocalStorageRepository.SetString("mr_fairy", JsonUtility.ToJson(new Fairy { GiftIds = new[] { 2, -1, -1 }, LastGoldenTime = DateTime.UtcNow.ToString() }));
+            s.Start();
+            Fairy fairy = FairyController.Instance.MyFairy;
+            Assert.Equal(100, fairy.GiftIds.Length);
+            Assert.Equal(new[] { 2 }, fairy.GiftIds.Where(id => id != -1));
+        }
+    }
+
+    [Fact]
+    public void FairyDueForTheGoldenHuntBringsItAfterTheDeviceCultureChanged()
+    {
+        using (var s = Tavern.Settled())
+        {
+            // Sent for gold two hours ago on a device in English.
+            string goldenTime = DateTime.UtcNow.AddHours(-2).ToString(new System.Globalization.CultureInfo("en-US"));
+            LocalStorageRepository.SetString("mr_fairy", JsonUtility.ToJson(new Fairy { GiftIds = Enumerable.Repeat(-1, 100).ToArray(), LastGoldenTime = goldenTime }));
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                s.Start();
+                s.Type("tap Fairy/Tap", 10f);
+                Assert.Equal(60, FairyController.Instance.MyFairy.GiftIds.Count(id => id != -1));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+    }
+
+    [Fact]
     public void TappedFairyGiftGoesIntoTheInventory()
     {
         using (var s = Tavern.Settled())
