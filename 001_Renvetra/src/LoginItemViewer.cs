@@ -19,12 +19,12 @@ public class LoginItemViewer : MonoBehaviour
 
     /// <summary>
     /// Id matters only for ingredients and forms the name key "ING_NAME_" + id. Gems use the
-    /// "CRYSTAL" key. Other types leave the name unchanged, and the icon argument is not applied
-    /// here.
+    /// "CRYSTAL" key. Other types leave the name unchanged.
     /// </summary>
     public void SetUpItem(LoginRepo.LoginBonusType type, int day, int id, int qty, Sprite icon)
     {
         Day.SetDay(day, "DAY");
+        ItemIcon.sprite = icon;
 
         ItemQty.text = qty + string.Empty;
         if (type == LoginRepo.LoginBonusType.INGREDIENT)

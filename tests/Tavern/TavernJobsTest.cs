@@ -236,6 +236,9 @@ public class TavernJobsTest
             Assert.Equal(100, (int)Player.PlayerData.Money);
             Assert.True(TavernUIController.Instance.LoginRewardViewer.Items[0].ClaimedIcon.activeSelf);
             Assert.False(TavernUIController.Instance.LoginRewardViewer.Items[1].ClaimedIcon.activeSelf);
+            Sprite carrot = IngredientResourcesRepository.Instance.GetIngredientSprite(4); // day 2: five carrots
+            Assert.NotNull(carrot);
+            Assert.Same(carrot, TavernUIController.Instance.LoginRewardViewer.Items[1].ItemIcon.sprite);
 
             s.Type("tap Login Reward/Panel/OK", 1f);
             s.Start();
