@@ -83,7 +83,7 @@ public class OrderDishViewer : MonoBehaviour
 
 	public void DisableView()
 	{
-		FoodIcon = null;
+		FoodIcon.sprite = null;
 		FoodName.text = string.Empty;
 		FoodQuantity.text = string.Empty;
 	}
