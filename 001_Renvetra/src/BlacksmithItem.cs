@@ -109,6 +109,7 @@ public class BlacksmithItem : MonoBehaviour
             }
             else LockPanel.SetActive(false);
         }
+        else LockPanel.SetActive(false);
 	}
 
 	public void CheckMoney()
