@@ -92,7 +92,7 @@ public class GiftViewer : MonoBehaviour
 
         gameObject.transform.position = FairyPosition.transform.position;
         gameObject.transform.DOScale(_normalScale * 1.5f, 0.5f).SetEase(Ease.Linear).OnComplete(ScaleToNormal);
-        gameObject.transform.DOLocalRotate(targetRotation, 0.5f, RotateMode.Fast).SetEase(Ease.Linear).OnComplete(ResetRotation);
+        gameObject.transform.DOLocalRotate(targetRotation, 0.5f, RotateMode.WorldAxisAdd).SetEase(Ease.Linear).OnComplete(ResetRotation);
         gameObject.transform.DOLocalMove(localMovePosition, 0.5f).SetEase(Ease.Linear);
     }
 
