@@ -38,10 +38,10 @@ public class MapItemViewer : MonoBehaviour {
     HunterDungeon dungeon = GameDataInitiator.Instance.HunterDungeonList.HunterDungeons[mapId];
     Name.SetKey("HUNTER_NAME_" + dungeon.Id);
 
-    // Extra target slots are hidden, but a slot is never set active again here, so one hidden by
-    // an earlier map stays hidden.
+    // Extra target slots are hidden, and the used ones shown again after an earlier map hid them.
     for (int i = 0; i < Target.Length; i++) {
       if (i < dungeon.DungeonId.Length) {
+        Target[i].gameObject.SetActive(true);
         DungeonFloor floor = GameDataInitiator.Instance.FloorsList.Floors[(int)dungeon.DungeonId[i]];
         Monster monster = GameDataInitiator.Instance.MonsterList.Monsters[(int)floor.MonsterId];
         Target[i].sprite = IngredientResourcesRepository.Instance.GetIngredientSprite((int)monster.IngredientId);
