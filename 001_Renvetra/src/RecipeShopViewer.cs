@@ -155,10 +155,12 @@ public class RecipeShopViewer : MonoBehaviour
             Recipe y1 = GameDataInitiator.Instance.RecipesList.GetRecipe(y);
 
             // Orders ascending by MinLevel.
-            if (x1.MinLevel >= y1.MinLevel)
+            if (x1.MinLevel > y1.MinLevel)
                 return 1;
-            else
+            else if (x1.MinLevel < y1.MinLevel)
                 return -1;
+            else
+                return 0;
         });
     }
 }
