@@ -186,6 +186,8 @@ public class MainOrderEventController : MonoBehaviour
 
         NaviButton.SetActive(false);
         KitchenButton.SetActive(false);
+        // The scene's lines show the Next controls; the tap bubble's hide timer waits for its end.
+        TextAnimator.Instance.OnTextFinished -= WaitDisableNPC;
         TextAnimator.Instance.OnTextFinished += EnableNext;
 
         StandByViewer.SetIcon();
@@ -209,6 +211,7 @@ public class MainOrderEventController : MonoBehaviour
 
         NaviButton.SetActive(false);
         KitchenButton.SetActive(false);
+        TextAnimator.Instance.OnTextFinished -= WaitDisableNPC;
         TextAnimator.Instance.OnTextFinished += EnableNext;
 
         // The customer appears idle at the origin instead of walking in, because the end scene
