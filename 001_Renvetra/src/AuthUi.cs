@@ -82,7 +82,13 @@ public class AuthUi : MonoBehaviour {
 	{
 		RegisterErrorText.text = string.Empty;
 
-		// RegisterPassword2Input is not compared here; only the first password field is sent.
+		// A confirmation that differs from the password is refused before anything is sent.
+		if (RegisterPasswordInput.text != RegisterPassword2Input.text)
+		{
+			RegisterErrorText.text = "Register failed [passwords do not match]";
+			return;
+		}
+
 		OnyxManager.Instance.User.RegisterByEmail(RegisterEmailInput.text, RegisterPasswordInput.text, (ServerResponseMessage response)=>
 		{
 			if(response.ErrorCode == 0)

@@ -41,6 +41,14 @@ public class OnyxLoginTest
             Host.Program.Run("tap Sign Up");
             ui.RegisterEmailInput.text = "jane.doe@example.com";
             ui.RegisterPasswordInput.text = "secret";
+            ui.RegisterPassword2Input.text = "secert";
+            Host.Program.Run("tap Register");
+            // A mistyped confirmation is refused and nothing is sent.
+            Engine.Run(1f);
+            Assert.Equal("Register failed [passwords do not match]", ui.RegisterErrorText.text);
+            Assert.False(s.Onyx.User.IsAuthenticated);
+            Assert.Equal(OnyxErrors.UnknownUser, OnyxTestSession.Call(cb => s.Onyx.User.AuthByEmail("jane.doe@example.com", "secret", cb)).ErrorCode);
+            ui.RegisterPassword2Input.text = "secret";
             Host.Program.Run("tap Register");
             Assert.True(Engine.RunUntil(() => ui.PanelProfile.activeSelf, 5f));
             Assert.Equal("jane.doe@example.com", ui.ProfileName.text);
