@@ -56,7 +56,7 @@ namespace Renvetra.Onyx.Unity {
 			// Onyx:Monetize:Currency:gold:Earn and Onyx:Monetize:Currency:50:Earn:Value.
 			LogEventGA($"Onyx:Monetize:Currency:{name}:Earn");
 			LogEventGA($"Onyx:Monetize:Currency:{value}:Earn:Value");
-			LogEventFirebase("spend_virtual_currency", new string[]{"virtual_currency_name", "virtual_currency_value"}, new object[]{name, value});
+			LogEventFirebase("earn_virtual_currency", new string[]{"virtual_currency_name", "virtual_currency_value"}, new object[]{name, value});
 		}
 
 		internal void SendCurrencySpend(string name, long value, string item) {
@@ -77,13 +77,11 @@ namespace Renvetra.Onyx.Unity {
 			// The display name is built into the event name, so a name containing ':' adds extra
 			// segments.
 			LogEventGA($"Onyx:Achievement:View Detail:{achievementName}");
-			LogEventFirebase("view_detail_achievement", "achievement_id", achievementName);
 			LogEventFirebase("view_detail_achievement", new string[]{"achievement_id", "achievement_name"}, new object[]{achievementId, achievementName});
 		}
 
 		internal void SendAchievementUnlock(string achievementId, string achievementName) {
 			LogEventGA($"Onyx:Achievement:Unlocked:{achievementName}");
-			LogEventFirebase("unlock_achievement", "achievement_id", achievementName);
 			LogEventFirebase("unlock_achievement", new string[]{"achievement_id", "achievement_name"}, new object[]{achievementId, achievementName});
 		}
 
@@ -94,19 +92,17 @@ namespace Renvetra.Onyx.Unity {
 
 		internal void SendQuestViewDetail(string questId, string questName) {
 			LogEventGA($"Onyx:Quest:View Detail:{questName}");
-			LogEventFirebase("view_detail_quest", "quest_id", questName);
 			LogEventFirebase("view_detail_quest", new string[]{"quest_id", "quest_name"}, new object[]{questId, questName});
 		}
 
 		internal void SendQuestUnlock(string questId, string questName) {
 			LogEventGA($"Onyx:Quest:Unlocked:{questName}");
-			LogEventFirebase("unlock_quest", "quest_id", questName);
 			LogEventFirebase("unlock_quest", new string[]{"quest_id", "quest_name"}, new object[]{questId, questName});
 		}
 
 		internal void SendLeaderboardView(string leaderboardId, string leaderboardName) {
 			LogEventGA($"Onyx:Leaderboard:View:{leaderboardName}");
-			LogEventFirebase("unlock_leaderboard", new string[]{"leaderboard_id", "leaderboard_name"}, new object[]{leaderboardId, leaderboardName});
+			LogEventFirebase("view_leaderboard", new string[]{"leaderboard_id", "leaderboard_name"}, new object[]{leaderboardId, leaderboardName});
 		}
 
 		internal void SendSceneChange(string sceneName) {
