@@ -91,6 +91,22 @@ public class OnyxLoginTest
             Assert.True(string.IsNullOrEmpty(s.Onyx.SessionId));
             Assert.False(PlayerPrefs.HasKey("onyx-session"));
             Assert.False(ui.PanelProfile.activeSelf);
+
+            // The login goes through but the token exchange fails: still signed out, so the next try is taken.
+            string getToken = ServerApiUrl.Instance.LoginGetToken;
+            ServerApiUrl.Instance.LoginGetToken = "/v1/api/login/Unavailable";
+            try {
+                ui.LoginPasswordInput.text = "right";
+                Host.Program.Run("tap Log In");
+                Assert.True(Engine.RunUntil(() => ui.LoginErrorText.text.Length > 0, 5f));
+            }
+            finally {
+                ServerApiUrl.Instance.LoginGetToken = getToken;
+            }
+            Assert.Equal("Login failed [" + ResponseCode.CONNECTION_ISSUE + "]", ui.LoginErrorText.text);
+            Assert.False(s.Onyx.User.IsAuthenticated);
+            Host.Program.Run("tap Log In");
+            Assert.True(Engine.RunUntil(() => ui.PanelProfile.activeSelf, 5f));
         }
     }
 

@@ -201,7 +201,6 @@ namespace Renvetra.Onyx.Unity {
 
                     if (response.ErrorCode == 0) {
                         Debug.Log ("Authentication by email success");
-                        IsAuthenticated = true;
 
                         UserProfile userprofile = new UserProfile ();
                         userprofile.UserId = response.SingleData.UserId.ToString ();
@@ -238,7 +237,6 @@ namespace Renvetra.Onyx.Unity {
 
                     if (response.ErrorCode == 0) {
                         Debug.Log ("Authentication by google success");
-                        IsAuthenticated = true;
 
                         UserProfile userprofile = new UserProfile ();
                         userprofile.UserId = response.SingleData.UserId.ToString ();
@@ -284,7 +282,6 @@ namespace Renvetra.Onyx.Unity {
 
                     if (response.ErrorCode == 0) {
                         Debug.Log ("Authentication by facebook success");
-                        IsAuthenticated = true;
 
                         UserProfile userprofile = new UserProfile ();
                         // This response carries its fields at top level rather than in SingleData.
