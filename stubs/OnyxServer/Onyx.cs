@@ -3,6 +3,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization.Json;
+using System.Text;
+using System.Xml;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -434,12 +437,16 @@ namespace OnyxStandIn
             Session session = LiveSession(Str(m, "SessionId"));
             if (ownUser && session.UserId != Long(m, "UserId")) throw new OnyxError(OnyxErrors.BadSession);
 
-            // The client's token text has a trailing comma; Json.NET reads it anyway.
+            // The token text must be strict JSON, which Json.NET alone does not check (it reads a trailing comma).
             JObject token;
             try {
-                token = JObject.Parse(Str(m, "Token") ?? string.Empty);
+                string text = Str(m, "Token") ?? string.Empty;
+                using (XmlDictionaryReader strict = JsonReaderWriterFactory.CreateJsonReader(Encoding.UTF8.GetBytes(text), XmlDictionaryReaderQuotas.Max)) {
+                    while (strict.Read()) { }
+                }
+                token = JObject.Parse(text);
             }
-            catch (JsonException) {
+            catch (Exception e) when (e is JsonException || e is XmlException) {
                 throw new OnyxError(OnyxErrors.InvalidToken);
             }
             string signature = Str(token, "Signature");
