@@ -47,6 +47,9 @@ public class OnlinePanelsTest
             PlayerUIController ui = PlayerUIController.Instance;
             VoucherController voucher = ui.VoucherPanel.GetComponent<VoucherController>();
             int coins = EventSession.Player.PlayerData.Money;
+            var logged = new System.Collections.Generic.List<string>();
+            Application.LogCallback keep = (line, trace, type) => logged.Add(line);
+            Application.logMessageReceived += keep;
 
             ui.DisplayVoucher();
             Engine.Run(0.2f);
@@ -66,6 +69,11 @@ public class OnlinePanelsTest
                 Assert.Equal(refused[i + 1], voucher.ErrorCode.text);
             }
             Assert.Equal(coins + 1000, (int)EventSession.Player.PlayerData.Money);
+
+            // Each decrypted answer is the JSON alone, with nothing after it.
+            Application.logMessageReceived -= keep;
+            Assert.Equal(3, logged.FindAll(l => l.StartsWith("data: {")).Count);
+            Assert.All(logged.FindAll(l => l.StartsWith("data: ")), l => Assert.EndsWith("}", l, System.StringComparison.Ordinal));
         }
     }
 }

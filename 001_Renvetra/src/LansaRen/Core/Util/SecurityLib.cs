@@ -31,13 +31,22 @@ namespace LansaRen.Core.Util
 
             byte[] encryptedBytes = Convert.FromBase64String(sEncryptedString);
             byte[] decryptedBytes = new byte[encryptedBytes.Length];
+            int decryptedLength = 0;
 
-            MemoryStream encryptedStream = new MemoryStream(encryptedBytes);
-            CryptoStream decryptStream = new CryptoStream(encryptedStream, decryptor, CryptoStreamMode.Read);
+            using (rj)
+            using (decryptor)
+            using (MemoryStream encryptedStream = new MemoryStream(encryptedBytes))
+            using (CryptoStream decryptStream = new CryptoStream(encryptedStream, decryptor, CryptoStreamMode.Read))
+            {
+                // The padding is removed, so the text is shorter than the buffer; a read may also return less.
+                int read;
+                while ((read = decryptStream.Read(decryptedBytes, decryptedLength, decryptedBytes.Length - decryptedLength)) > 0)
+                {
+                    decryptedLength += read;
+                }
+            }
 
-            decryptStream.Read(decryptedBytes, 0, decryptedBytes.Length);
-
-            return Encoding.ASCII.GetString(decryptedBytes);
+            return Encoding.ASCII.GetString(decryptedBytes, 0, decryptedLength);
         }
 
         public static string EncryptRJ256(string prm_key, string prm_text_to_encrypt)
@@ -58,17 +67,20 @@ namespace LansaRen.Core.Util
             // Encryptor
             var encryptor = rj.CreateEncryptor(key, vector);
 
-            MemoryStream encryptedStream = new MemoryStream();
-            CryptoStream encryptStream = new CryptoStream(encryptedStream, encryptor, CryptoStreamMode.Write);
+            using (rj)
+            using (encryptor)
+            using (MemoryStream encryptedStream = new MemoryStream())
+            using (CryptoStream encryptStream = new CryptoStream(encryptedStream, encryptor, CryptoStreamMode.Write))
+            {
+                byte[] toEncryptedArray = Encoding.ASCII.GetBytes(sToEncrypt);
+                encryptStream.Write(toEncryptedArray, 0, toEncryptedArray.Length);
+                encryptStream.FlushFinalBlock();
 
-            byte[] toEncryptedArray = Encoding.ASCII.GetBytes(sToEncrypt);
-            encryptStream.Write(toEncryptedArray, 0, toEncryptedArray.Length);
-            encryptStream.FlushFinalBlock();
+                byte[] encryptedBytes = encryptedStream.ToArray();
 
-            byte[] encryptedBytes = encryptedStream.ToArray();
-
-            string result = Convert.ToBase64String(encryptedBytes);
-            return result + iv;
+                string result = Convert.ToBase64String(encryptedBytes);
+                return result + iv;
+            }
         }
         public static string GenerateIv()
         {
