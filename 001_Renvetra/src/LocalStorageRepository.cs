@@ -62,7 +62,7 @@ public class LocalStorageRepository
 
         if (lastIdx >= 0)
         {
-            dec = dec.Substring(0, lastIdx + 1);
+            dec = dec.Substring(0, lastIdx);
         }
 
         return dec;
