@@ -65,6 +65,7 @@ public class VoucherController : MonoBehaviour
     public void OnClaimComplete(bool success, VoucherConn.RewardType type, string rewardValue, VoucherConn.VoucherError error)
     {
         Debug.Log("Claim! Success? " + success);
+        CancelInvoke("ReEnableButton");
         ReEnableButton();
 
         if (success)
