@@ -9,6 +9,7 @@ public class AchievementItem : MonoBehaviour {
 	private Text _progress;
 	private RawImage _icon;
 	private string _iconUrl;
+	private Texture2D _iconTexture;
 
 	// Use this for initialization
 	void Awake () {
@@ -44,7 +45,15 @@ public class AchievementItem : MonoBehaviour {
 		// On a failed download the icon keeps its previous texture.
 		if (www.error == null) 
 		{
-			_icon.texture = www.texture;
+			_icon.texture = _iconTexture = www.texture;
+		}
+		www.Dispose ();
+	}
+
+	void OnDestroy () {
+		// The downloaded icon is this row's own texture.
+		if (_iconTexture != null) {
+			Destroy (_iconTexture);
 		}
 	}
 }

@@ -12,6 +12,7 @@ public class QuestItem : MonoBehaviour {
 	private Text _date;
 	private RawImage _icon;
 	private string _iconUrl;
+	private Texture2D _iconTexture;
 
 	// Use this for initialization
 	void Awake () {
@@ -56,7 +57,15 @@ public class QuestItem : MonoBehaviour {
 		// On a failed download the icon keeps its existing texture.
 		if (www.error == null) 
 		{
-			_icon.texture = www.texture;
+			_icon.texture = _iconTexture = www.texture;
+		}
+		www.Dispose ();
+	}
+
+	void OnDestroy () {
+		// The downloaded icon is this row's own texture.
+		if (_iconTexture != null) {
+			Destroy (_iconTexture);
 		}
 	}
 }
