@@ -22,8 +22,8 @@ namespace Renvetra.Onyx.Unity
 		}
 
 		/// <summary>
-		/// The prefab is loaded once and cached, but each call creates a new panel and replaces the
-		/// tracked instance. HideAchievementUI destroys only the tracked instance.
+		/// The prefab is loaded once and cached; each call destroys a panel still shown and creates a
+		/// new one, the tracked instance that HideAchievementUI destroys.
 		/// </summary>
 		public void ShowAchievementUI() {
 			if (this._achievePanelPrefab == null) {
@@ -31,6 +31,7 @@ namespace Renvetra.Onyx.Unity
 				// folder.
 				this._achievePanelPrefab = Resources.Load<GameObject>("Achievement/Achievement Panel UI");
 			}
+			this.HideAchievementUI();
 			this._achievePanelInstance = GameObject.Instantiate(this._achievePanelPrefab);
 		}
 
