@@ -60,6 +60,9 @@ public class VersionManager : MonoBehaviour
             if (www.error != null)
             {
                 Debug.Log(www.error);
+                www.Dispose();
+                OnVersionChecked(false, VersionErrorType.VersionServerError);
+                yield break;
             }
             else
             {
@@ -72,7 +75,11 @@ public class VersionManager : MonoBehaviour
                 www.Dispose();
 
                 //open up the XML Document and parse it
-                ParseXML(_xmlText);
+                if (!ParseXML(_xmlText))
+                {
+                    OnVersionChecked(false, VersionErrorType.VersionServerError);
+                    yield break;
+                }
             }
 
             Debug.Log("Finish parse");
@@ -101,12 +108,12 @@ public class VersionManager : MonoBehaviour
         }
     }
 
-    private void ParseXML(string xml)
+    private bool ParseXML(string xml)
     {
         if (string.IsNullOrEmpty(xml))
         {
             Debug.Log("XML file is empty, skip version check");
-            return;
+            return true;
         }
 
         try
@@ -125,10 +132,12 @@ public class VersionManager : MonoBehaviour
             _minIOSBundle = int.Parse(doc.SelectSingleNode("//version-check/min-ios-bundle").InnerText);
 
             Debug.Log("Parsing success");
+            return true;
         }
         catch
         {
             Debug.Log("Error while loading xml file");
+            return false;
         }
     }
 }
