@@ -34,8 +34,8 @@ namespace Renvetra.Onyx.Unity
             if (_questPanelPrefab == null)
                 _questPanelPrefab = Resources.Load<GameObject>("Quest/Quest UI");
 
-			// Each call creates a new panel and overwrites the stored reference, so calling twice
-			// leaves the first panel unreachable by HideQuestUI.
+			// Each call destroys a panel still shown and creates a new one, the one HideQuestUI destroys.
+			HideQuestUI();
 			_questPanelInstance = UnityEngine.Object.Instantiate(_questPanelPrefab) as GameObject;
 		}
 

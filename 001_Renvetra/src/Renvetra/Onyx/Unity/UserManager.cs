@@ -107,13 +107,15 @@ namespace Renvetra.Onyx.Unity {
         }
 
         /// <summary>
-        /// Loads the "Auth Panel" prefab from Resources once and caches it. Every call creates a
-        /// new instance, and only the latest is tracked for HideAuthUI.
+        /// Loads the "Auth Panel" prefab from Resources once and caches it. Every call destroys a
+        /// panel still shown and creates a new instance, the one tracked for HideAuthUI.
         /// </summary>
         public void ShowAuthUI () {
             if (_authPanelPrefab == null) {
                 _authPanelPrefab = Resources.Load<GameObject> ("Auth Panel");
             }
+
+            HideAuthUI ();
 
             _authPanelInstance = GameObject.Instantiate (_authPanelPrefab);
         }
