@@ -93,8 +93,11 @@ public class Restaurant {
 	public bool CheckSideOrder(int index)
 	{
 		Order order = GameDataInitiator.Instance.OrderList.SideOrders[SideOrderId[index]];
+		// A main order served but not yet paid in the tavern's end scene keeps its dishes.
+		Order main = IsMainEnd ? GameDataInitiator.Instance.OrderList.MainOrders[MainOrderId] : null;
 		for(int i = 0; i < order.IngredientIds.Length; i++){
-			if(PlayerDataController.Instance.Inventory.GetIngredientQty(order.IngredientIds[i]) < order.IngredientQty[i]){
+			int kept = main == null ? -1 : System.Array.IndexOf(main.IngredientIds, order.IngredientIds[i]);
+			if(PlayerDataController.Instance.Inventory.GetIngredientQty(order.IngredientIds[i]) < order.IngredientQty[i] + (kept < 0 ? 0 : main.IngredientQty[kept])){
 				return false;
 			}
 		}

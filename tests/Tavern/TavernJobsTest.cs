@@ -44,6 +44,9 @@ public class TavernJobsTest
                 Player.Inventory.AddIngredient(order.IngredientIds[i], order.IngredientQty[i]);
             OrderController.Instance.InitiateEndEvent();
             int money = Player.PlayerData.Money;
+            // Served, the story order keeps its dish for the end scene: a side order for the same dish is not served.
+            Restaurant.SideOrderId[0] = 4; // Soup to Go, a Jelly Soup as the story order
+            Assert.False(Restaurant.CompleteSideOrder(0));
 
             s.Start();
             s.ReadStory();
