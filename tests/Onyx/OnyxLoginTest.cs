@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using OnyxStandIn;
 using Renvetra.Onyx.Core.Messages;
 using Renvetra.Onyx.Unity;
@@ -114,7 +116,15 @@ public class OnyxLoginTest
     public void InitRestoresACachedSessionAndRefreshesItsTokenBeforeExpiry()
     {
         using (var s = new OnyxTestSession()) {
-            s.SignUp("sam@example.com");
+            // Signed in on a device whose culture writes times with dots, the token still reads back.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("id-ID");
+            try {
+                s.SignUp("sam@example.com");
+            }
+            finally {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
             string sessionId = s.Onyx.SessionId, userId = s.Onyx.User.Profile.UserId;
             string signature = StoreTokenExpiringIn(TimeSpan.FromMinutes(10));
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Renvetra.Onyx.Core.Messages;
 using Newtonsoft.Json;
 
@@ -10,7 +11,7 @@ namespace Renvetra.Onyx.Unity.Utils {
         public static string Serialize(this TokenMessage token)
         {
             var strToken = string.Format("{{\"data\":{{\"encrypteddeviceid\":\"{0}\",\"expireddt\":\"{1}\",\"gameid\":{2},\"permission\":{3},\"userid\":{4}}},\"signature\":\"{5}\"}}",
-                token.Data.EncryptedDeviceId, token.Data.ExpiredDt.ToString("yyyy-MM-ddTHH:mm:ss.FFFFFFFzzz"), token.Data.GameId, "{}", token.Data.UserId, token.Signature);
+                token.Data.EncryptedDeviceId, token.Data.ExpiredDt.ToString("yyyy-MM-ddTHH:mm:ss.FFFFFFFzzz", CultureInfo.InvariantCulture), token.Data.GameId, "{}", token.Data.UserId, token.Signature);
             return strToken;
         }
 
