@@ -15,7 +15,7 @@ public class EquipList
     /// A null buffer falls back to the bundled "Data/equips" resource, so both paths yield the same
     /// shape of catalogue.
     /// </summary>
-    public EquipList(FlatBuffers.ByteBuffer bufferData)
+    public EquipList(Google.FlatBuffers.ByteBuffer bufferData)
     {
         if (bufferData != null)
         {
@@ -25,7 +25,7 @@ public class EquipList
         else
         {
             TextAsset equipsRaw = Resources.Load("Data/equips") as TextAsset;
-            FlatBuffers.ByteBuffer buf = new FlatBuffers.ByteBuffer(equipsRaw.bytes);
+            Google.FlatBuffers.ByteBuffer buf = new Google.FlatBuffers.ByteBuffer(equipsRaw.bytes);
             rawList = EquipsList.GetRootAsEquipsList(buf);
         }
 
@@ -35,7 +35,7 @@ public class EquipList
     public EquipList()
     {
         TextAsset equipsRaw = Resources.Load("Data/equips") as TextAsset;
-        FlatBuffers.ByteBuffer buf = new FlatBuffers.ByteBuffer(equipsRaw.bytes);
+        Google.FlatBuffers.ByteBuffer buf = new Google.FlatBuffers.ByteBuffer(equipsRaw.bytes);
         rawList = EquipsList.GetRootAsEquipsList(buf);
 
         InitEquipList();

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameData.EventMonsterRepo;
-using FlatBuffers;
+using Google.FlatBuffers;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using GameData.FairyRepo;
-using FlatBuffers;
+using Google.FlatBuffers;
 
 public class FairySkinList {
     public Dictionary<int, FairySkin> Fairies;

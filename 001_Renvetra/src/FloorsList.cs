@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using GameData.DungeonRepo;
-using FlatBuffers;
+using Google.FlatBuffers;
 
 
 /// <summary>

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using GameData.IngredientRepo;
-using FlatBuffers;
+using Google.FlatBuffers;
 
 public class IngredientsList
 {

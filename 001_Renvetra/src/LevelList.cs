@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using FlatBuffers;
+using Google.FlatBuffers;
 using GameData.LevelRepo;
 using UnityEngine;
 

@@ -9,14 +9,14 @@ public class MonsterList{
 	public Dictionary<int, Monster> Monsters;
 	GameData.MonsterRepo.MonstersList rawList;
 
-	public MonsterList(FlatBuffers.ByteBuffer bufferData){
+	public MonsterList(Google.FlatBuffers.ByteBuffer bufferData){
 		// A non-null buffer is used directly; null loads the bundled asset, which must be present.
 		if (bufferData != null) {
 			Debug.Log ("Recipes Data is null");
 			rawList = GameData.MonsterRepo.MonstersList.GetRootAsMonstersList (bufferData);
 		} else {
 			TextAsset textAsset = Resources.Load ("Data/monsters") as TextAsset;
-			FlatBuffers.ByteBuffer temp = new FlatBuffers.ByteBuffer (textAsset.bytes);
+			Google.FlatBuffers.ByteBuffer temp = new Google.FlatBuffers.ByteBuffer (textAsset.bytes);
 			rawList = GameData.MonsterRepo.MonstersList.GetRootAsMonstersList (temp);
 		}
        
@@ -25,7 +25,7 @@ public class MonsterList{
 
 	public MonsterList(){
         TextAsset textAsset = Resources.Load ("Data/monsters") as TextAsset;
-		FlatBuffers.ByteBuffer temp = new FlatBuffers.ByteBuffer (textAsset.bytes);
+		Google.FlatBuffers.ByteBuffer temp = new Google.FlatBuffers.ByteBuffer (textAsset.bytes);
 		rawList = GameData.MonsterRepo.MonstersList.GetRootAsMonstersList (temp);
         Init ();
 	}

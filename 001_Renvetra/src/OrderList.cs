@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using GameData.OrderRepo;
-using FlatBuffers;
+using Google.FlatBuffers;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 

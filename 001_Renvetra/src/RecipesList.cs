@@ -57,7 +57,7 @@ public class RecipesList
     /// Init class
     /// </summary>
     /// <param name="bufferData"> external buffer data (non-cdn version) </param>
-    public RecipesList(FlatBuffers.ByteBuffer bufferData)
+    public RecipesList(Google.FlatBuffers.ByteBuffer bufferData)
     {
         // A non-null buffer is used as given; only a null buffer falls back to the bundled
         // resource.
@@ -72,7 +72,7 @@ public class RecipesList
             TextAsset bindata = Resources.Load("Data/recipes") as TextAsset;
             // Resources.Load returns null when the asset is absent, so bindata.bytes throws in
             // that case.
-            FlatBuffers.ByteBuffer bb = new FlatBuffers.ByteBuffer(bindata.bytes);
+            Google.FlatBuffers.ByteBuffer bb = new Google.FlatBuffers.ByteBuffer(bindata.bytes);
             rawList = GameData.RecipeRepo.RecipesList.GetRootAsRecipesList(bb);
         }
 
@@ -86,7 +86,7 @@ public class RecipesList
     {
         //from local data
         TextAsset bindata = Resources.Load("Data/recipes") as TextAsset;
-        FlatBuffers.ByteBuffer bb = new FlatBuffers.ByteBuffer(bindata.bytes);
+        Google.FlatBuffers.ByteBuffer bb = new Google.FlatBuffers.ByteBuffer(bindata.bytes);
         rawList = GameData.RecipeRepo.RecipesList.GetRootAsRecipesList(bb);
 
         Init();
