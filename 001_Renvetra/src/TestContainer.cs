@@ -9,7 +9,7 @@ public class TestContainer : MonoBehaviour
     private static TestContainer _instance;
     public static TestContainer Instance { get { return _instance; } }
 
-    public temTestI[] TestItems;
+    public TestItem[] TestItems;
     public GameObject ItemParent;
     public GameObject ItemList;
 

@@ -14,10 +14,10 @@ namespace Host
             TestContainer container = Add<TestContainer>("Test Container", canvas);
             container.ItemParent = Object("Pages", canvas);
             container.ItemList = Object("Page", container.ItemParent);
-            container.TestItems = new temTestI[3];
+            container.TestItems = new TestItem[3];
             for (int i = 0; i < container.TestItems.Length; i++)
             {
-                container.TestItems[i] = Add<temTestI>("Item " + (i + 1), container.ItemList);
+                container.TestItems[i] = Add<TestItem>("Item " + (i + 1), container.ItemList);
                 Text("Label", container.TestItems[i].gameObject, "Item " + (i + 1));
             }
             Button("Expand", canvas, container, "Expand", "Expand");

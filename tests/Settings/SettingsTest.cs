@@ -141,7 +141,7 @@ public class SettingsTest
         Host.Program.Run("tap Expand");
         Transform pages = GameObject.Find("Pages").transform;
         Assert.Equal(2, pages.childCount);
-        Assert.Equal(new[] { 0, 1, 2 }, pages.GetChild(1).GetComponentsInChildren<temTestI>().Select(i => i.index));
+        Assert.Equal(new[] { 0, 1, 2 }, pages.GetChild(1).GetComponentsInChildren<TestItem>().Select(i => i.index));
     }
 
     [Fact]

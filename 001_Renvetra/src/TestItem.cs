@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Holds only the position TestContainer assigns in its Start.
 /// </summary>
-public class temTestI : MonoBehaviour
+public class TestItem : MonoBehaviour
 {
     public int index;
 }
