@@ -125,8 +125,8 @@ public class BattleController : MonoBehaviour
         if (_isTutorial == false) {
             // Only monsters already unlocked can roll the 5% rare variant.
             if (PlayerDataController.Instance.Inventory.MonsterUnlock[EnemyController.Data.Id] == true) {
-                float seed = Random.Range(0f, 1f);
-                if (seed <= 0.05f) { //5% chance of rare monster appear
+                float rareRand = Random.Range(0f, 1f);
+                if (rareRand <= 0.05f) { //5% chance of rare monster appear
                     _isRare = true;
                     StartCoroutine(InitiateRareMonster());
                 } else {

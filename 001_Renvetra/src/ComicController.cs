@@ -18,8 +18,8 @@ public class ComicController : MonoBehaviour
         StartPage(_indexPage);
 
         // The analytics event is sent once; the stored flag blocks it on later runs.
-        bool firstMainStory = LocalStorageRepository.GetInt("mr_analytics_main_story", 0) == 1;
-        if (!firstMainStory)
+        bool isSent = LocalStorageRepository.GetInt("mr_analytics_main_story", 0) == 1;
+        if (!isSent)
         {
             MyAnalytics.Instance.SendFirstTimeData("FirstMainStory", System.DateTime.UtcNow.ToShortDateString());
             LocalStorageRepository.SetInt("mr_analytics_main_story", 1);

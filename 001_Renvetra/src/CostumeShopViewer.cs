@@ -188,11 +188,11 @@ public class CostumeShopViewer : MonoBehaviour
         FairySkinItems = newItems;
     }
 
-    public void BuyCostume(int tailorId)
+    public void BuyCostume(int index)
     {
         // The argument is a position in _tailorIds, as ShowCostumeConfirm sends it, not a tailor
         // id.
-        MarketShopController.Instance.BuyCostume(_tailorIds[tailorId]);
+        MarketShopController.Instance.BuyCostume(_tailorIds[index]);
         RefreshData(true);
         RefreshData(false);
     }
@@ -334,19 +334,19 @@ public class CostumeShopViewer : MonoBehaviour
     /// <summary>
     /// True when the tailor key appears in LimitedCostumeId.
     /// </summary>
-    private bool IsLimited( int index )
+    private bool IsLimited( int tailorId )
     {
-        bool b;
-        b = false;
+        bool isLimited;
+        isLimited = false;
         foreach( int i in LimitedCostumeId )
         {
-            if (b) break;
-            if( index == i )
+            if (isLimited) break;
+            if( tailorId == i )
             {
-                b = true;
+                isLimited = true;
             }
         }
 
-        return b;
+        return isLimited;
     }
 }

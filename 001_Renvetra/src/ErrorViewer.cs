@@ -10,16 +10,16 @@ public class ErrorViewer : MonoBehaviour
     public LocalizeLabel ErrorText;
     public Text ErrorCodeText;
 
-    public void SetError(int type)
+    public void SetError(int errorCode)
     {
         // -1 means no internet. Every other code is shown as an authentication error, and the raw
         // code is displayed as well.
-        if (type == -1)
+        if (errorCode == EventBattleController.ERROR_NO_INTERNET)
             ErrorText.SetKey(LOCAL_ERROR_NO_INTERNET);
         else
             ErrorText.SetKey(LOCAL_ERROR_AUTH);
 
-        ErrorCodeText.text = type + "";
+        ErrorCodeText.text = errorCode + "";
     }
 
     public void Retry()

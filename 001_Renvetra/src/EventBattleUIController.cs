@@ -29,7 +29,7 @@ public class EventBattleUIController : MonoBehaviour
     public string BlockSuffix = "block";
     public string DangerSuffix = "danger";
 
-    private PointController _enemyDamage;
+    private PointController _point;
 
     #region Getter Setter
     public static EventBattleUIController Instance
@@ -79,10 +79,10 @@ public class EventBattleUIController : MonoBehaviour
 
     private void SetPoint()
     {
-        // Every hit takes a fresh pooled point. _enemyDamage refers only to the latest one, and
+        // Every hit takes a fresh pooled point. _point refers only to the latest one, and
         // earlier points finish through their own callback.
-        _enemyDamage = EnemyPointPool.GetPooledObject().GetComponent<PointController>();
-        _enemyDamage.OnFinishShown = RemovePoint;
+        _point = EnemyPointPool.GetPooledObject().GetComponent<PointController>();
+        _point.OnFinishShown = RemovePoint;
     }
 
     private void ShowCritical()
@@ -136,7 +136,7 @@ public class EventBattleUIController : MonoBehaviour
     private void ShowEnemyDamage(float damage, bool isCrit)
     {
         SetPoint();
-        _enemyDamage.MovePoint(damage, EnemyPointPosition.transform.position);
+        _point.MovePoint(damage, EnemyPointPosition.transform.position);
         if (isCrit)
         {
             ShowCritical();
@@ -155,13 +155,13 @@ public class EventBattleUIController : MonoBehaviour
         {
             ShowBlock();
             SetPoint();
-            _enemyDamage.MovePlayerPointBlocked(damage, HeroPointPosition.transform.position);
+            _point.MovePlayerPointBlocked(damage, HeroPointPosition.transform.position);
         }
         else
         {
             StartCoroutine(ShowHitVignette());
             SetPoint();
-            _enemyDamage.MovePlayerPoint(damage, HeroPointPosition.transform.position);
+            _point.MovePlayerPoint(damage, HeroPointPosition.transform.position);
         }
     }
 
@@ -181,7 +181,7 @@ public class EventBattleUIController : MonoBehaviour
     {
         yield return new WaitForSeconds(0.3f);
         SetPoint();
-        _enemyDamage.MoveSpecialPoint(damage);
+        _point.MoveSpecialPoint(damage);
     }
 
     private void RemovePoint()

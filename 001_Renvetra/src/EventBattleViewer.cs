@@ -6,12 +6,12 @@ public class EventBattleViewer : MonoBehaviour
 
     public void SetChance()
     {
-        int ch = PlayerDataController.Instance.EndlessTower.Chance;
+        int chances = PlayerDataController.Instance.EndlessTower.Chance;
 
         // One icon is lit per remaining chance. Chances beyond the array length are not shown.
         for(int i=0; i < Chance.Length; i++)
         {
-            if (i < ch)
+            if (i < chances)
                 Chance[i].SetActive(true);
             else
                 Chance[i].SetActive(false);

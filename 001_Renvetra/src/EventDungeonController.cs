@@ -407,14 +407,14 @@ public class EventDungeonController : MonoBehaviour
 
         _currentScore += Mathf.FloorToInt(multiplier);
 
-        var hPpercentage = Hero.Data.GetHPPercentage() * 100;
+        var hpPercentage = Hero.Data.GetHPPercentage() * 100;
 
-        if (hPpercentage > 75)
+        if (hpPercentage > 75)
         {
             _currentScore += 10;
         }
 
-        else if (hPpercentage > 50)
+        else if (hpPercentage > 50)
         {
             _currentScore += 5;
         }

@@ -39,8 +39,8 @@ public class EventMonsterList
         else
         {
 
-            TextAsset binMapFile = Resources.Load("Data/eventmonsters") as TextAsset;
-            ByteBuffer bb = new ByteBuffer(binMapFile.bytes);
+            TextAsset eventMonstersRaw = Resources.Load("Data/eventmonsters") as TextAsset;
+            ByteBuffer bb = new ByteBuffer(eventMonstersRaw.bytes);
 
             rawList = GameData.EventMonsterRepo.EventMonstersList.GetRootAsEventMonstersList(bb);
         }
@@ -50,8 +50,8 @@ public class EventMonsterList
 
     public EventMonsterList()
     {
-        TextAsset binMapFile = Resources.Load("Data/eventmonsters") as TextAsset;
-        ByteBuffer bb = new ByteBuffer(binMapFile.bytes);
+        TextAsset eventMonstersRaw = Resources.Load("Data/eventmonsters") as TextAsset;
+        ByteBuffer bb = new ByteBuffer(eventMonstersRaw.bytes);
 
         rawList = GameData.EventMonsterRepo.EventMonstersList.GetRootAsEventMonstersList(bb);
 
@@ -66,22 +66,22 @@ public class EventMonsterList
         {
             GameData.EventMonsterRepo.EventMonster item = rawList.EventMonsters(i).Value;
 
-            EventMonster temp = new EventMonster();
+            EventMonster eventMonster = new EventMonster();
             
-            temp.Id = item.Id;
-            temp.MonsterId = item.MonsterId;
+            eventMonster.Id = item.Id;
+            eventMonster.MonsterId = item.MonsterId;
             // The flat data stores the flag as a number, and only exactly 1 counts as rare.
-            temp.IsRare = item.IsRare == 1;
-            temp.Chance =item.Chance;
-            temp.Point =item.Point;
+            eventMonster.IsRare = item.IsRare == 1;
+            eventMonster.Chance =item.Chance;
+            eventMonster.Point =item.Point;
             // A fractional threshold rounds up, so 2.1 becomes 3 hits.
-            temp.HitCount = Mathf.CeilToInt(item.ThresholdHit);
-            temp.Hit75 = item.Hit75;
-            temp.Hit50=item.Hit50;
-            temp.Hit25 = item.Hit25;
+            eventMonster.HitCount = Mathf.CeilToInt(item.ThresholdHit);
+            eventMonster.Hit75 = item.Hit75;
+            eventMonster.Hit50=item.Hit50;
+            eventMonster.Hit25 = item.Hit25;
 
             // Add throws on a duplicate Id, so the data must hold unique ids.
-            EventMonsters.Add(temp.Id, temp);
+            EventMonsters.Add(eventMonster.Id, eventMonster);
         }
     }
 }

@@ -48,8 +48,8 @@ public class FloorItemViewer : MonoBehaviour {
 		WeaponIcon.sprite = weapon;
         MeatIcon.sprite = meat;
         // Equips indexed by equipId; an unknown id throws before the requirement or stars are set.
-        Equip temp = GameDataInitiator.Instance.EquipList.Equips[equipId];
-		Requirement.SetRequirement ("FLOOR_REQUIREMENT_" + id, temp.UnlockLevel);
+        Equip equip = GameDataInitiator.Instance.EquipList.Equips[equipId];
+		Requirement.SetRequirement ("FLOOR_REQUIREMENT_" + id, equip.UnlockLevel);
         // Stars are only switched on, never off, so reusing a card with fewer stars leaves old
         // ones lit; star must not exceed Stars.Length.
         for(int i = 0; i < star; i++)

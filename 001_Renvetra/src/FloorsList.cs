@@ -20,16 +20,16 @@ public class FloorsList {
 			rawList = DungeonsList.GetRootAsDungeonsList (bufferData);
 		} else {
 			TextAsset textAsset = Resources.Load ("Data/dungeons") as TextAsset;
-			ByteBuffer temp = new ByteBuffer (textAsset.bytes);
-			rawList = DungeonsList.GetRootAsDungeonsList (temp);
+			ByteBuffer bb = new ByteBuffer (textAsset.bytes);
+			rawList = DungeonsList.GetRootAsDungeonsList (bb);
 		}
 		Init ();
 	}
 
 	public FloorsList(){
 		TextAsset textAsset = Resources.Load ("Data/dungeons") as TextAsset;
-		ByteBuffer temp = new ByteBuffer (textAsset.bytes);
-		rawList = DungeonsList.GetRootAsDungeonsList (temp);
+		ByteBuffer bb = new ByteBuffer (textAsset.bytes);
+		rawList = DungeonsList.GetRootAsDungeonsList (bb);
 		Init ();
 	}
 
@@ -37,20 +37,20 @@ public class FloorsList {
 		Floors = new Dictionary<int, DungeonFloor>();
 		for (int i = 0; i < rawList.DungeonsLength; i++) {
 			Dungeon rawDungeon = rawList.Dungeons (i).Value;
-			DungeonFloor temp = new DungeonFloor ();
-			temp.Id = rawDungeon.Id;
-			temp.Name = rawDungeon.Name;
-			temp.MonsterId = rawDungeon.MonsterId;
-			temp.BackgroundId = rawDungeon.BgId;
-			temp.ThumbnailId = rawDungeon.ThumbnailId;
-			temp.EquipId = rawDungeon.EquipId;
+			DungeonFloor floor = new DungeonFloor ();
+			floor.Id = rawDungeon.Id;
+			floor.Name = rawDungeon.Name;
+			floor.MonsterId = rawDungeon.MonsterId;
+			floor.BackgroundId = rawDungeon.BgId;
+			floor.ThumbnailId = rawDungeon.ThumbnailId;
+			floor.EquipId = rawDungeon.EquipId;
 			// Each floor's Ingredients vector is copied into ChestId, one entry per ingredient.
-			temp.ChestId = new ObscuredInt[rawDungeon.IngredientsLength];
-			for (int k = 0; k < temp.ChestId.Length; k++) {
-				temp.ChestId [k] = rawDungeon.Ingredients (k);
+			floor.ChestId = new ObscuredInt[rawDungeon.IngredientsLength];
+			for (int k = 0; k < floor.ChestId.Length; k++) {
+				floor.ChestId [k] = rawDungeon.Ingredients (k);
 			}
 			// Add throws on a duplicate Id, so the data must keep ids unique.
-			Floors.Add (temp.Id, temp);
+			Floors.Add (floor.Id, floor);
 		}
 	}
 

@@ -45,13 +45,13 @@ public class MapShopItem : MonoBehaviour
     {
         MapId = id;
 
-        HunterDungeon temp = GameDataInitiator.Instance.HunterDungeonList.HunterDungeons[id];
+        HunterDungeon hunterDungeon = GameDataInitiator.Instance.HunterDungeonList.HunterDungeons[id];
 
-        Name.SetKey("HUNTER_NAME_" + temp.Id);
-        _priceList = temp.BuyPrice;
+        Name.SetKey("HUNTER_NAME_" + hunterDungeon.Id);
+        _priceList = hunterDungeon.BuyPrice;
         Icon.sprite = icon;
 
-        int dungeonId = temp.DungeonId[0];
+        int dungeonId = hunterDungeon.DungeonId[0];
         DungeonFloor dFloor = GameDataInitiator.Instance.FloorsList.Floors[dungeonId];
         Monster monster = GameDataInitiator.Instance.MonsterList.Monsters[dFloor.MonsterId];
         Description.SetAdditionalKey("USED_FOR", "MON_NAME_" + monster.Id);
@@ -63,11 +63,11 @@ public class MapShopItem : MonoBehaviour
 
     public void CheckLevel()
     {
-        HunterDungeon temp = GameDataInitiator.Instance.HunterDungeonList.HunterDungeons[MapId];
+        HunterDungeon hunterDungeon = GameDataInitiator.Instance.HunterDungeonList.HunterDungeons[MapId];
 
-        if (PlayerDataController.Instance.PlayerData.Level < temp.UnlockLevel)
+        if (PlayerDataController.Instance.PlayerData.Level < hunterDungeon.UnlockLevel)
         {
-            UnlockText.SetSuffix(temp.UnlockLevel + string.Empty, "UNLOCK_ITEM");
+            UnlockText.SetSuffix(hunterDungeon.UnlockLevel + string.Empty, "UNLOCK_ITEM");
             LockPanel.SetActive(true);
         }
         else
@@ -78,7 +78,7 @@ public class MapShopItem : MonoBehaviour
 
     public void SetMapStat()
     {
-        HunterDungeon temp = GameDataInitiator.Instance.HunterDungeonList.HunterDungeons[MapId];
+        HunterDungeon hunterDungeon = GameDataInitiator.Instance.HunterDungeonList.HunterDungeons[MapId];
         int lvl = HunterMarketController.Instance.MyHunter.GetMapLevel(MapId);
 
         // The shown level is one below GetMapLevel, so a raw level of 1 hides the level badge.
@@ -105,7 +105,7 @@ public class MapShopItem : MonoBehaviour
         if (lvl >= _priceList.Length - 1)
         {
             MeatQty.text = "+" + qtyRate;
-            int gemstoneChance = Mathf.RoundToInt((temp.Probability + chanceRate) * 100);
+            int gemstoneChance = Mathf.RoundToInt((hunterDungeon.Probability + chanceRate) * 100);
             Chance.text = gemstoneChance + "%";
         }
         else if (lvl < 0)
@@ -117,7 +117,7 @@ public class MapShopItem : MonoBehaviour
         else
         {
             MeatQty.text = "+" + qtyRate + "  ->  " + "+" + (qtyRate + baseGemstoneQty);
-            int gemstoneChance = Mathf.RoundToInt((temp.Probability + chanceRate) * 100);
+            int gemstoneChance = Mathf.RoundToInt((hunterDungeon.Probability + chanceRate) * 100);
             Chance.text = gemstoneChance + "%  ->  " + (gemstoneChance + 3) + "%";
         }
     }

@@ -31,9 +31,9 @@ public class MonsterBookViewer : MonoBehaviour
     {
         _isLoaded = false;
         List<int> monsterIdList = new List<int> ();
-        foreach (int i in GameDataInitiator.Instance.MonsterList.Monsters.Keys)
+        foreach (int monsterId in GameDataInitiator.Instance.MonsterList.Monsters.Keys)
         {
-            monsterIdList.Add (i);
+            monsterIdList.Add (monsterId);
         }
         _monsterIds = monsterIdList.ToArray ();
     }
@@ -56,9 +56,9 @@ public class MonsterBookViewer : MonoBehaviour
         BookItems = new BookItemViewer[MaxItemPerPage];
         for (int i = 0; i < MaxItemPerPage; i++)
         {
-            var obj1 = Instantiate(Resources.Load("Kitchen/Book Item", typeof(GameObject))) as GameObject;
-            obj1.transform.SetParent (ItemList.transform, false);
-            BookItems[i] = obj1.GetComponent<BookItemViewer>();
+            var itemObj = Instantiate(Resources.Load("Kitchen/Book Item", typeof(GameObject))) as GameObject;
+            itemObj.transform.SetParent (ItemList.transform, false);
+            BookItems[i] = itemObj.GetComponent<BookItemViewer>();
         }
         ExpandPage ();
         UpdateView ();
@@ -86,14 +86,14 @@ public class MonsterBookViewer : MonoBehaviour
             for (int i = 0; i < len; i++) {
                 // Cloning ItemList also copies the items already parented under it, so each extra
                 // page holds as many viewers as the first.
-                GameObject gameObject = GameObject.Instantiate (ItemList);
-                gameObject.transform.SetParent (ItemParent.transform, false);
+                GameObject newItemList = GameObject.Instantiate (ItemList);
+                newItemList.transform.SetParent (ItemParent.transform, false);
                 
-                BookItemViewer[] viewer = gameObject.GetComponentsInChildren<BookItemViewer> ();
-                AddItems (viewer);
+                BookItemViewer[] itemViewers = newItemList.GetComponentsInChildren<BookItemViewer> ();
+                AddItems (itemViewers);
 
-                GameObject obj = GameObject.Instantiate (PageSelection);
-                obj.transform.SetParent (PageSelectionParent.transform, false);
+                GameObject newPageSelection = GameObject.Instantiate (PageSelection);
+                newPageSelection.transform.SetParent (PageSelectionParent.transform, false);
             }
 
             UpdateView ();
@@ -174,11 +174,11 @@ public class MonsterBookViewer : MonoBehaviour
     /// Appends to a new array so earlier slot indices stay valid.
     /// </summary>
     private void AddItems (BookItemViewer[] items) {
-        BookItemViewer[] newRecipeItemViewers =
+        BookItemViewer[] newItems =
             new BookItemViewer[this.BookItems.Length + items.Length];
-        this.BookItems.CopyTo (newRecipeItemViewers, 0);
-        items.CopyTo (newRecipeItemViewers, this.BookItems.Length);
-        this.BookItems = newRecipeItemViewers;
+        this.BookItems.CopyTo (newItems, 0);
+        items.CopyTo (newItems, this.BookItems.Length);
+        this.BookItems = newItems;
     }
 
     /// <summary>

@@ -16,8 +16,8 @@ public class MonsterList{
 			rawList = GameData.MonsterRepo.MonstersList.GetRootAsMonstersList (bufferData);
 		} else {
 			TextAsset textAsset = Resources.Load ("Data/monsters") as TextAsset;
-			Google.FlatBuffers.ByteBuffer temp = new Google.FlatBuffers.ByteBuffer (textAsset.bytes);
-			rawList = GameData.MonsterRepo.MonstersList.GetRootAsMonstersList (temp);
+			Google.FlatBuffers.ByteBuffer bb = new Google.FlatBuffers.ByteBuffer (textAsset.bytes);
+			rawList = GameData.MonsterRepo.MonstersList.GetRootAsMonstersList (bb);
 		}
        
 		Init ();
@@ -25,8 +25,8 @@ public class MonsterList{
 
 	public MonsterList(){
         TextAsset textAsset = Resources.Load ("Data/monsters") as TextAsset;
-		Google.FlatBuffers.ByteBuffer temp = new Google.FlatBuffers.ByteBuffer (textAsset.bytes);
-		rawList = GameData.MonsterRepo.MonstersList.GetRootAsMonstersList (temp);
+		Google.FlatBuffers.ByteBuffer bb = new Google.FlatBuffers.ByteBuffer (textAsset.bytes);
+		rawList = GameData.MonsterRepo.MonstersList.GetRootAsMonstersList (bb);
         Init ();
 	}
 

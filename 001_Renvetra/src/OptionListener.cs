@@ -18,11 +18,11 @@ public class OptionListener : MonoBehaviour
         // Missing keys default to 0, so a new install starts unmuted.
         _isBGMMute = ((int)LocalStorageRepository.GetInt("mr_bgm_mute", 0) == 1);
         SoundManager.Instance.MuteBGM(_isBGMMute);
-        SetMusicText();
+        SetMusicIcon();
 
         _isSFXMute = ((int)LocalStorageRepository.GetInt("mr_sfx_mute", 0) == 1);
         SoundManager.Instance.MuteSFX(_isSFXMute);
-        SetSoundText();
+        SetSoundIcon();
 
         // Shows "v0.1" when no version has been stored.
         ObscuredString version = LocalStorageRepository.GetString("mr_version", "0.1");
@@ -37,7 +37,7 @@ public class OptionListener : MonoBehaviour
         SoundManager.Instance.MuteBGM(_isBGMMute);
 
         LocalStorageRepository.SetInt("mr_bgm_mute", _isBGMMute ? 1 : 0);
-        SetMusicText();
+        SetMusicIcon();
     }
 
     public void MuteSFX()
@@ -46,10 +46,10 @@ public class OptionListener : MonoBehaviour
         SoundManager.Instance.MuteSFX(_isSFXMute);
 
         LocalStorageRepository.SetInt("mr_sfx_mute", _isSFXMute ? 1 : 0);
-        SetSoundText();
+        SetSoundIcon();
     }
 
-    void SetMusicText()
+    void SetMusicIcon()
     {
         if (_isBGMMute)
             MusicOffIcon.SetActive(true);
@@ -57,7 +57,7 @@ public class OptionListener : MonoBehaviour
             MusicOffIcon.SetActive(false);
     }
 
-    void SetSoundText()
+    void SetSoundIcon()
     {
         if (_isSFXMute)
             SoundOffIcon.SetActive(true);

@@ -69,7 +69,7 @@ public class OrderController : MonoBehaviour {
 
         if (SceneLoader.Instance.SceneName == "Tavern")
         {
-            Order m = GameDataInitiator.Instance.OrderList.MainOrders[(int)MyRestaurant.MainOrderId];
+            Order mainOrder = GameDataInitiator.Instance.OrderList.MainOrders[(int)MyRestaurant.MainOrderId];
 
             if (!MyRestaurant.IsMainTriggered)
             {
@@ -87,25 +87,25 @@ public class OrderController : MonoBehaviour {
                     // regular ones.
                     if (MyRestaurant.IsMainFinished2)
                     {
-                        dialogId = (int)m.FinalDialogId;
+                        dialogId = (int)mainOrder.FinalDialogId;
                     }
                     else
                     {
-                        dialogId = (int)m.DialogId;
+                        dialogId = (int)mainOrder.DialogId;
                     }
                     // Enum.Parse throws if LocalizeKey has no member with this name, so every
                     // dialog id needs a matching DIALOGUE_MAIN_ and DIALOGUE_TAP_ key; dialog id 3
                     // maps to DIALOGUE_MAIN_3.
                     LocalizeKey dialogAsKey = (LocalizeKey)System.Enum.Parse(typeof(LocalizeKey),
                     "DIALOGUE_MAIN_" + dialogId);
-                    List<ParsedDialogue> dial = DialogueParser.ParseDialogue(Localize.Get(dialogAsKey));
+                    List<ParsedDialogue> dialogues = DialogueParser.ParseDialogue(Localize.Get(dialogAsKey));
                     // Subscribe before the event starts so finishing the dialogue triggers the
                     // main order.
                     MainOrderEventController.Instance.OnEventFinished += MyRestaurant.TriggerMainOrder;
 
                     dialogAsKey = (LocalizeKey)System.Enum.Parse(typeof(LocalizeKey),
                     "DIALOGUE_TAP_" + dialogId);
-                    MainOrderEventController.Instance.StartEvent(dial, (int)m.CustomerId, dialogId,
+                    MainOrderEventController.Instance.StartEvent(dialogues, (int)mainOrder.CustomerId, dialogId,
                         Localize.Get(dialogAsKey));
 
                 }
@@ -114,22 +114,22 @@ public class OrderController : MonoBehaviour {
             {
                 if (MyRestaurant.IsMainEnd)
                 {
-                    int dialogIdF;
+                    int endDialogId;
                     if (MyRestaurant.IsMainFinished2)
                     {
-                        dialogIdF = (int)m.FinalEndDialogId;
+                        endDialogId = (int)mainOrder.FinalEndDialogId;
                     }
                     else
                     {
-                        dialogIdF = (int)m.EndDialogId;
+                        endDialogId = (int)mainOrder.EndDialogId;
                     }
 					LocalizeKey dialogAsKey = (LocalizeKey)System.Enum.Parse(typeof(LocalizeKey),
-						"DIALOGUE_MAIN_" + dialogIdF);
-					List<ParsedDialogue> dial = DialogueParser.ParseDialogue(Localize.Get(dialogAsKey));
+						"DIALOGUE_MAIN_" + endDialogId);
+					List<ParsedDialogue> dialogues = DialogueParser.ParseDialogue(Localize.Get(dialogAsKey));
 
                     MainOrderEventController.Instance.OnEventFinished += CompleteEndScene;
 
-                    MainOrderEventController.Instance.StartEndEvent(dial, (int)m.CustomerId);
+                    MainOrderEventController.Instance.StartEndEvent(dialogues, (int)mainOrder.CustomerId);
                     
                 }
                 else
@@ -138,16 +138,16 @@ public class OrderController : MonoBehaviour {
 
                     if (MyRestaurant.IsMainFinished2)
                     {
-                        dialogId = (int)m.FinalDialogId;
+                        dialogId = (int)mainOrder.FinalDialogId;
                     }
                     else
                     {
-                        dialogId = (int)m.DialogId;
+                        dialogId = (int)mainOrder.DialogId;
                     }
 					LocalizeKey dialogAsKey = (LocalizeKey)System.Enum.Parse(typeof(LocalizeKey),
 						"DIALOGUE_TAP_" + dialogId);
 
-					MainOrderEventController.Instance.SetupCustomer((int)m.CustomerId, dialogId,
+					MainOrderEventController.Instance.SetupCustomer((int)mainOrder.CustomerId, dialogId,
                         Localize.Get(dialogAsKey));
                 }
             }
@@ -166,25 +166,25 @@ public class OrderController : MonoBehaviour {
                     {
                         // Clear the flag before starting so the event starts only once.
                         _isWaitingForEvent = false;
-                        Order m = GameDataInitiator.Instance.OrderList.MainOrders[(int)MyRestaurant.MainOrderId];
+                        Order mainOrder = GameDataInitiator.Instance.OrderList.MainOrders[(int)MyRestaurant.MainOrderId];
                         int dialogId;
 
                         if (MyRestaurant.IsMainFinished2)
                         {
-                            dialogId = (int)m.FinalDialogId;
+                            dialogId = (int)mainOrder.FinalDialogId;
                         }
                         else
                         {
-                            dialogId = (int)m.DialogId;
+                            dialogId = (int)mainOrder.DialogId;
                         }
 
 						LocalizeKey dialogAsKey = (LocalizeKey)System.Enum.Parse(typeof(LocalizeKey),
 							"DIALOGUE_MAIN_" + dialogId);
-                        List<ParsedDialogue> dial = DialogueParser.ParseDialogue(Localize.Get(dialogAsKey));
+                        List<ParsedDialogue> dialogues = DialogueParser.ParseDialogue(Localize.Get(dialogAsKey));
                         MainOrderEventController.Instance.OnEventFinished += MyRestaurant.TriggerMainOrder;
 						dialogAsKey = (LocalizeKey)System.Enum.Parse(typeof(LocalizeKey),
 							"DIALOGUE_TAP_" + dialogId);
-                        MainOrderEventController.Instance.StartEvent(dial, (int)m.CustomerId, dialogId,
+                        MainOrderEventController.Instance.StartEvent(dialogues, (int)mainOrder.CustomerId, dialogId,
                             Localize.Get(dialogAsKey));
                     }
                     else
@@ -243,13 +243,13 @@ public class OrderController : MonoBehaviour {
     {
         // Unsubscribe first so this handler runs once for each subscription.
         MainOrderEventController.Instance.OnEventFinished -= CompleteEndScene;
-        int recipe = MyRestaurant.GetRecipeGift();
+        int recipeId = MyRestaurant.GetRecipeGift();
         // The gift viewer appears only when the gifted id exists in the recipe list; otherwise the
         // end scene still completes.
-        if (GameDataInitiator.Instance.RecipesList.Recipes.ContainsKey(recipe))
+        if (GameDataInitiator.Instance.RecipesList.Recipes.ContainsKey(recipeId))
         {
-            Recipe rec = GameDataInitiator.Instance.RecipesList.GetRecipe(recipe);
-            TavernUIController.Instance.RecipeGiftViewer.UpdateRecipe(rec);
+            Recipe recipe = GameDataInitiator.Instance.RecipesList.GetRecipe(recipeId);
+            TavernUIController.Instance.RecipeGiftViewer.UpdateRecipe(recipe);
             TavernUIController.Instance.DisplayRecipeGift();
         }
         MyRestaurant.TriggerEndScene();

@@ -37,7 +37,7 @@ public class OrderItemViewer : MonoBehaviour
 
 	public UnityAction<int, int> OnOrderClicked = (int index, int orderId) => { };
 	public UnityAction<int> OnHintClicked = (int orderId) => { };
-	public UnityAction<int> OnCustomerFinish = (int a) => { };
+	public UnityAction<int> OnCustomerFinish = (int index) => { };
 
 	#region UnityHandle
 	public void CompleteOrder()
@@ -154,8 +154,8 @@ public class OrderItemViewer : MonoBehaviour
 			FlipCustomer ();
 		}
 
-		// Buttons come back only when the walk-in finishes, through DisableButton.
-		Customer.OnMovedIn += DisableButton;
+		// Buttons come back only when the walk-in finishes, through ActivateButtons.
+		Customer.OnMovedIn += ActivateButtons;
 		Customer.AnimateWalkIn ();
 
 		MoveInPanel ();
@@ -173,9 +173,9 @@ public class OrderItemViewer : MonoBehaviour
 		OnCustomerFinish.Invoke (Index);
 	}
 
-	void DisableButton()
+	void ActivateButtons()
 	{
-		Customer.OnMovedIn -= DisableButton;
+		Customer.OnMovedIn -= ActivateButtons;
 		DeactivateButtons (false);
 	}
 

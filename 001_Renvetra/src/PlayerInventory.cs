@@ -341,13 +341,13 @@ public class PlayerInventory
             return;
         }
 
-        Recipe recp = GameDataInitiator.Instance.RecipesList.Recipes[recipeId];
+        Recipe recipe = GameDataInitiator.Instance.RecipesList.Recipes[recipeId];
         // The item is built before the type check. A recipe whose type matches none of the four
         // lists is not stored, but it still unlocks and fires events.
         Item item = new Item();
-        item.Id = recp.Id;
+        item.Id = recipe.Id;
 
-        if (recp.Type == Recipe.RecipeType.Boil)
+        if (recipe.Type == Recipe.RecipeType.Boil)
         {
             // A recipe already in its list is not added again. Unlock, achievement and events
             // still run on every call.
@@ -357,7 +357,7 @@ public class PlayerInventory
                 BoilRecipe.Add(item);
             }
         }
-        else if (recp.Type == Recipe.RecipeType.Cook)
+        else if (recipe.Type == Recipe.RecipeType.Cook)
         {
             int idInInventory = SearchItem(recipeId, CookRecipe);
             if (idInInventory == -1)
@@ -365,7 +365,7 @@ public class PlayerInventory
                 CookRecipe.Add(item);
             }
         }
-        else if (recp.Type == Recipe.RecipeType.Process)
+        else if (recipe.Type == Recipe.RecipeType.Process)
         {
             int idInInventory = SearchItem(recipeId, ProcessRecipe);
             if (idInInventory == -1)
@@ -373,7 +373,7 @@ public class PlayerInventory
                 ProcessRecipe.Add(item);
             }
         }
-        else if (recp.Type == Recipe.RecipeType.Other)
+        else if (recipe.Type == Recipe.RecipeType.Other)
         {
             int idInInventory = SearchItem(recipeId, OtherRecipe);
             if (idInInventory == -1)
@@ -386,7 +386,7 @@ public class PlayerInventory
         {
             RecipeUnlock[recipeId] = true;
         }
-        IngredientUnlock[recp.FoodResultId] = true;
+        IngredientUnlock[recipe.FoodResultId] = true;
 
         Save();
 
@@ -668,16 +668,16 @@ public class PlayerInventory
 
     private void SortRecipe()
     {
-        BoilRecipe.Sort(MySort);
-        CookRecipe.Sort(MySort);
-        ProcessRecipe.Sort(MySort);
-        OtherRecipe.Sort(MySort);
+        BoilRecipe.Sort(CompareById);
+        CookRecipe.Sort(CompareById);
+        ProcessRecipe.Sort(CompareById);
+        OtherRecipe.Sort(CompareById);
     }
 
     /// <summary>
     /// Ascending by Id. Equal ids return 1, never 0.
     /// </summary>
-    private int MySort(Item x, Item y)
+    private int CompareById(Item x, Item y)
     {
         if (x.Id < y.Id)
         {

@@ -74,9 +74,9 @@ public class PlayerRecipeViewer : MonoBehaviour {
                 // Recipe data is looked up by the player's item Id; the row then shows the
                 // resulting food's sprite, name and owned count.
                 Recipe recipe = GameDataInitiator.Instance.RecipesList.Recipes[(int)_recipeList[i].Id];
-                Ingredient item = GameDataInitiator.Instance.IngredientsList.GetIngredient((int)recipe.FoodResultId);
-                RecipeItems[i].RecipeIcon.sprite = IngredientResourcesRepository.Instance.GetIngredientSprite ((int)item.SpriteId);
-                RecipeItems[i].RecipeName.SetKey ("ING_NAME_" + item.Id);
+                Ingredient foodResult = GameDataInitiator.Instance.IngredientsList.GetIngredient((int)recipe.FoodResultId);
+                RecipeItems[i].RecipeIcon.sprite = IngredientResourcesRepository.Instance.GetIngredientSprite ((int)foodResult.SpriteId);
+                RecipeItems[i].RecipeName.SetKey ("ING_NAME_" + foodResult.Id);
                 RecipeItems[i].RecipeId = (int)_recipeList[i].Id;
                 RecipeItems[i].Index = i;
                 RecipeItems[i].SetTime ((int)recipe.CookingTime);
@@ -85,9 +85,9 @@ public class PlayerRecipeViewer : MonoBehaviour {
                     // Ingredient slots past the recipe's ingredient count are hidden;
                     // IngredientQty must be at least as long as IngredientIds.
                     if (j < recipe.IngredientIds.Length) {
-                        Ingredient ingredients = GameDataInitiator.Instance.IngredientsList.GetIngredient((int)recipe.IngredientIds[j]);
-                        RecipeItems [i].ChangeIngredient (j, IngredientResourcesRepository.Instance.GetIngredientSprite((int)ingredients.SpriteId), 
-                            PlayerDataController.Instance.Inventory.GetIngredientQty((int)ingredients.Id), (int)recipe.IngredientQty[j]);
+                        Ingredient ingredient = GameDataInitiator.Instance.IngredientsList.GetIngredient((int)recipe.IngredientIds[j]);
+                        RecipeItems [i].ChangeIngredient (j, IngredientResourcesRepository.Instance.GetIngredientSprite((int)ingredient.SpriteId), 
+                            PlayerDataController.Instance.Inventory.GetIngredientQty((int)ingredient.Id), (int)recipe.IngredientQty[j]);
                     }
                     else {
                         RecipeItems[i].Ingredients[j].SetActive (false);
@@ -191,9 +191,9 @@ public class PlayerRecipeViewer : MonoBehaviour {
     /// hidden.
     /// </summary>
     public void DoCook (int index) {
-        var button = RecipeItems[index].CookButton.GetComponent<Button>().onClick;
-        if (button != null) {
-            button.Invoke ();
+        var onClick = RecipeItems[index].CookButton.GetComponent<Button>().onClick;
+        if (onClick != null) {
+            onClick.Invoke ();
         }
     }
 

@@ -42,8 +42,8 @@ public class QuestItem : MonoBehaviour {
 			eventsInstance.transform.SetParent (ParentEvents);
 			eventsInstance.transform.localScale = Vector3.one;
 
-			var item = eventsInstance.GetComponent<Text> ();
-			item.text = current.EventCount.ToString();
+			var eventText = eventsInstance.GetComponent<Text> ();
+			eventText.text = current.EventCount.ToString();
 		}
 		
 		// Icon loads asynchronously after the text fields are set.

@@ -24,9 +24,9 @@ public class RecipeBookViewer : MonoBehaviour
     {
         _isLoaded = false;
         List<int> recipeIdList = new List<int> ();
-        foreach (int i in GameDataInitiator.Instance.RecipesList.Recipes.Keys)
+        foreach (int recipeId in GameDataInitiator.Instance.RecipesList.Recipes.Keys)
         {
-            recipeIdList.Add (i);
+            recipeIdList.Add (recipeId);
         }
         _recipeIds = recipeIdList.ToArray ();
     }
@@ -36,9 +36,9 @@ public class RecipeBookViewer : MonoBehaviour
         BookItems = new BookItemViewer[MaxItemPerPage];
         for (int i = 0; i < MaxItemPerPage; i++)
         {
-            var obj1 = Instantiate(Resources.Load("Kitchen/Book Item", typeof(GameObject))) as GameObject;
-            obj1.transform.SetParent (ItemList.transform, false);
-            BookItems[i] = obj1.GetComponent<BookItemViewer>();
+            var itemObj = Instantiate(Resources.Load("Kitchen/Book Item", typeof(GameObject))) as GameObject;
+            itemObj.transform.SetParent (ItemList.transform, false);
+            BookItems[i] = itemObj.GetComponent<BookItemViewer>();
         }
         ExpandPage ();
         UpdateView ();
@@ -61,14 +61,14 @@ public class RecipeBookViewer : MonoBehaviour
                 len--;
             }
             for (int i = 0; i < len; i++) {
-                GameObject gameObject = GameObject.Instantiate (ItemList);
-                gameObject.transform.SetParent (ItemParent.transform, false);
+                GameObject newItemList = GameObject.Instantiate (ItemList);
+                newItemList.transform.SetParent (ItemParent.transform, false);
                 
-                BookItemViewer[] viewer = gameObject.GetComponentsInChildren<BookItemViewer> ();
-                AddItems (viewer);
+                BookItemViewer[] itemViewers = newItemList.GetComponentsInChildren<BookItemViewer> ();
+                AddItems (itemViewers);
 
-                GameObject obj = GameObject.Instantiate (PageSelection);
-                obj.transform.SetParent (PageSelectionParent.transform, false);
+                GameObject newPageSelection = GameObject.Instantiate (PageSelection);
+                newPageSelection.transform.SetParent (PageSelectionParent.transform, false);
             }
 
             UpdateView ();
@@ -141,11 +141,11 @@ public class RecipeBookViewer : MonoBehaviour
     }
 
     private void AddItems (BookItemViewer[] items) {
-        BookItemViewer[] newRecipeItemViewers =
+        BookItemViewer[] newItems =
             new BookItemViewer[this.BookItems.Length + items.Length];
-        this.BookItems.CopyTo (newRecipeItemViewers, 0);
-        items.CopyTo (newRecipeItemViewers, this.BookItems.Length);
-        this.BookItems = newRecipeItemViewers;
+        this.BookItems.CopyTo (newItems, 0);
+        items.CopyTo (newItems, this.BookItems.Length);
+        this.BookItems = newItems;
     }
 
     /// <summary>

@@ -24,7 +24,7 @@ public class RecipeShopItem : MonoBehaviour
     /// <summary>
     /// The empty default lets Invoke run with no handler. The first argument is RecipeId.
     /// </summary>
-    public UnityEngine.Events.UnityAction<int, ObscuredInt> OnClickBuy = (int ingredientId, ObscuredInt price) =>
+    public UnityEngine.Events.UnityAction<int, ObscuredInt> OnClickBuy = (int recipeId, ObscuredInt price) =>
     {
 
     };

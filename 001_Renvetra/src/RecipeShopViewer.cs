@@ -50,9 +50,9 @@ public class RecipeShopViewer : MonoBehaviour
         Items = new RecipeShopItem[MaxItemPerPage];
         for (int i = 0; i < MaxItemPerPage; i++)
         {
-            var mapObj = Instantiate(Resources.Load("Market/Recipe Item", typeof(GameObject))) as GameObject;
-            mapObj.transform.SetParent(ItemList.transform, false);
-            Items[i] = mapObj.GetComponent<RecipeShopItem>();
+            var itemObj = Instantiate(Resources.Load("Market/Recipe Item", typeof(GameObject))) as GameObject;
+            itemObj.transform.SetParent(ItemList.transform, false);
+            Items[i] = itemObj.GetComponent<RecipeShopItem>();
         }
 
         ExpandPage();
@@ -80,9 +80,9 @@ public class RecipeShopViewer : MonoBehaviour
 
             for (int i = 0; i < addPage; i++)
             {
-                GameObject mapObj = Instantiate(ItemList);
-                mapObj.transform.SetParent(ItemParent.transform, false);
-                RecipeShopItem[] newItems = mapObj.GetComponentsInChildren<RecipeShopItem>();
+                GameObject itemListObj = Instantiate(ItemList);
+                itemListObj.transform.SetParent(ItemParent.transform, false);
+                RecipeShopItem[] newItems = itemListObj.GetComponentsInChildren<RecipeShopItem>();
                 AddItems(newItems);
 
                 GameObject pageObj = Instantiate(PageSelection);
@@ -151,13 +151,13 @@ public class RecipeShopViewer : MonoBehaviour
     {
         _recipeIds.Sort((x, y) =>
         {
-            Recipe x1 = GameDataInitiator.Instance.RecipesList.GetRecipe(x);
-            Recipe y1 = GameDataInitiator.Instance.RecipesList.GetRecipe(y);
+            Recipe recipeX = GameDataInitiator.Instance.RecipesList.GetRecipe(x);
+            Recipe recipeY = GameDataInitiator.Instance.RecipesList.GetRecipe(y);
 
             // Orders ascending by MinLevel.
-            if (x1.MinLevel > y1.MinLevel)
+            if (recipeX.MinLevel > recipeY.MinLevel)
                 return 1;
-            else if (x1.MinLevel < y1.MinLevel)
+            else if (recipeX.MinLevel < recipeY.MinLevel)
                 return -1;
             else
                 return 0;

@@ -20,7 +20,7 @@ public class Restaurant {
 	public bool IsMainEnd;
 	public bool IsGnomeUnlocked;
 	
-	public UnityAction<int> OnSideOrderGenerated = (arg0) => {};
+	public UnityAction<int> OnSideOrderGenerated = (index) => {};
 	public UnityAction OnMainOrderCompleted = () => {};
 
 	private bool _isLoaded;
@@ -267,17 +267,17 @@ public class Restaurant {
 		Order order = GameDataInitiator.Instance.OrderList.GetOrder(id);
 		ObscuredInt[] ingredIds = order.IngredientIds;
 		ObscuredInt[] ingredQtys = order.IngredientQty;
-		int stubId = 0;
+		int coveredCount = 0;
 		for (int i = 0; i < ingredIds.Length; i++)
 		{
 			int ingredQty = PlayerDataController.Instance.Inventory.GetIngredientQty(ingredIds[i]);
 			// Counts ingredients in stock; the order is ready only when every one is covered.
 			if (ingredQty >= ingredQtys[i])
             {
-				stubId++;
+				coveredCount++;
             }
 		}
-		if (stubId == ingredIds.Length)
+		if (coveredCount == ingredIds.Length)
 		{
 			return true;
 		}

@@ -34,7 +34,7 @@ public class StoveVisualController : MonoBehaviour
 
     public TimerViewer TimerViewer;
 
-    public UnityEngine.Events.UnityAction<int, int> OnStoveClicked = delegate (int arg0, int type) { };
+    public UnityEngine.Events.UnityAction<int, int> OnStoveClicked = delegate (int index, int type) { };
     public UnityEngine.Events.UnityAction<int, int> OnFinishClicked = delegate (int index, int type) { };
     public UnityEngine.Events.UnityAction<int, int> OnAdsClicked = delegate (int index, int type) { };
 

@@ -44,23 +44,23 @@ public class TestDialogue : MonoBehaviour
 
 
         // Every main order adds four dialogue ids in a fixed order, giving the button order.
-        List<int> codexKeys = new List<int>();
+        List<int> dialogueIds = new List<int>();
         foreach (int key in GameDataInitiator.Instance.OrderList.MainOrders.Keys)
         {
-            Order temp = GameDataInitiator.Instance.OrderList.MainOrders[key];
-            codexKeys.Add(temp.DialogId);
-            codexKeys.Add(temp.EndDialogId);
-            codexKeys.Add(temp.FinalDialogId);
-            codexKeys.Add(temp.FinalEndDialogId);
+            Order order = GameDataInitiator.Instance.OrderList.MainOrders[key];
+            dialogueIds.Add(order.DialogId);
+            dialogueIds.Add(order.EndDialogId);
+            dialogueIds.Add(order.FinalDialogId);
+            dialogueIds.Add(order.FinalEndDialogId);
         }
 
         for (int i = 0; i < Dialogues.Length; i++)
         {
             // Buttons past the collected ids are hidden; ids past the button count are dropped.
-            if (i < codexKeys.Count)
+            if (i < dialogueIds.Count)
             {
-                Dialogues[i].Id = codexKeys[i];
-                Dialogues[i].IDText.text = "ID: " + codexKeys[i];
+                Dialogues[i].Id = dialogueIds[i];
+                Dialogues[i].IDText.text = "ID: " + dialogueIds[i];
             }
             else
             {

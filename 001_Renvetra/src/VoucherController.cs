@@ -111,12 +111,12 @@ public class VoucherController : MonoBehaviour
                     break;
                 case VoucherConn.RewardType.Ingredient:
                     string[] parts = rewardValue.Split('|');
-                    int ingredientRarity = int.Parse(parts[0]);
+                    int ingredientId = int.Parse(parts[0]);
                     int ingredientAmount = int.Parse(parts[1]);
 
-                    PlayerDataController.Instance.Inventory.AddIngredient(ingredientRarity, ingredientAmount);
+                    PlayerDataController.Instance.Inventory.AddIngredient(ingredientId, ingredientAmount);
 
-                    PlayerUIController.Instance.VoucherGiftViewer.SetItem(type, ingredientRarity, ingredientAmount);
+                    PlayerUIController.Instance.VoucherGiftViewer.SetItem(type, ingredientId, ingredientAmount);
 
                     PlayerUIController.Instance.DisplayVoucher();
                     PlayerUIController.Instance.DisplayVoucherGift();

@@ -35,24 +35,24 @@ namespace Assets.Scripts.Renvetra.Onyx.Object
 					Debug.Log(string.Format ("Load quest data success"));
 					foreach(QuestData data in response.ActiveQuests)
 					{
-						QuestObject obj = new QuestObject();
-						obj.QuestId = data.QuestId;
-						obj.Desc = data.Desc;
-						obj.IconUrl = data.IconUrl;
+						QuestObject quest = new QuestObject();
+						quest.QuestId = data.QuestId;
+						quest.Desc = data.Desc;
+						quest.IconUrl = data.IconUrl;
 						// Required events are copied into client objects so the list no longer
 						// shares entries with the response data.
-						obj.RequiredEvents = new List<ReqEventObject>();
+						quest.RequiredEvents = new List<ReqEventObject>();
 						foreach(ReqEvent reqEvent in data.RequiredEvents) {
-							ReqEventObject obj2 = new ReqEventObject();
-							obj2.EventId = reqEvent.EventId;
-							obj2.EventCount = reqEvent.EventCount;
-							obj.RequiredEvents.Add(obj2);
+							ReqEventObject reqEventObject = new ReqEventObject();
+							reqEventObject.EventId = reqEvent.EventId;
+							reqEventObject.EventCount = reqEvent.EventCount;
+							quest.RequiredEvents.Add(reqEventObject);
 						}
-						obj.Reward = data.Reward;
-						obj.IsHidden = data.IsHidden;
-						obj.EndDate = data.EndDate;
+						quest.Reward = data.Reward;
+						quest.IsHidden = data.IsHidden;
+						quest.EndDate = data.EndDate;
 
-						Quests.Add(obj);
+						Quests.Add(quest);
 					}
 				}
 				else {
