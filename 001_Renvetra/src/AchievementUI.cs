@@ -46,7 +46,7 @@ public class AchievementUI : MonoBehaviour {
 		{
 			// Rows are added without clearing old ones, so calling SetAchievements again adds
 			// duplicates.
-			var achievementInstance = Instantiate(PrefabAchievementItem, Vector2.zero, Quaternion.identity) as GameObject;
+			var achievementInstance = Instantiate(PrefabAchievementItem, Vector2.zero, Quaternion.identity);
 			achievementInstance.transform.SetParent(AchievementCollection.transform);
 			// Reset scale after reparenting so rows keep their prefab size inside the layout.
 			achievementInstance.transform.localScale = Vector3.one;

@@ -71,7 +71,7 @@ public class BlacksmithViewer : MonoBehaviour
                 BlacksmithItem[] items = obj.GetComponentsInChildren<BlacksmithItem>();
                 AddItems(items);
 
-                var newSelection = (GameObject)Instantiate(PageSelection);
+                var newSelection = Instantiate(PageSelection);
                 newSelection.transform.SetParent(PageSelectionParent.transform, false);
             }
             OnPageAdded();

@@ -144,7 +144,7 @@ public class CostumeShopViewer : MonoBehaviour
                     CostumeShopItemViewer[] items = obj.GetComponentsInChildren<CostumeShopItemViewer>();
                     AddCostumeItems(items);
 
-                    var newSelection = (GameObject)Instantiate(PageSelection);
+                    var newSelection = Instantiate(PageSelection);
                     newSelection.transform.SetParent(PageSelectionParent.transform, false);
                 }
                 OnCostumePageAdded();
@@ -164,7 +164,7 @@ public class CostumeShopViewer : MonoBehaviour
                     FairyShopItemViewer[] items = obj.GetComponentsInChildren<FairyShopItemViewer>();
                     AddFairyItem(items);
 
-                    var newSelection = (GameObject)Instantiate(PageSelection);
+                    var newSelection = Instantiate(PageSelection);
                     newSelection.transform.SetParent(PageSelectionParent.transform, false);
                 }
                 OnFairyPageAdded();

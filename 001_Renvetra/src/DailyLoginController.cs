@@ -113,9 +113,7 @@ public class DailyLoginController : MonoBehaviour
     /// </summary>
     public int GetDayRemaining()
     {
-        int day = DailyLogin.GetDaysLeft();
-
-        return day;
+        return DailyLogin.GetDaysLeft();
     }
 
     #endregion

@@ -32,7 +32,6 @@ public class DungeonBGRepository : MonoBehaviour
     /// exists, Instantiate fails.
     /// </summary>
     public GameObject GetBackground(int id) {
-        GameObject bg = Instantiate(Resources.Load("Dungeon/BG" + id, typeof(GameObject))) as GameObject;
-        return bg;
+        return Instantiate(Resources.Load("Dungeon/BG" + id, typeof(GameObject))) as GameObject;
     }
 }

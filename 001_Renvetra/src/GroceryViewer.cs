@@ -98,12 +98,12 @@ public class GroceryViewer : MonoBehaviour {
             {
                 // Cloning ItemList copies the first page's slots, giving each new page
                 // MaxItemPerPage slots.
-                GameObject page = (GameObject)Instantiate(ItemList);
+                GameObject page = Instantiate(ItemList);
                 page.transform.SetParent(ItemParent.transform, false);
                 GroceryItemViewer[] ingredients = page.GetComponentsInChildren<GroceryItemViewer>();
                 AddItems(ingredients);
 
-                GameObject selection = (GameObject)Instantiate(PageSelection);
+                GameObject selection = Instantiate(PageSelection);
                 selection.transform.SetParent(PageSelectionParent.transform, false);
             }
             OnPageAdded();

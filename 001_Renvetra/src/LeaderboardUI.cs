@@ -82,7 +82,7 @@ public class LeaderboardUI : MonoBehaviour {
 					}
 					else
 					{
-						var lbItemInstance = Instantiate(PrefabLBItem,  Vector2.zero, Quaternion.identity) as GameObject;
+						var lbItemInstance = Instantiate(PrefabLBItem,  Vector2.zero, Quaternion.identity);
 						lbItemInstance.transform.SetParent(ParentLBItem.transform);
 						lbItemInstance.transform.localScale = Vector3.one;
 						

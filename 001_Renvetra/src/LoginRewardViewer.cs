@@ -48,8 +48,7 @@ public class LoginRewardViewer : MonoBehaviour {
             Items[i].ClaimBG.SetActive(true);
 		}
 
-		int daysLeft = DailyLoginController.Instance.GetDayRemaining ();
-		DaysLeft.text = daysLeft + "";
+		DaysLeft.text = DailyLoginController.Instance.GetDayRemaining () + "";
 
 		StartCoroutine (MoveItem ());
 	}

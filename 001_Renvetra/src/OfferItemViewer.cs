@@ -35,9 +35,8 @@ public class OfferItemViewer : MonoBehaviour {
     }
 
     void Start(){
-        MyIAP iap = DiamondShop.Instance.IAP;
         // Subscribed here so BuySuccessed runs once the store reports a bought offer.
-        iap.OnOfferBought += BuySuccessed;
+        DiamondShop.Instance.IAP.OnOfferBought += BuySuccessed;
         StartCoroutine(WaitInit());
     }
 
@@ -221,9 +220,7 @@ public class OfferItemViewer : MonoBehaviour {
             }
 
             // The price is looked up with the same max-offer flag and id that BuyOffer uses.
-            string price = DiamondShop.Instance.IAP.GetOfferPrice(isMaxOffer, PlayerDataController.Instance.Offer.CurrentOfferId);
-
-            Price.text = price;
+            Price.text = DiamondShop.Instance.IAP.GetOfferPrice(isMaxOffer, PlayerDataController.Instance.Offer.CurrentOfferId);
 
             _isInit = true;
         }

@@ -75,10 +75,8 @@ public class OrderDishViewer : MonoBehaviour
 
 	public string GetIngredientDebug()
 	{
-		var debug = "ID: " + _ingredientId + " stock: " + PlayerDataController.Instance.Inventory.GetIngredientQty(_ingredientId)
+		return "ID: " + _ingredientId + " stock: " + PlayerDataController.Instance.Inventory.GetIngredientQty(_ingredientId)
 			+ " needed: " + _neededQty;
-
-		return debug;
 	}
 
 	public void DisableView()

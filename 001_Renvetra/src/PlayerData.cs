@@ -356,15 +356,13 @@ public class PlayerData
 
     public int GetEquipLevel(int equipId)
     {
-        int qty = 0;
-
         int index = SearchEquip(equipId);
         if (index != -1)
         {
             return Equips[index].GetQty();
         }
 
-        return qty;
+        return 0;
     }
 
     public void AddStar(int dungeonId, int stars)

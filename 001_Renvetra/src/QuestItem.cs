@@ -38,7 +38,7 @@ public class QuestItem : MonoBehaviour {
 		// One text row is added per required event, showing only its count; calling again adds
 		// more rows.
 		foreach (var current in events) {
-			var eventsInstance = Instantiate (PrefabTextEvent, Vector2.zero, Quaternion.identity) as GameObject;
+			var eventsInstance = Instantiate (PrefabTextEvent, Vector2.zero, Quaternion.identity);
 			eventsInstance.transform.SetParent (ParentEvents);
 			eventsInstance.transform.localScale = Vector3.one;
 

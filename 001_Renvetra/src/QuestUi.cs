@@ -42,7 +42,7 @@ public class QuestUi : MonoBehaviour {
 	{
         foreach (var current in quests)
 		{
-            var questInstance = Instantiate(PrefabQuestItem, Vector2.zero, Quaternion.identity) as GameObject;
+            var questInstance = Instantiate(PrefabQuestItem, Vector2.zero, Quaternion.identity);
             questInstance.transform.SetParent(ParentEvents.transform);
             questInstance.transform.localScale = Vector3.one;
 

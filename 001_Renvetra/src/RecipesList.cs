@@ -149,7 +149,6 @@ public class RecipesList
     public Recipe GetRecipe(int id)
     {
         // The indexer throws KeyNotFoundException for an unknown id instead of returning null.
-        Recipe recipe = Recipes[id];
-        return recipe;
+        return Recipes[id];
     }
 }

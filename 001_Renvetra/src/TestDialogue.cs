@@ -38,8 +38,7 @@ public class TestDialogue : MonoBehaviour
         // Each button reports its Id through OnClicked, which starts that dialogue.
         for (int i = 0; i < Dialogues.Length; i++)
         {
-            TestDialogueButton dialogueTemp = Dialogues[i];
-            dialogueTemp.OnClicked += StartEventTest;
+            Dialogues[i].OnClicked += StartEventTest;
         }
 
 

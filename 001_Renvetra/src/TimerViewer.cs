@@ -61,8 +61,8 @@ public class TimerViewer : MonoBehaviour
         string timer = string.Empty;
 
         // Example: 3725 s gives hour 1, minute 2, second 5, shown as "01:02:05".
-        int hour =  (int)(time / 3600);
-        int minute = (int)((time - (hour * 3600)) / 60);
+        int hour = time / 3600;
+        int minute = (time - (hour * 3600)) / 60;
         int second = time - (hour * 3600) - (minute * 60);
 
         // Non-food timers drop the hour part when it is zero, e.g. 125 s shows "02:05"; food

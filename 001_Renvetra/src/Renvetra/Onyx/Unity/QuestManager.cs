@@ -36,7 +36,7 @@ namespace Renvetra.Onyx.Unity
 
 			// Each call destroys a panel still shown and creates a new one, the one HideQuestUI destroys.
 			HideQuestUI();
-			_questPanelInstance = UnityEngine.Object.Instantiate(_questPanelPrefab) as GameObject;
+			_questPanelInstance = UnityEngine.Object.Instantiate(_questPanelPrefab);
 		}
 
         /// <summary>

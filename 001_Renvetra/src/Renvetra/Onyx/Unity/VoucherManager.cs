@@ -10,13 +10,11 @@ namespace Renvetra.Onyx.Unity {
         /// Each call returns a new object, and nothing is kept here.
         /// </summary>
         public VoucherHistory CreateHistory () {
-            var instance = new VoucherHistory ();
-            return instance;
+            return new VoucherHistory ();
         }
 
         public VoucherClaimObject CreateClaim () {
-            var instance = new VoucherClaimObject ();
-            return instance;
+            return new VoucherClaimObject ();
         }
     }
 }

@@ -10,9 +10,8 @@ namespace Renvetra.Onyx.Unity.Utils {
         /// </summary>
         public static string Serialize(this TokenMessage token)
         {
-            var strToken = string.Format("{{\"data\":{{\"encrypteddeviceid\":\"{0}\",\"expireddt\":\"{1}\",\"gameid\":{2},\"permission\":{3},\"userid\":{4}}},\"signature\":\"{5}\"}}",
+            return string.Format("{{\"data\":{{\"encrypteddeviceid\":\"{0}\",\"expireddt\":\"{1}\",\"gameid\":{2},\"permission\":{3},\"userid\":{4}}},\"signature\":\"{5}\"}}",
                 token.Data.EncryptedDeviceId, token.Data.ExpiredDt.ToString("yyyy-MM-ddTHH:mm:ss.FFFFFFFzzz", CultureInfo.InvariantCulture), token.Data.GameId, "{}", token.Data.UserId, token.Signature);
-            return strToken;
         }
 
         /// <summary>
