@@ -34,8 +34,8 @@ public class ExclamationAnimator : MonoBehaviour
 
         // delay is both the wait before the effect and its total span. A delay of 1.5 with a 0.5 s
         // clip clears it 1.0 s after it starts.
-        var active = delay - Animator.Skeleton.Data.FindAnimation(Animator.AnimationState.GetCurrent(0).Animation.name).Duration;
-        yield return new WaitForSeconds(active);
+        var waitAfterClip = delay - Animator.Skeleton.Data.FindAnimation(Animator.AnimationState.GetCurrent(0).Animation.name).Duration;
+        yield return new WaitForSeconds(waitAfterClip);
 
         Animator.AnimationState.SetAnimation(0, EmptyName, false);
         Animator.AnimationState.Apply(Animator.Skeleton);
@@ -48,8 +48,8 @@ public class ExclamationAnimator : MonoBehaviour
         Animator.AnimationState.SetAnimation(0, ExclamationName, false);
         Animator.AnimationState.Apply(Animator.Skeleton);
 
-        var active = delay - Animator.Skeleton.Data.FindAnimation(Animator.AnimationState.GetCurrent(0).Animation.name).Duration;
-        yield return new WaitForSeconds(active);
+        var waitAfterClip = delay - Animator.Skeleton.Data.FindAnimation(Animator.AnimationState.GetCurrent(0).Animation.name).Duration;
+        yield return new WaitForSeconds(waitAfterClip);
 
         Animator.AnimationState.SetAnimation(0, EmptyName, false);
         Animator.AnimationState.Apply(Animator.Skeleton);

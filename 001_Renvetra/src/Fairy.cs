@@ -90,12 +90,12 @@ public class Fairy
 
         // Upper bound is exclusive, so 2 to 4 copies of one ingredient.
         int qty = UnityEngine.Random.Range(2, 5);
-        int _ingredientId = GenerateIngredientId();
+        int ingredientId = GenerateIngredientId();
         for (int i = 0; i < qty; ++i)
         {
             // When all slots are full AddIngredient drops the gift silently; the hunt still counts
             // toward the achievement.
-            AddIngredient(_ingredientId);
+            AddIngredient(ingredientId);
         }
         Save();
 
@@ -267,8 +267,7 @@ public class Fairy
         DateTime now = DateTime.UtcNow;
         DateTime lastGold = Convert.ToDateTime(LastGoldenTime, CultureInfo.InvariantCulture);
         DateTime expiredGold = lastGold.AddSeconds(_goldenDelay);
-        float waitTime = (float)(expiredGold - now).TotalSeconds;
-        return waitTime;
+        return (float)(expiredGold - now).TotalSeconds;
     }
 
     public void ForceGold()

@@ -39,9 +39,8 @@ public class FirstCookTutorial : MonoBehaviour
         // subscribing earlier would dereference null.
         yield return new WaitUntil(() => CookTutorial.Instance != null);
 
-        var cookTutorial = CookTutorial.Instance;
         // When the cook tutorial closes, the flow moves on to the finished-food pointer.
-        cookTutorial.OnTutorialClosed += SubScribe;
+        CookTutorial.Instance.OnTutorialClosed += OnCookTutorialClosed;
 
     }
 
@@ -174,11 +173,10 @@ public class FirstCookTutorial : MonoBehaviour
         }
     }
 
-    void SubScribe(int index, int type)
+    void OnCookTutorialClosed(int index, int type)
     {
-        var cookTutorial = CookTutorial.Instance;
         // Unsubscribes on the first call so the finished-food pointer is toggled only once.
-        cookTutorial.OnTutorialClosed -= SubScribe;
+        CookTutorial.Instance.OnTutorialClosed -= OnCookTutorialClosed;
 
         DisplayForceFinishedFood();
     }

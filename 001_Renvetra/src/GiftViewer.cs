@@ -55,9 +55,9 @@ public class GiftViewer : MonoBehaviour
         // Results are handled one per 0.1 s, so with three gifts under the finger the last is
         // clicked about 0.2 s after the first.
         for (int i = 0; i < results.Count; i++) {
-            GiftViewer click = results[i].gameObject.GetComponentInParent<GiftViewer>();
-            if (click != null)
-                click.ClickGift();
+            GiftViewer gift = results[i].gameObject.GetComponentInParent<GiftViewer>();
+            if (gift != null)
+                gift.ClickGift();
 
             yield return new WaitForSeconds(0.1f);
         }

@@ -17,8 +17,7 @@ public class HintViewer : MonoBehaviour
     {
         for (int i = 0; i < Hints.Length; i++)
         {
-            var hints = Hints[i];
-            hints.OnIngredientHintClicked += HintClicked;
+            Hints[i].OnIngredientHintClicked += HintClicked;
         }
     }
 

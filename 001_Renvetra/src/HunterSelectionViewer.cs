@@ -44,9 +44,9 @@ public class HunterSelectionViewer : MonoBehaviour {
     for (int i = 0; i < Maps.Length; i++) {
       // Dungeon data is looked up by map Id, and the preview uses only the first dungeon of that
       // map.
-      HunterDungeon hunterDungeon = GameDataInitiator.Instance.HunterDungeonList.HunterDungeons[(int)HunterController.Instance.MyHunter.Maps[i].Id];
+      HunterDungeon hunterDungeon = GameDataInitiator.Instance.HunterDungeonList.HunterDungeons[HunterController.Instance.MyHunter.Maps[i].Id];
       Maps[i].SetMap(
-        (int)HunterController.Instance.MyHunter.Maps[i].Id,
+        HunterController.Instance.MyHunter.Maps[i].Id,
         DungeonPreview.GetPreview((int)hunterDungeon.DungeonId[0])
         );
     }

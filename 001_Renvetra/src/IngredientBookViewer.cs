@@ -45,10 +45,10 @@ public class IngredientBookViewer : MonoBehaviour
         BookItems = new BookItemViewer[MaxItemPerPage];
         for (int i = 0; i < MaxItemPerPage; i++)
         {
-            GameObject _currentbookViewer = Instantiate(Resources.Load("Kitchen/Book Item", typeof(GameObject))) as GameObject;
+            GameObject itemObj = Instantiate(Resources.Load("Kitchen/Book Item", typeof(GameObject))) as GameObject;
 
-            _currentbookViewer.transform.SetParent(ItemList.transform, false);
-            BookItems[i] = _currentbookViewer.GetComponent<BookItemViewer>();
+            itemObj.transform.SetParent(ItemList.transform, false);
+            BookItems[i] = itemObj.GetComponent<BookItemViewer>();
         }
 
         ExpandPage();
@@ -56,8 +56,7 @@ public class IngredientBookViewer : MonoBehaviour
 
         for (int i = 0; i < BookItems.Length; i++)
         {
-            var items = BookItems[i];
-            items.OnClicked += DisplayIngredientDescription;
+            BookItems[i].OnClicked += DisplayIngredientDescription;
         }
 
         _isLoaded = true;
@@ -83,8 +82,8 @@ public class IngredientBookViewer : MonoBehaviour
                 GameObject newItemList = Instantiate(ItemList);
                 newItemList.transform.SetParent(ItemParent.transform, false);
 
-                var itemViewer = newItemList.GetComponentsInChildren<BookItemViewer>();
-                AddItems(itemViewer);
+                var itemViewers = newItemList.GetComponentsInChildren<BookItemViewer>();
+                AddItems(itemViewers);
 
                 GameObject newPageSelection = Instantiate(PageSelection);
                 newPageSelection.transform.SetParent(PageSelectionParent.transform, false);

@@ -46,8 +46,7 @@ public class InventoryShop
 		if (counter - 1 < 0)
 			counter = 1;
 
-		ObscuredInt price = InventorySlotPrice + ((counter - 1) * AddInvSlotPrice);
-		return price;
+		return InventorySlotPrice + ((counter - 1) * AddInvSlotPrice);
 	}
 
 	/// <summary>
@@ -73,13 +72,12 @@ public class InventoryShop
 		if (counter < 0)
 			counter = 0;
 
-		ObscuredInt price = StoveSlotPrice + (StoveSlotPrice * counter);
-		return price;
+		return StoveSlotPrice + (StoveSlotPrice * counter);
 	}
 
 	public bool BuyBoilStoveSlot ()
 	{
-		int priceType = KitchenController.Instance.GetStoveType ();
+		int stoveType = KitchenController.Instance.GetStoveType ();
 		ObscuredInt price = CalculateStoves ();
 		// The stove price is capped at 100 premium currency.
 		if (price > 100) {
@@ -87,30 +85,30 @@ public class InventoryShop
 		}
 
 		if (PlayerDataController.Instance.PlayerData.PremiumMoney >= price) {
-			if (priceType == 0) {
-				KitchenController.Instance.MyKitchen.AddStoveQuantity (priceType);
-			} else if (priceType == 1) {
-				KitchenController.Instance.MyKitchen.AddStoveQuantity (priceType);
-			} else if (priceType == 2) {
-				KitchenController.Instance.MyKitchen.AddStoveQuantity (priceType);
-			} else if (priceType == 3) {
-				KitchenController.Instance.MyKitchen.AddStoveQuantity (priceType);
+			if (stoveType == 0) {
+				KitchenController.Instance.MyKitchen.AddStoveQuantity (stoveType);
+			} else if (stoveType == 1) {
+				KitchenController.Instance.MyKitchen.AddStoveQuantity (stoveType);
+			} else if (stoveType == 2) {
+				KitchenController.Instance.MyKitchen.AddStoveQuantity (stoveType);
+			} else if (stoveType == 3) {
+				KitchenController.Instance.MyKitchen.AddStoveQuantity (stoveType);
 			}
 
 			PlayerDataController.Instance.PlayerData.AddPremiumMoney (-price);
 			int currentStove = 0;
-			if (priceType == 0) {
+			if (stoveType == 0) {
 				currentStove = KitchenController.Instance.MyKitchen.BoilQuantity;
-			} else if (priceType == 1) {
+			} else if (stoveType == 1) {
 				currentStove = KitchenController.Instance.MyKitchen.CookQuantity;
-			} else if (priceType == 2) {
+			} else if (stoveType == 2) {
 				currentStove = KitchenController.Instance.MyKitchen.ProcessQuantity;
-			} else if (priceType == 3) {
+			} else if (stoveType == 3) {
 				currentStove = KitchenController.Instance.MyKitchen.OtherQuantity;
 			}
 
 			// Sends the count as it was before this purchase.
-			MyAnalytics.Instance.SendExpandStove (priceType, currentStove - 1);
+			MyAnalytics.Instance.SendExpandStove (stoveType, currentStove - 1);
 
 			return true;
 		}
@@ -260,7 +258,7 @@ public class InventoryShop
 	/// </summary>
 	public ObscuredInt GetDimaondSpent ()
 	{
-		ObscuredInt denominator = 0;
+		ObscuredInt spent = 0;
 		ObscuredInt lastSlot = PlayerDataController.Instance.Inventory.LastIngredientSlot;
 		ObscuredInt lastCounter = lastSlot / InventorySlotQty;
 		if (lastCounter <= 3) {
@@ -268,13 +266,13 @@ public class InventoryShop
 		}
 
 		for (int i = lastCounter - 2; i > 1; --i) {
-			denominator = denominator + (InventorySlotPrice + ((lastCounter - i) * AddInvSlotPrice));
+			spent = spent + (InventorySlotPrice + ((lastCounter - i) * AddInvSlotPrice));
 		}
 
 		// Stores 120 as the last slot, so a later call starts from 10 batches with the default
 		// batch size.
 		PlayerDataController.Instance.Inventory.SetLastIngredientSlot (120);
-		return denominator;
+		return spent;
 	}
 
 
