@@ -1,4 +1,5 @@
 using UnityEngine;
+using Renvetra.Onyx.Core.Messages;
 using Renvetra.Onyx.Core.Messages.Responses;
 using UnityEngine.UI;
 using Renvetra.Onyx.Unity;
@@ -63,7 +64,7 @@ public class AuthUi : MonoBehaviour {
 		OnyxManager.Instance.User.AuthByEmail (LoginEmailInput.text, LoginPasswordInput.text, (ServerResponseMessage response)=>
 		{
 			// ErrorCode 0 means the sign-in succeeded and Profile is filled in.
-			if(response.ErrorCode == 0)
+			if(response.ErrorCode == ResponseCode.NO_ERROR)
 			{
 				PanelLogin.SetActive(false);
 
@@ -91,7 +92,7 @@ public class AuthUi : MonoBehaviour {
 
 		OnyxManager.Instance.User.RegisterByEmail(RegisterEmailInput.text, RegisterPasswordInput.text, (ServerResponseMessage response)=>
 		{
-			if(response.ErrorCode == 0)
+			if(response.ErrorCode == ResponseCode.NO_ERROR)
 			{
 				PanelRegister.SetActive(false);
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using CodeStage.AntiCheat.ObscuredTypes;
+using Renvetra.Onyx.Core.Messages;
 using Renvetra.Onyx.Core.Messages.Responses;
 using System.Collections;
  
@@ -135,9 +136,9 @@ public class CoinEventController : MonoBehaviour {
 
             // For error codes 9000, 9001 and 9999 the saved mark is left unchanged, so the next
             // pause or quit sends again; any other failure counts as saved and is not sent again.
-            if(response.ErrorCode != 0 || !response.IsSuccess){
+            if(response.ErrorCode != ResponseCode.NO_ERROR || !response.IsSuccess){
                 Debug.Log("ERROR SENDING SCORE: " + response.ErrorCode);
-                if (response.ErrorCode == 9000 || response.ErrorCode == 9999 || response.ErrorCode == 9001) {
+                if (response.ErrorCode == ResponseCode.CONNECTION_ISSUE || response.ErrorCode == 9999 || response.ErrorCode == ResponseCode.CONNECTION_ISSUE_DECODE_FAIL) {
                 }
                 else {
                     _lastSavedCoin = _coin;

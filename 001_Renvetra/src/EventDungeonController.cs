@@ -5,6 +5,7 @@ using UnityEngine.SceneManagement;
 using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
+using Renvetra.Onyx.Core.Messages;
 using Renvetra.Onyx.Core.Messages.Responses;
 
 public class EventDungeonController : MonoBehaviour
@@ -441,12 +442,12 @@ public class EventDungeonController : MonoBehaviour
         OnyxController.Instance.TowerBoard.SendScore(_currentScore,
         (ServerResponseMessage response) =>
         {
-            if (response.ErrorCode != 0 || !response.IsSuccess)
+            if (response.ErrorCode != ResponseCode.NO_ERROR || !response.IsSuccess)
             {
                 Debug.Log("ERROR SENDING SCORE: " + response.ErrorCode);
                 // Only these three error codes block the result with the error panel. Every other
                 // error still goes on to ShowWin.
-                if (response.ErrorCode == 9000 || response.ErrorCode == 9999 || response.ErrorCode == 9001)
+                if (response.ErrorCode == ResponseCode.CONNECTION_ISSUE || response.ErrorCode == 9999 || response.ErrorCode == ResponseCode.CONNECTION_ISSUE_DECODE_FAIL)
                 {
                     EventDungeonUIController.Instance.ErrorViewer.SetError(response.ErrorCode);
                     EventDungeonUIController.Instance.DisplayErrorPanel();

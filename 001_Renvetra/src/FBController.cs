@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Facebook.Unity;
+using Renvetra.Onyx.Core.Messages;
 using Renvetra.Onyx.Core.Messages.Responses;
 using UnityEngine;
 using UnityEngine.Events;
@@ -67,7 +68,7 @@ public class FBController : MonoBehaviour
         }
 
         OnyxController.Instance.Onyx.User.AuthByFacebook(result.AccessToken.UserId, result.AccessToken.TokenString, (ServerResponseMessage response) => {
-            if (response.ErrorCode == 0)
+            if (response.ErrorCode == ResponseCode.NO_ERROR)
             {
                 OnFBLoggedIn();
             }

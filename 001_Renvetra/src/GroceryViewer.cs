@@ -34,7 +34,7 @@ public class GroceryViewer : MonoBehaviour {
             Ingredient ingredient = GameDataInitiator.Instance.IngredientsList.GetIngredient(id);
             // Only Type 0 ingredients are sold. An UnlockShopLevel of -1 keeps an ingredient out
             // of the shop.
-            if (ingredient.Type == 0 && ingredient.UnlockShopLevel != -1)
+            if (ingredient.Type == IngredientInfo.IngredientType.Static && ingredient.UnlockShopLevel != -1)
             {
                 _ingredientIds.Add(id);
             }

@@ -92,30 +92,30 @@ public class HintViewer : MonoBehaviour
 
         // Recipe types 0–3 map to boil, cook, process and other; any other value falls into
         // "other".
-        if (recipe.Type == 0)
+        if (recipe.Type == Recipe.RecipeType.Boil)
         {
             KitchenController.Instance.StovesTypeController.ShowBoil();
 
-            index = KitchenController.Instance.MyKitchen.SearchEmptyStoves(0);
-            allStovesUnlocked = KitchenController.Instance.CheckAllStovesUnlocked(0);
+            index = KitchenController.Instance.MyKitchen.SearchEmptyStoves(Recipe.RecipeType.Boil);
+            allStovesUnlocked = KitchenController.Instance.CheckAllStovesUnlocked(Recipe.RecipeType.Boil);
 
             recipes = PlayerDataController.Instance.Inventory.BoilRecipe.ToArray();
         }
-        else if (recipe.Type == 1)
+        else if (recipe.Type == Recipe.RecipeType.Cook)
         {
             KitchenController.Instance.StovesTypeController.ShowCook();
 
-            index = KitchenController.Instance.MyKitchen.SearchEmptyStoves(1);
-            allStovesUnlocked = KitchenController.Instance.CheckAllStovesUnlocked(1);
+            index = KitchenController.Instance.MyKitchen.SearchEmptyStoves(Recipe.RecipeType.Cook);
+            allStovesUnlocked = KitchenController.Instance.CheckAllStovesUnlocked(Recipe.RecipeType.Cook);
 
             recipes = PlayerDataController.Instance.Inventory.CookRecipe.ToArray();
         }
-        else if (recipe.Type == 2)
+        else if (recipe.Type == Recipe.RecipeType.Process)
         {
             KitchenController.Instance.StovesTypeController.ShowProcess();
 
-            index = KitchenController.Instance.MyKitchen.SearchEmptyStoves(2);
-            allStovesUnlocked = KitchenController.Instance.CheckAllStovesUnlocked(2);
+            index = KitchenController.Instance.MyKitchen.SearchEmptyStoves(Recipe.RecipeType.Process);
+            allStovesUnlocked = KitchenController.Instance.CheckAllStovesUnlocked(Recipe.RecipeType.Process);
 
             recipes = PlayerDataController.Instance.Inventory.ProcessRecipe.ToArray();
         }
@@ -123,8 +123,8 @@ public class HintViewer : MonoBehaviour
         {
             KitchenController.Instance.StovesTypeController.ShowOther();
 
-            index = KitchenController.Instance.MyKitchen.SearchEmptyStoves(3);
-            allStovesUnlocked = KitchenController.Instance.CheckAllStovesUnlocked(3);
+            index = KitchenController.Instance.MyKitchen.SearchEmptyStoves(Recipe.RecipeType.Other);
+            allStovesUnlocked = KitchenController.Instance.CheckAllStovesUnlocked(Recipe.RecipeType.Other);
 
             recipes = PlayerDataController.Instance.Inventory.OtherRecipe.ToArray();
         }

@@ -67,7 +67,7 @@ public class IngredientsList
 			ingredient.SpriteId = singleIngredient.SpriteId;
 			ingredient.Hint = singleIngredient.Hint; 
 			ingredient.RecipeId = singleIngredient.RecipeId;
-			if (ingredient.Type != 2) {
+			if (ingredient.Type != EIngredientType.COOK_RECIPE) {
 				ingredient.IsRaw = true;
 				this.Ingredients.Add (ingredient.Id, ingredient);
 			} else {

@@ -58,13 +58,13 @@ public class InventoryShop
 	{
 		ObscuredInt stoveType = KitchenController.Instance.GetStoveType ();
 		int quatity = 0;
-		if (stoveType == 0) {
+		if (stoveType == Recipe.RecipeType.Boil) {
 			quatity = KitchenController.Instance.MyKitchen.BoilQuantity;
-		} else if (stoveType == 1) {
+		} else if (stoveType == Recipe.RecipeType.Cook) {
 			quatity = KitchenController.Instance.MyKitchen.CookQuantity;
-		} else if (stoveType == 2) {
+		} else if (stoveType == Recipe.RecipeType.Process) {
 			quatity = KitchenController.Instance.MyKitchen.ProcessQuantity;
-		} else if (stoveType == 3) {
+		} else if (stoveType == Recipe.RecipeType.Other) {
 			quatity = KitchenController.Instance.MyKitchen.OtherQuantity;
 		}
 
@@ -85,25 +85,25 @@ public class InventoryShop
 		}
 
 		if (PlayerDataController.Instance.PlayerData.PremiumMoney >= price) {
-			if (stoveType == 0) {
+			if (stoveType == Recipe.RecipeType.Boil) {
 				KitchenController.Instance.MyKitchen.AddStoveQuantity (stoveType);
-			} else if (stoveType == 1) {
+			} else if (stoveType == Recipe.RecipeType.Cook) {
 				KitchenController.Instance.MyKitchen.AddStoveQuantity (stoveType);
-			} else if (stoveType == 2) {
+			} else if (stoveType == Recipe.RecipeType.Process) {
 				KitchenController.Instance.MyKitchen.AddStoveQuantity (stoveType);
-			} else if (stoveType == 3) {
+			} else if (stoveType == Recipe.RecipeType.Other) {
 				KitchenController.Instance.MyKitchen.AddStoveQuantity (stoveType);
 			}
 
 			PlayerDataController.Instance.PlayerData.AddPremiumMoney (-price);
 			int currentStove = 0;
-			if (stoveType == 0) {
+			if (stoveType == Recipe.RecipeType.Boil) {
 				currentStove = KitchenController.Instance.MyKitchen.BoilQuantity;
-			} else if (stoveType == 1) {
+			} else if (stoveType == Recipe.RecipeType.Cook) {
 				currentStove = KitchenController.Instance.MyKitchen.CookQuantity;
-			} else if (stoveType == 2) {
+			} else if (stoveType == Recipe.RecipeType.Process) {
 				currentStove = KitchenController.Instance.MyKitchen.ProcessQuantity;
-			} else if (stoveType == 3) {
+			} else if (stoveType == Recipe.RecipeType.Other) {
 				currentStove = KitchenController.Instance.MyKitchen.OtherQuantity;
 			}
 
@@ -129,19 +129,19 @@ public class InventoryShop
 		int startTime = 0;
 		int recipeId = -1;
 		ObscuredInt cookTime = 0;
-		if (finishType == 0) {
+		if (finishType == Recipe.RecipeType.Boil) {
 			startTime = KitchenController.Instance.MyKitchen.BoilStoves [finishIndex].StartTime;
 			recipeId = KitchenController.Instance.MyKitchen.BoilStoves [finishIndex].RecipeId;  
 			cookTime = KitchenController.Instance.MyKitchen.BoilStoves [finishIndex].CookingTime;
-		} else if (finishType == 1) {
+		} else if (finishType == Recipe.RecipeType.Cook) {
 			startTime = KitchenController.Instance.MyKitchen.CookStoves [finishIndex].StartTime;
 			recipeId = KitchenController.Instance.MyKitchen.CookStoves [finishIndex].RecipeId; 
 			cookTime = KitchenController.Instance.MyKitchen.CookStoves [finishIndex].CookingTime;
-		} else if (finishType == 2) {
+		} else if (finishType == Recipe.RecipeType.Process) {
 			startTime = KitchenController.Instance.MyKitchen.ProcessStoves [finishIndex].StartTime;
 			recipeId = KitchenController.Instance.MyKitchen.ProcessStoves [finishIndex].RecipeId; 
 			cookTime = KitchenController.Instance.MyKitchen.ProcessStoves [finishIndex].CookingTime;
-		} else if (finishType == 3) {
+		} else if (finishType == Recipe.RecipeType.Other) {
 			startTime = KitchenController.Instance.MyKitchen.OtherStoves [finishIndex].StartTime;
 			recipeId = KitchenController.Instance.MyKitchen.OtherStoves [finishIndex].RecipeId; 
 			cookTime = KitchenController.Instance.MyKitchen.OtherStoves [finishIndex].CookingTime;
@@ -182,13 +182,13 @@ public class InventoryShop
 			int finishIndex = KitchenController.Instance.GetFinishIndex ();
 			int finishType = KitchenController.Instance.GetFinishType ();
 			int recipeId = -1;
-			if (finishType == 0) {
+			if (finishType == Recipe.RecipeType.Boil) {
 				recipeId = KitchenController.Instance.MyKitchen.BoilStoves [finishIndex].RecipeId;
-			} else if (finishType == 1) {
+			} else if (finishType == Recipe.RecipeType.Cook) {
 				recipeId = KitchenController.Instance.MyKitchen.CookStoves [finishIndex].RecipeId; 
-			} else if (finishType == 2) {
+			} else if (finishType == Recipe.RecipeType.Process) {
 				recipeId = KitchenController.Instance.MyKitchen.ProcessStoves [finishIndex].RecipeId; 
-			} else if (finishType == 3) {
+			} else if (finishType == Recipe.RecipeType.Other) {
 				recipeId = KitchenController.Instance.MyKitchen.OtherStoves [finishIndex].RecipeId; 
 			}
 
@@ -221,11 +221,11 @@ public class InventoryShop
 				// GetIngredient returns null for unknown ids, so every ingredient id in a recipe
 				// must exist in the table.
 				Ingredient ingredient = GameDataInitiator.Instance.IngredientsList.GetIngredient (selectedRecipe.IngredientIds [i]);
-				if (ingredient.Type == 0) {
+				if (ingredient.Type == IngredientInfo.IngredientType.Static) {
 					priceDiamond = priceDiamond + (missingQty * VeggiePrice);
 				} else if (ingredient.Type == 1) {
 					priceDiamond = priceDiamond + (missingQty * MeatPrice);
-				} else if (ingredient.Type == 2) {
+				} else if (ingredient.Type == EIngredientType.COOK_RECIPE) {
 					priceDiamond = priceDiamond + (missingQty * DishPrice);
 				} 
 			} 

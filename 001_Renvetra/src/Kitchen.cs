@@ -102,19 +102,19 @@ public class Kitchen
 
 	//tipe memasak , 0 = rebus - 1 = masak - 2 = proses - 3 = lainnya
 	public bool Cook(int recipeId,int stoveIndex,int type) {
-		if(type == 0) {
+		if(type == Recipe.RecipeType.Boil) {
 			if(!BoilStoves[stoveIndex].IsAvailable) {
 				return false;
 			}
-		} else if(type == 1) {
+		} else if(type == Recipe.RecipeType.Cook) {
 			if(!CookStoves[stoveIndex].IsAvailable) {
 				return false;
 			}
-		} else if(type == 2) {
+		} else if(type == Recipe.RecipeType.Process) {
 			if(!ProcessStoves[stoveIndex].IsAvailable) {
 				return false;
 			}
-		} else if(type == 3) {
+		} else if(type == Recipe.RecipeType.Other) {
 			if(!OtherStoves[stoveIndex].IsAvailable) {
 				return false;
 			}
@@ -143,16 +143,16 @@ public class Kitchen
 		// If the type is not 0 to 3, no stove is set and this new Stove stays in place, and the
 		// result still counts as a made dish.
 		Stove stove = new Stove();
-		if(type == 0) {
+		if(type == Recipe.RecipeType.Boil) {
 			SetStove(BoilStoves[stoveIndex],t,recipeId,ads,recipe);
 			stove = BoilStoves[stoveIndex];
-		} else if(type == 1) {
+		} else if(type == Recipe.RecipeType.Cook) {
 			SetStove(CookStoves[stoveIndex],t,recipeId,ads,recipe);
 			stove = CookStoves[stoveIndex];
-		} else if(type == 2) {
+		} else if(type == Recipe.RecipeType.Process) {
 			SetStove(ProcessStoves[stoveIndex],t,recipeId,ads,recipe);
 			stove = ProcessStoves[stoveIndex];
-		} else if(type == 3) {
+		} else if(type == Recipe.RecipeType.Other) {
 			SetStove(OtherStoves[stoveIndex],t,recipeId,ads,recipe);
 			stove = OtherStoves[stoveIndex];
 		}
@@ -197,19 +197,19 @@ public class Kitchen
 	/// removed, down to zero, and the dish starts anyway.
 	/// </summary>
 	public bool ForceCook(int recipeId,int stoveIndex,int type) {
-		if(type == 0) {
+		if(type == Recipe.RecipeType.Boil) {
 			if(!BoilStoves[stoveIndex].IsAvailable) {
 				return false;
 			}
-		} else if(type == 1) {
+		} else if(type == Recipe.RecipeType.Cook) {
 			if(!CookStoves[stoveIndex].IsAvailable) {
 				return false;
 			}
-		} else if(type == 2) {
+		} else if(type == Recipe.RecipeType.Process) {
 			if(!ProcessStoves[stoveIndex].IsAvailable) {
 				return false;
 			}
-		} else if(type == 3) {
+		} else if(type == Recipe.RecipeType.Other) {
 			if(!OtherStoves[stoveIndex].IsAvailable) {
 				return false;
 			}
@@ -229,16 +229,16 @@ public class Kitchen
 		
 		System.TimeSpan t = (DateTime.UtcNow - new DateTime(2000,1,1));
 		Stove stove = new Stove();
-		if(type == 0) {
+		if(type == Recipe.RecipeType.Boil) {
 			SetStove(BoilStoves[stoveIndex],t,recipeId,false,recipe);
 			stove = BoilStoves[stoveIndex];
-		} else if(type == 1) {
+		} else if(type == Recipe.RecipeType.Cook) {
 			SetStove(CookStoves[stoveIndex],t,recipeId,false,recipe);
 			stove = CookStoves[stoveIndex];
-		} else if(type == 2) {
+		} else if(type == Recipe.RecipeType.Process) {
 			SetStove(ProcessStoves[stoveIndex],t,recipeId,false,recipe);
 			stove = ProcessStoves[stoveIndex];
-		} else if(type == 3) {
+		} else if(type == Recipe.RecipeType.Other) {
 			SetStove(OtherStoves[stoveIndex],t,recipeId,false,recipe);
 			stove = OtherStoves[stoveIndex];
 		}
@@ -260,25 +260,25 @@ public class Kitchen
 	//tipe serving, 0 = rebus - 1 = masak - 2 = proses - 3 = lainnya
 	public int GetFood(int index,int type){
 		Stove stove = null;
-		if(type == 0) {
+		if(type == Recipe.RecipeType.Boil) {
 			if(this.BoilStoves[index].RecipeId < 0) {
 				Debug.Log("Recipe not set in boil stoves");
 				return -1;
 			}
 			stove = this.BoilStoves[index];
-		} else if(type == 1) {
+		} else if(type == Recipe.RecipeType.Cook) {
 			if(this.CookStoves[index].RecipeId < 0) {
 				Debug.Log("Recipe not set in cook stoves");
 				return -1;
 			}
 			stove = this.CookStoves[index];
-		} else if(type == 2) {
+		} else if(type == Recipe.RecipeType.Process) {
 			if(this.ProcessStoves[index].RecipeId < 0) {
 				Debug.Log("Recipe not set in cook stoves");
 				return -1;
 			}
 			stove = this.ProcessStoves[index];
-		} else if(type == 3) {
+		} else if(type == Recipe.RecipeType.Other) {
 			if(this.OtherStoves[index].RecipeId < 0) {
 				Debug.Log("Recipe not set in cook stoves");
 				return -1;
@@ -300,13 +300,13 @@ public class Kitchen
 			if(t - stove.StartTime >= waktuMasak) {
 				stove.IsAvailable = true;
 				PlayerDataController.Instance.Inventory.AddIngredient(GameDataInitiator.Instance.RecipesList.Recipes[stove.RecipeId].FoodResultId,1);
-				if(type == 0) {
+				if(type == Recipe.RecipeType.Boil) {
 					this.BoilStoves[index] = stove;
-				} else if(type == 1) {
+				} else if(type == Recipe.RecipeType.Cook) {
 					this.CookStoves[index] = stove;
-				} else if(type == 2) {
+				} else if(type == Recipe.RecipeType.Process) {
 					this.ProcessStoves[index] = stove;
-				} else if(type == 3) {
+				} else if(type == Recipe.RecipeType.Other) {
 					this.OtherStoves[index] = stove;
 				}
 				// LastClick records when the dish was collected, and the next Cook on this stove
@@ -325,28 +325,28 @@ public class Kitchen
 	/// their indices. A type outside 0 to 3 does nothing.
 	/// </summary>
 	public void AddStoveQuantity(int type) {
-		if(type == 0) {
+		if(type == Recipe.RecipeType.Boil) {
 			BoilQuantity++;
 			Stove[] stoves = new Stove[BoilQuantity];
 			BoilStoves.CopyTo(stoves,0);
 			BoilStoves = stoves;
 			BoilStoves[BoilQuantity -1] = new Stove();
 			this.Save();
-		} else if(type == 1) {
+		} else if(type == Recipe.RecipeType.Cook) {
 			CookQuantity++;
 			Stove[] stoves = new Stove[CookQuantity];
 			CookStoves.CopyTo(stoves,0);
 			CookStoves = stoves;
 			CookStoves[CookQuantity -1] = new Stove();
 			this.Save();
-		} else if(type == 2) {
+		} else if(type == Recipe.RecipeType.Process) {
 			ProcessQuantity++;
 			Stove[] stoves = new Stove[ProcessQuantity];
 			ProcessStoves.CopyTo(stoves,0);
 			ProcessStoves = stoves;
 			ProcessStoves[ProcessQuantity -1] = new Stove();
 			this.Save();
-		} else if(type == 3) {
+		} else if(type == Recipe.RecipeType.Other) {
 			OtherQuantity++;
 			Stove[] stoves = new Stove[OtherQuantity];
 			OtherStoves.CopyTo(stoves,0);
@@ -357,29 +357,29 @@ public class Kitchen
 	}
 	
 	public void InstantFinish(int index,int type) {
-		if(type == 0) {
+		if(type == Recipe.RecipeType.Boil) {
 			// A StartTime of 1 counts as long past, so the next GetFood sees the elapsed time as
 			// well over any cooking time. Zero cannot be used, because GetFood skips stoves whose
 			// StartTime is 0.
 			BoilStoves[index].StartTime = 1;
-		} else if(type == 1) {
+		} else if(type == Recipe.RecipeType.Cook) {
 			CookStoves[index].StartTime = 1;
-		} else if(type == 2) {
+		} else if(type == Recipe.RecipeType.Process) {
 			ProcessStoves[index].StartTime = 1;
-		} else if(type == 3) {
+		} else if(type == Recipe.RecipeType.Other) {
 			OtherStoves[index].StartTime = 1;
 		}
 		this.Save();
 	}
 
 	public bool CheckStove(int index,int type) {
-		if(type == 0) {
+		if(type == Recipe.RecipeType.Boil) {
 			return BoilStoves[index].IsAvailable;
-		} else if(type == 1) {
+		} else if(type == Recipe.RecipeType.Cook) {
 			return CookStoves[index].IsAvailable;
-		} else if(type == 2) {
+		} else if(type == Recipe.RecipeType.Process) {
 			return ProcessStoves[index].IsAvailable;
-		} else if(type == 3) {
+		} else if(type == Recipe.RecipeType.Other) {
 			return OtherStoves[index].IsAvailable;
 		}
 		return false;
@@ -608,19 +608,19 @@ public class Kitchen
 
 	//type 0 = boilstoves - 1 = cookstoves - 2 = processmachines - 3 = others	
 	public int SearchEmptyStoves(int type) {
-		if(type == 0) {
+		if(type == Recipe.RecipeType.Boil) {
 			for(int i=0;i<this.BoilStoves.Length;i++){
 				if(this.BoilStoves[i].IsAvailable) {
 					return i;
 				}
 			}
-		}else if(type == 1) {
+		}else if(type == Recipe.RecipeType.Cook) {
 			for(int i=0;i<this.CookStoves.Length;i++){
 				if(this.CookStoves[i].IsAvailable) {
 					return i;
 				}
 			}
-		}else if(type == 2) {
+		}else if(type == Recipe.RecipeType.Process) {
 			for(int i=0;i<this.ProcessStoves.Length;i++){
 				if(this.ProcessStoves[i].IsAvailable) {
 					return i;

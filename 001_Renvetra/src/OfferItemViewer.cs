@@ -72,7 +72,7 @@ public class OfferItemViewer : MonoBehaviour {
                 }
                 else if (_hasQueueInitialized)
                 {
-                    PopUpQueue.Instance.EnqueuePopUp(3);
+                    PopUpQueue.Instance.EnqueuePopUp((int)PopUpType.Offer);
                 }
                 else
                 {

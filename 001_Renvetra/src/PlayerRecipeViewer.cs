@@ -47,16 +47,16 @@ public class PlayerRecipeViewer : MonoBehaviour {
     /// Any type other than 0 to 3 leaves _recipeList unchanged while still refreshing.
     /// </summary>
     public void UpdateRecipeList (int type) {
-        if (type == 0) {
+        if (type == Recipe.RecipeType.Boil) {
             TitleText.SetKey("BOIL_RECIPE");
             _recipeList = PlayerDataController.Instance.Inventory.BoilRecipe;
-        } else if (type == 1) {
+        } else if (type == Recipe.RecipeType.Cook) {
             TitleText.SetKey("COOK_RECIPE");
             _recipeList = PlayerDataController.Instance.Inventory.CookRecipe;
-        } else if (type == 2) {
+        } else if (type == Recipe.RecipeType.Process) {
             TitleText.SetKey("PROCESS_RECIPE");
             _recipeList = PlayerDataController.Instance.Inventory.ProcessRecipe;
-        } else if (type == 3) {
+        } else if (type == Recipe.RecipeType.Other) {
             TitleText.SetKey("OTHER_RECIPE");
             _recipeList = PlayerDataController.Instance.Inventory.OtherRecipe;
         }
@@ -132,13 +132,13 @@ public class PlayerRecipeViewer : MonoBehaviour {
             InitData ();
         }
         List<Item> newRecipeList = new List<Item> ();
-        if (_type == 0) {
+        if (_type == Recipe.RecipeType.Boil) {
             newRecipeList = PlayerDataController.Instance.Inventory.BoilRecipe;
-        } else if (_type == 1) {
+        } else if (_type == Recipe.RecipeType.Cook) {
             newRecipeList = PlayerDataController.Instance.Inventory.CookRecipe;
-        } else if (_type == 2) {
+        } else if (_type == Recipe.RecipeType.Process) {
             newRecipeList = PlayerDataController.Instance.Inventory.ProcessRecipe;
-        } else if (_type == 3) {
+        } else if (_type == Recipe.RecipeType.Other) {
             newRecipeList = PlayerDataController.Instance.Inventory.OtherRecipe;
         }
 

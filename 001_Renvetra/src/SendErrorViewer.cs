@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Renvetra.Localize;
+using Renvetra.Onyx.Core.Messages;
 
 public class SendErrorViewer : MonoBehaviour {
 
@@ -17,7 +18,7 @@ public class SendErrorViewer : MonoBehaviour {
     public void SetError(int errorCode)
     {
         ErrorCode.text = errorCode + string.Empty;
-        if (errorCode == 9000)
+        if (errorCode == ResponseCode.CONNECTION_ISSUE)
         {
             RetryButton.SetActive(true);
             OKButton.SetActive(false);

@@ -39,7 +39,7 @@ public class StovesTypeVisualController : MonoBehaviour
         if (!BoilStoves.activeSelf)
         {
             // 0 to 3 here match the notification types in ShowNotif: boil, cook, process, other.
-            KitchenUIController.Instance.PlayerRecipeViewer.UpdateRecipeList(0);
+            KitchenUIController.Instance.PlayerRecipeViewer.UpdateRecipeList((int)BusinessData.StoveType.Boil);
         }
 
         BoilStoves.SetActive(true);
@@ -75,7 +75,7 @@ public class StovesTypeVisualController : MonoBehaviour
     {
         if (!CookStoves.activeSelf)
         {
-            KitchenUIController.Instance.PlayerRecipeViewer.UpdateRecipeList(1);
+            KitchenUIController.Instance.PlayerRecipeViewer.UpdateRecipeList((int)BusinessData.StoveType.Cook);
         }
 
         BoilStoves.SetActive(false);
@@ -109,7 +109,7 @@ public class StovesTypeVisualController : MonoBehaviour
     {
         if (!ProcessStoves.activeSelf)
         {
-            KitchenUIController.Instance.PlayerRecipeViewer.UpdateRecipeList(2);
+            KitchenUIController.Instance.PlayerRecipeViewer.UpdateRecipeList((int)BusinessData.StoveType.Process);
         }
 
         BoilStoves.SetActive(false);
@@ -142,7 +142,7 @@ public class StovesTypeVisualController : MonoBehaviour
     {
         if (!OtherStoves.activeSelf)
         {
-            KitchenUIController.Instance.PlayerRecipeViewer.UpdateRecipeList(3);
+            KitchenUIController.Instance.PlayerRecipeViewer.UpdateRecipeList((int)BusinessData.StoveType.Others);
         }
 
         BoilStoves.SetActive(false);
@@ -175,28 +175,28 @@ public class StovesTypeVisualController : MonoBehaviour
     /// </summary>
     public void ShowNotif(TimerViewer timer, int type)
     {
-        if(type == 0)
+        if(type == (int)BusinessData.StoveType.Boil)
         {
             if(!BoilStoves.activeSelf)
             {
                 BoilNotif.SetActive(true);
             }
         }
-        else if (type == 1)
+        else if (type == (int)BusinessData.StoveType.Cook)
         {
             if (!CookStoves.activeSelf)
             {
                 CookNotif.SetActive(true);
             }
         }
-        else if (type == 2)
+        else if (type == (int)BusinessData.StoveType.Process)
         {
             if (!ProcessStoves.activeSelf)
             {
                 ProcessNotif.SetActive(true);
             }
         }
-        else if (type == 3)
+        else if (type == (int)BusinessData.StoveType.Others)
         {
             if (!OtherStoves.activeSelf)
             {

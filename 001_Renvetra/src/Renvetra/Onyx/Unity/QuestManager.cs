@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 
+using Renvetra.Onyx.Core.Messages;
 using Renvetra.Onyx.Core.Messages.Responses;
 using Renvetra.Onyx.Unity;
 using Renvetra.Onyx.Unity.Object;
@@ -73,7 +74,7 @@ namespace Renvetra.Onyx.Unity
             {
                 // ErrorCode 0 means success; any other value is logged and still passed to the
                 // callback.
-                if (response.ErrorCode == 0)
+                if (response.ErrorCode == ResponseCode.NO_ERROR)
                 {
                     Debug.Log("Send Quest progress success");
                 }

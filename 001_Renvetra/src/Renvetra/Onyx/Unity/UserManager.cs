@@ -135,7 +135,7 @@ namespace Renvetra.Onyx.Unity {
         private void GetToken(UserProfile currentProfile, string sessionId, Action<ServerResponseMessage> callback = null){
             var request = new GetTokenRequest ();
             request.OnComplete += (response) => {
-                if (response.ErrorCode == 0) {
+                if (response.ErrorCode == ResponseCode.NO_ERROR) {
                     IsAuthenticated = true;
                     InitProfile ();
                     // The passed profile replaces the freshly reset one, so the stored user id
@@ -178,7 +178,7 @@ namespace Renvetra.Onyx.Unity {
                 var request = new RegisterRequest ();
 
                 request.OnComplete += (response) => {
-                    if (response.ErrorCode == 0) {
+                    if (response.ErrorCode == ResponseCode.NO_ERROR) {
                         Debug.Log ("Register by email success");
                         AuthByEmail(email, password, callback);
                     } else {
@@ -201,7 +201,7 @@ namespace Renvetra.Onyx.Unity {
 
                 request.OnComplete += (response) => {
 
-                    if (response.ErrorCode == 0) {
+                    if (response.ErrorCode == ResponseCode.NO_ERROR) {
                         Debug.Log ("Authentication by email success");
 
                         UserProfile userprofile = new UserProfile ();
@@ -237,7 +237,7 @@ namespace Renvetra.Onyx.Unity {
 
                 request.OnComplete += (response) => {
 
-                    if (response.ErrorCode == 0) {
+                    if (response.ErrorCode == ResponseCode.NO_ERROR) {
                         Debug.Log ("Authentication by google success");
 
                         UserProfile userprofile = new UserProfile ();
@@ -282,7 +282,7 @@ namespace Renvetra.Onyx.Unity {
 
                 request.OnComplete += (response) => {
 
-                    if (response.ErrorCode == 0) {
+                    if (response.ErrorCode == ResponseCode.NO_ERROR) {
                         Debug.Log ("Authentication by facebook success");
 
                         UserProfile userprofile = new UserProfile ();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Renvetra.Onyx.Central.Core.Messages.Responses;
 using Renvetra.Onyx.Central.Core.Requests.Central.Achievement;
+using Renvetra.Onyx.Core.Messages;
 using Renvetra.Onyx.Core.Messages.Responses;
 using Renvetra.Onyx.Unity;
 using UnityEngine;
@@ -29,7 +30,7 @@ namespace Renvetra.Onyx.Unity.Object
 			GetAchievementRequest request = new GetAchievementRequest();
 			request.OnComplete += delegate(ServerResponseAchievementMessage response) {
 
-				if (response.ErrorCode == 0) {
+				if (response.ErrorCode == ResponseCode.NO_ERROR) {
 					
 					Debug.Log(string.Format ("Load achievement data success"));
 					// Ids are built from the position in the response, so "achievement-0" names

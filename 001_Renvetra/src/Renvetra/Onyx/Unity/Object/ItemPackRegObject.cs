@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+using Renvetra.Onyx.Core.Messages;
 using Renvetra.Onyx.Market.Core.Responses;
 using Renvetra.Onyx.Market.Core.Responses.Data;
 using Renvetra.Onyx.Central.Core.Requests;
@@ -38,7 +39,7 @@ namespace Renvetra.Onyx.Unity.Object
 			BuyRegularPackRequest request = new BuyRegularPackRequest();
 			request.OnComplete += delegate(UserRegularPackBoughtResponse response) {
 
-				if (response.ErrorCode == 0) {
+				if (response.ErrorCode == ResponseCode.NO_ERROR) {
 						
 					Debug.Log(string.Format ("Buy pack success"));
 				}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Renvetra.Onyx.Core.Messages;
 using Renvetra.Onyx.Core.Messages.Responses;
 using Renvetra.Onyx.Central.Core.Requests.Central.Leaderboard;
 using Renvetra.Onyx.Leaderboard.Core.Messages.Responses;
@@ -42,7 +43,7 @@ namespace Renvetra.Onyx.Unity.Object
 			GetLbDataRequest request = new GetLbDataRequest();
 			request.OnComplete += delegate(ServerResponseGetLeaderboardData response) {
 				
-				if (response.ErrorCode == 0) {
+				if (response.ErrorCode == ResponseCode.NO_ERROR) {
 
 					Name = response.LeaderboardName;
 					IconUrl = response.IconUrl;
@@ -78,7 +79,7 @@ namespace Renvetra.Onyx.Unity.Object
 			GetLeaderboardRequest request = new GetLeaderboardRequest();
 			request.OnComplete += delegate(ServerResponseLeaderboardMessage response) {
 				
-				if (response.ErrorCode == 0) {
+				if (response.ErrorCode == ResponseCode.NO_ERROR) {
 					YourRank = response.YourRank;
 					YourScore = response.YourScore;
 					// Check if period Id is different from the old one, clear the page if different
@@ -133,7 +134,7 @@ namespace Renvetra.Onyx.Unity.Object
 			SubmitScoreRequest request = new SubmitScoreRequest();
 			request.OnComplete += delegate(ServerResponseLeaderboardSubmit response) {
 				
-				if (response.ErrorCode == 0) {
+				if (response.ErrorCode == ResponseCode.NO_ERROR) {
 					YourScore = response.HighScore;
 					YourRank = response.Rank;
 					PeriodId = response.PeriodId;

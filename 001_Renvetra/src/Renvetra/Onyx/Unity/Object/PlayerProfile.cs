@@ -1,4 +1,5 @@
 using System;
+using Renvetra.Onyx.Core.Messages;
 using Renvetra.Onyx.Core.Messages.Responses;
 using Renvetra.Onyx.Central.Core.Requests.Central.Login;
 using Renvetra.Onyx.Login.Core.Responses;
@@ -81,7 +82,7 @@ namespace Renvetra.Onyx.Unity.Object
 
 					// On error the names keep their earlier values and the callback still receives
 					// the response.
-					if (response.ErrorCode == 0) { 
+					if (response.ErrorCode == ResponseCode.NO_ERROR) { 
 
 						FirstName = response.FirstName;
 						LastName = response.LastName;

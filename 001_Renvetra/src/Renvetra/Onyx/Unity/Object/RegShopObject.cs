@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+using Renvetra.Onyx.Core.Messages;
 using Renvetra.Onyx.Core.Messages.Responses;
 using Renvetra.Onyx.Market.Core.Responses;
 using Renvetra.Onyx.Central.Core.Requests;
@@ -31,7 +32,7 @@ namespace Renvetra.Onyx.Unity.Object
 			GetRegularPackRequest request = new GetRegularPackRequest();
 			request.OnComplete += delegate(GetRegularPacksResponse response) {
 
-				if (response.ErrorCode == 0) {
+				if (response.ErrorCode == ResponseCode.NO_ERROR) {
 						
 					Debug.Log(string.Format ("Load item pack data success"));
 					int index = 0;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+using Renvetra.Onyx.Core.Messages;
 using Renvetra.Onyx.Core.Messages.Responses;
 using Renvetra.Onyx.Market.Core.Responses;
 using Renvetra.Onyx.Central.Core.Requests;
@@ -30,7 +31,7 @@ namespace Renvetra.Onyx.Unity.Object
 			GetUserInventoryRequest request = new GetUserInventoryRequest();
 			request.OnComplete += delegate(GetUserInventoryResponse response) {
 
-				if (response.ErrorCode == 0) {
+				if (response.ErrorCode == ResponseCode.NO_ERROR) {
 						
 					Debug.Log(string.Format ("Load user inventory success"));
 					foreach(UserInventory inv in response.UserInventories)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Renvetra.Onyx.Core.Messages;
 using Renvetra.Onyx.Core.Messages.Responses;
 using Renvetra.Onyx.Central.Core.Requests.Central.Quest;
 using Renvetra.Onyx.Quest.Core.Responses;
@@ -30,7 +31,7 @@ namespace Assets.Scripts.Renvetra.Onyx.Object
 			GetNewQuestRequest request = new GetNewQuestRequest();
 			request.OnComplete += delegate(GetQuestResponses response) {
 
-				if (response.ErrorCode == 0) {
+				if (response.ErrorCode == ResponseCode.NO_ERROR) {
 					
 					Debug.Log(string.Format ("Load quest data success"));
 					foreach(QuestData data in response.ActiveQuests)

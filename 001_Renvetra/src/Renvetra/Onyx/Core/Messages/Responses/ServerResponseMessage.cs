@@ -11,7 +11,7 @@ namespace Renvetra.Onyx.Core.Messages.Responses
 
         public bool IsSuccess
         {
-            get { return _isSuccess && ErrorCode == 0; }
+            get { return _isSuccess && ErrorCode == ResponseCode.NO_ERROR; }
             set { _isSuccess = value; }
         }
 
