@@ -13,14 +13,14 @@ namespace Renvetra.Onyx.Unity.Object
 		/// <summary>
 		/// Suffixes appended after prefix + UserId, one PlayerPrefs key per field.
 		/// </summary>
-		internal const	string	KEY_FIRST_FBID = "-fi";
-		internal const	string	KEY_FIRST_GOOGLE_ID = "-gi";
-		internal const	string	KEY_FIRST_EMAIL = "-em";
-		internal const	string	KEY_FIRST_MALE = "-im";
-		internal const	string	KEY_FIRST_AGE = "-ag";
-		internal const	string	KEY_FIRST_NATION = "-na";
-		internal const	string	KEY_FIRST_LOC = "-lo";
-		internal const	string	KEY_FIRST_PHONE = "-ph";
+		internal const	string	KEY_FBID = "-fi";
+		internal const	string	KEY_GOOGLE_ID = "-gi";
+		internal const	string	KEY_EMAIL = "-em";
+		internal const	string	KEY_MALE = "-im";
+		internal const	string	KEY_AGE = "-ag";
+		internal const	string	KEY_NATION = "-na";
+		internal const	string	KEY_LOC = "-lo";
+		internal const	string	KEY_PHONE = "-ph";
 
 		public string					FbId = string.Empty;
 		public string					GoogleId = string.Empty;
@@ -40,15 +40,15 @@ namespace Renvetra.Onyx.Unity.Object
 			// The base names must load too, so the base call has to stay.
 			base._getDataFromLocal();
 
-			FbId = PlayerPrefs.GetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_FBID), string.Empty);
-			GoogleId = PlayerPrefs.GetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_GOOGLE_ID), string.Empty);
-			Email = PlayerPrefs.GetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_EMAIL), string.Empty);
+			FbId = PlayerPrefs.GetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_FBID), string.Empty);
+			GoogleId = PlayerPrefs.GetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_GOOGLE_ID), string.Empty);
+			Email = PlayerPrefs.GetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_EMAIL), string.Empty);
 			// Missing key defaults to 1, so IsMale reads true when nothing is stored.
-			IsMale = PlayerPrefs.GetInt(string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_MALE), 1) == 1;
-			AgeRange = PlayerPrefs.GetString (string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_AGE), string.Empty);
-			Nationality = PlayerPrefs.GetString (string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_NATION), string.Empty);
-			Location = PlayerPrefs.GetString (string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_LOC), string.Empty);
-			PhoneNumber = PlayerPrefs.GetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_PHONE), string.Empty);
+			IsMale = PlayerPrefs.GetInt(string.Format("{0}{1}{2}", _prefix, UserId, KEY_MALE), 1) == 1;
+			AgeRange = PlayerPrefs.GetString (string.Format("{0}{1}{2}", _prefix, UserId, KEY_AGE), string.Empty);
+			Nationality = PlayerPrefs.GetString (string.Format("{0}{1}{2}", _prefix, UserId, KEY_NATION), string.Empty);
+			Location = PlayerPrefs.GetString (string.Format("{0}{1}{2}", _prefix, UserId, KEY_LOC), string.Empty);
+			PhoneNumber = PlayerPrefs.GetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_PHONE), string.Empty);
 		}
 
 		internal override void _setDataToLocal()
@@ -56,14 +56,14 @@ namespace Renvetra.Onyx.Unity.Object
 			// Keeps first and last names written beside the extra fields.
 			base._setDataToLocal();
 
-			PlayerPrefs.SetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_FBID), FbId);
-			PlayerPrefs.SetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_GOOGLE_ID), GoogleId);
-			PlayerPrefs.SetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_EMAIL), Email);
-			PlayerPrefs.SetInt(string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_MALE), IsMale ? 1 : 0);
-			PlayerPrefs.SetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_AGE), AgeRange);
-			PlayerPrefs.SetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_NATION), Nationality);
-			PlayerPrefs.SetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_LOC), Location);
-			PlayerPrefs.SetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_FIRST_PHONE), PhoneNumber);
+			PlayerPrefs.SetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_FBID), FbId);
+			PlayerPrefs.SetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_GOOGLE_ID), GoogleId);
+			PlayerPrefs.SetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_EMAIL), Email);
+			PlayerPrefs.SetInt(string.Format("{0}{1}{2}", _prefix, UserId, KEY_MALE), IsMale ? 1 : 0);
+			PlayerPrefs.SetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_AGE), AgeRange);
+			PlayerPrefs.SetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_NATION), Nationality);
+			PlayerPrefs.SetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_LOC), Location);
+			PlayerPrefs.SetString(string.Format("{0}{1}{2}", _prefix, UserId, KEY_PHONE), PhoneNumber);
 		}
 
 		public override void LoadData(Action<ServerResponseMessage> callback)
