@@ -10,7 +10,7 @@
 //   Engine.Pause(bool), Engine.Quit() send OnApplicationPause / OnApplicationQuit
 //   Engine.FillSerializedFields(root) wires a hierarchy's null serialized references the way a scene file would
 //   Engine.PrefsFolder                where PlayerPrefs keeps its file (RENVETRA_PREFS, else ~/.renvetra)
-//   Engine.ResourcesFolder            what Resources.Load reads (RENVETRA_RESOURCES, else 001_Renvetra/Resources
+//   Engine.ResourcesFolder            what Resources.Load reads (RENVETRA_RESOURCES, else Renvetra/Resources
 //                                     found upwards from the program's folder)
 // Messages (Awake, OnEnable, Start, Update, OnGUI, OnDisable, OnDestroy, OnApplicationPause/Quit) are found by reflection at
 // any access level, base classes included. Exceptions they throw are logged and the loop goes on, as in Unity.
@@ -148,7 +148,7 @@ namespace UnityEngine
                     if (!string.IsNullOrEmpty(env)) s_ResourcesFolder = env;
                     for (DirectoryInfo d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); s_ResourcesFolder == null && d != null; d = d.Parent)
                     {
-                        string p = Path.Combine(d.FullName, "001_Renvetra", "Resources");
+                        string p = Path.Combine(d.FullName, "Renvetra", "Resources");
                         if (Directory.Exists(p)) s_ResourcesFolder = p;
                     }
                 }
