@@ -293,11 +293,11 @@ public class Kitchen
 		// A StartTime of 0 means the stove was never started, and an available stove's dish was
 		// already collected, so nothing is collected and -1 is returned.
 		if(stove.StartTime != 0 && !stove.IsAvailable) {
-			int waktuMasak = recipe.CookingTime;
+			int cookingTime = recipe.CookingTime;
 			if(stove.CookingTime > 0) {
-				waktuMasak = stove.CookingTime;
+				cookingTime = stove.CookingTime;
 			}
-			if(t - stove.StartTime >= waktuMasak) {
+			if(t - stove.StartTime >= cookingTime) {
 				stove.IsAvailable = true;
 				PlayerDataController.Instance.Inventory.AddIngredient(GameDataInitiator.Instance.RecipesList.Recipes[stove.RecipeId].FoodResultId,1);
 				if(type == Recipe.RecipeType.Boil) {
@@ -558,10 +558,10 @@ public class Kitchen
 
 		if(isCook) {
 			System.TimeSpan t = (DateTime.UtcNow - new DateTime(2000,1,1));
-			int waktu = time - (int)t.TotalSeconds;
-			if(waktu > 0) {
+			int secondsLeft = time - (int)t.TotalSeconds;
+			if(secondsLeft > 0) {
 				LocalStorageRepository.SetInt("mr_is_cooking",1);
-				LocalStorageRepository.SetInt("mr_cooking_longest",waktu);
+				LocalStorageRepository.SetInt("mr_cooking_longest",secondsLeft);
 			} else {
 				LocalStorageRepository.SetInt("mr_is_cooking",0);
 			}
@@ -574,32 +574,32 @@ public class Kitchen
 	/// remaining time.
 	/// </summary>
 	public void CheckRemainingCooking() {
-		bool ada = false;
+		bool isCooking = false;
 		for(int i=0;i<this.BoilStoves.Length;i++){
 			if(!this.BoilStoves[i].IsAvailable) {
-				ada = true;
+				isCooking = true;
 				break;
 			}
 		}
 		for(int i=0;i<this.CookStoves.Length;i++){
 			if(!this.CookStoves[i].IsAvailable) {
-				ada = true;
+				isCooking = true;
 				break;
 			}
 		}
 		for(int i=0;i<this.ProcessStoves.Length;i++){
 			if(!this.ProcessStoves[i].IsAvailable) {
-				ada = true;
+				isCooking = true;
 				break;
 			}
 		}
 		for(int i=0;i<this.OtherStoves.Length;i++){
 			if(!this.OtherStoves[i].IsAvailable) {
-				ada = true;
+				isCooking = true;
 				break;
 			}
 		}
-		if(!ada) {
+		if(!isCooking) {
 			LocalStorageRepository.SetInt("mr_is_cooking",0);
 		} else {
 			this.GetLongestCookingTime();
