@@ -14,8 +14,8 @@ public class WinPanelController : MonoBehaviour
 
     public void RefreshVisual(int dungeonId , int stars, bool isPerfect, bool isRare, List<Ingredient> list)
 	{
-        // The two arrays run parallel: index i of ingredientQtys is the drop quantity for the item id at
-        // index i of ingredientIds.
+        // The two arrays run parallel: index i of ingredientQtys is the drop quantity for the
+        // item id at index i of ingredientIds.
         int[] ingredientIds = new int[list.Count];
         int[] ingredientQtys = new int[list.Count];
 
